@@ -1,0 +1,50 @@
+using System;
+using System.Runtime.CompilerServices;
+using Galritro.App.Shared.Model;
+using Galritro.App.Shared.Utility;
+using SQLite;
+
+namespace Galritro.App.Shared.DataAccess.ServiceAccess {
+	public class CreateTimeRegistrationRequest {
+		public CreateTimeRegistrationRequest () {
+		}
+
+		public string RegistrationId { get; set; }
+		public string RegistrationTypeId { get; set; }
+
+		[ForeignKey (typeof(WorkOrderObject))]
+		public string ObjectId { get; set; }
+
+		public DateTime RegistrationDate { get; set; }
+		public DateTime StartTravelToWork { get; set; }
+		public DateTime StartWork { get; set; }
+		public DateTime EndWork { get; set; }
+		public string Break { get; set; }
+		public Boolean Calamity { get; set; }
+		public Boolean DayConfirmed { get; set; }
+		public string ActivityId { get; set; }
+		public string LocationId { get; set; }
+
+		public static CreateTimeRegistrationRequest FromRegistration (Registration registration) {
+			ArgumentHelper.AssertMandatoryArgumentIsNotNull ("registration", registration);
+			ArgumentHelper.AssertMandatoryArgumentIsNotNull ("registration.RegistrationDate", registration.RegistrationDate);
+			ArgumentHelper.AssertMandatoryArgumentIsNotNull ("registration.RegistrationTypeId", registration.RegistrationTypeId);
+
+			var createInspectionRequest = new CreateTimeRegistrationRequest ();
+			createInspectionRequest.RegistrationId = registration.ExternalId;
+			createInspectionRequest.RegistrationTypeId = registration.RegistrationTypeId;
+			createInspectionRequest.ObjectId = registration.InspectionObject == null ? string.Empty : registration.InspectionObject.ExternalId;
+			createInspectionRequest.RegistrationDate = registration.RegistrationDate;
+			createInspectionRequest.StartTravelToWork = registration.StartTravelToWork;
+			createInspectionRequest.StartWork = registration.StartWork;
+			createInspectionRequest.EndWork = registration.EndWork;
+			createInspectionRequest.Break = registration.Break;
+			createInspectionRequest.Calamity = registration.Calamity;
+			createInspectionRequest.DayConfirmed = registration.IsConfirmed;
+			createInspectionRequest.ActivityId = registration.Activity != null ? registration.Activity.ExternalId : string.Empty;
+			createInspectionRequest.LocationId = registration.ActivityLocation != null ? registration.ActivityLocation.ExternalId : string.Empty;
+
+			return createInspectionRequest;
+		}
+	}
+}

@@ -1,0 +1,11 @@
+namespace Galritro.App.AndroidApplication
+{
+	public enum AnimationDirection
+	{
+		Up,
+		Down,
+		Left,
+		Right,
+		Fade
+	}
+}
