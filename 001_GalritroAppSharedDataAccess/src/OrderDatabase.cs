@@ -6,7 +6,7 @@ namespace Galritro.App.Shared.DataAccess
 {
     internal class OrderDatabase : SQLiteConnection
     {
-        public OrderDatabase(string databasePath) : base(databasePath)
+        public OrderDatabase(string databasePath) : base(databasePath, false)
         {
             CreateTable<BaseUnit>();
             CreateTable<Item>();

@@ -34,6 +34,30 @@ namespace Galritro.App.Shared.Logic
 		/// <summary>
 		/// Done, the last state
 		/// </summary>
-		Done
+		Done,
+		/// <summary>
+		/// Illness registration (type "2")
+		/// </summary>
+		Pause,
+		/// <summary>
+		/// Time off registration (type "13")
+		/// </summary>
+		PauseSor,
+		/// <summary>
+		/// Other, special leave registration
+		/// </summary>
+		Other,
+		/// <summary>
+		/// Confirming a calamity registration
+		/// </summary>
+		OtherConfirm,
+		/// <summary>
+		/// Confirming the day with a project registration
+		/// </summary>
+		ProjectConfirm,
+		/// <summary>
+		/// Editing finished, the registration is being saved
+		/// </summary>
+		ProjectFinish
 	}
 }

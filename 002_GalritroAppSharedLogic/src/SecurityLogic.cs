@@ -50,7 +50,7 @@ namespace Galritro.App.Shared.Logic
 					HasInspectionPermission = userModulePermissions.Contains (InspectionPermission),
 					HasTimeRegistrationPermission = userModulePermissions.Contains (TimeRegistrationPermission),
 					HasItemRegistrationPermission = userModulePermissions.Contains (ItemRegistrationPermission),
-					HasOrderItemsPermission = userModulePermissions.Contains (ItemRegistrationPermission),
+					HasOrderItemsPermission = userModulePermissions.Contains (OrderItemsPermission),
 					HasProductInformationPermission = userModulePermissions.Contains (ProductInformationPermission),
 					Password = password,
 					FullName = fullName

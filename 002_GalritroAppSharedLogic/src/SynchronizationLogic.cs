@@ -22,8 +22,8 @@ namespace Galritro.App.Shared.Logic
         public SynchronizationLogic(BaseAppConfiguration configuration) :
             base(configuration)
         {
-            this.inspectionEntityClient = new InspectionEntityClient(this.SecuritySession.CurrentUser, this.Configuration);
-            this.synchronizationClient = new SynchronizationClient(this.SecuritySession.CurrentUser, Configuration);
+            this.inspectionEntityClient = new InspectionEntityClient(SecuritySession.CurrentUser, this.Configuration);
+            this.synchronizationClient = new SynchronizationClient(SecuritySession.CurrentUser, Configuration);
         }
 
         /// <summary>

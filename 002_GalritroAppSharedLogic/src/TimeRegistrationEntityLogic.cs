@@ -22,7 +22,7 @@ namespace Galritro.App.Shared.Logic {
 		/// <param name="configuration">Logic configuration to use.</param>
 		public TimeRegistrationEntityLogic(BaseAppConfiguration configuration) : base(configuration) {
 			// Create the synchronization client for the current user.
-			this.timeRegistrationSynchronizeClient = new TimeRegistrationSynchronizeClient(this.SecuritySession.CurrentUser, this.Configuration);
+			this.timeRegistrationSynchronizeClient = new TimeRegistrationSynchronizeClient(SecuritySession.CurrentUser, this.Configuration);
 		}
 
 		/// <summary>

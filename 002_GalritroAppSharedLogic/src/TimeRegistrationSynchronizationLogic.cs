@@ -25,7 +25,7 @@ namespace Galritro.App.Shared.Logic
         public TimeRegistrationSynchronizationLogic(Shared.Utility.BaseAppConfiguration configuration)
             : base(configuration)
         {
-            timeRegistrationSynchronizeClient = new TimeRegistrationSynchronizeClient(this.SecuritySession.CurrentUser,this.Configuration);
+            timeRegistrationSynchronizeClient = new TimeRegistrationSynchronizeClient(SecuritySession.CurrentUser,this.Configuration);
         }
 
         /// <summary>
@@ -57,7 +57,7 @@ namespace Galritro.App.Shared.Logic
             progressCallback(message);
 
             // Retrieve databases
-            SynchronizeResponse response = timeRegistrationSynchronizeClient.GetSynchronizationData(forceSync, updatedTimestamp);
+            TimeRegistrationSynchronizeResponse response = timeRegistrationSynchronizeClient.GetSynchronizationData(forceSync, updatedTimestamp);
 
             if (!response.Success)
             {
@@ -262,7 +262,7 @@ namespace Galritro.App.Shared.Logic
             return lastSyncronized;
         }
 
-        private void AssureWorkOrderObjectTreeIsInSync(TimeRegistrationDataContext dataContext, InspectionObject inspectionObject)
+        internal void AssureWorkOrderObjectTreeIsInSync(TimeRegistrationDataContext dataContext, InspectionObject inspectionObject)
         {
             ArgumentHelper.AssertMandatoryArgumentIsNotNull("inspectionObject", inspectionObject);
             ArgumentHelper.AssertMandatoryArgumentIsNotNull("inspectionObject.Project", inspectionObject.Project);

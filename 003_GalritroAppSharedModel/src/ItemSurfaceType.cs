@@ -1,6 +1,7 @@
 using System;
 using Galritro.App.Shared.Utility;
 using Galritro.App.Shared.Network;
+using Newtonsoft.Json;
 using SQLite;
 
 namespace Galritro.App.Shared.Model
@@ -12,8 +13,8 @@ namespace Galritro.App.Shared.Model
             this.Id = Guid.NewGuid();
         }
 
-        [PrimaryKey]
-        public Guid Id { get; private set; }
+        [JsonIgnore, PrimaryKey]
+        public Guid Id { get; set; }
         public string ItemId { get; set; }
 
         [ForeignKey(typeof(SurfaceType))]

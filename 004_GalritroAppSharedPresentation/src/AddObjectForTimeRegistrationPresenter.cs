@@ -4,9 +4,10 @@ using Galritro.App.Shared.Utility;
 
 namespace Galritro.App.Shared.Presentation
 {
-	class AddObjectForTimeRegistrationPresenter
+	public class AddObjectForTimeRegistrationPresenter : AddTimeRegistrationEntityPresenter<InspectionObject>
 	{
-		public AddObjectForTimeRegistrationPresenter ()
+		public AddObjectForTimeRegistrationPresenter (IAddTimeRegistrationEntityPresenter<InspectionObject> presenter)
+			: base (presenter)
 		{
 		}
 	}

@@ -1,0 +1,7 @@
+namespace Galritro.App.Shared.Model
+{
+	public class ActivityLocation : ListItemInspectionEntity
+	{
+		public ActivityLocation() { }
+	}
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Galritro.App.Shared.Model
+{
+	public class Calculation : ListItemInspectionEntity
+	{
+		public Calculation() { }
+
+		public Guid CustomerId { get; set; }
+	}
+}
