@@ -3,13 +3,13 @@ namespace Galritro.App.AndroidApplication
     using System;
     using System.Text;
 
-    using Android.App;
-    using Android.Content;
-    using Android.Content.PM;
-    using Android.OS;
-    using Android.Runtime;
-    using Android.Views;
-    using Android.Widget;
+    using global::Android.App;
+    using global::Android.Content;
+    using global::Android.Content.PM;
+    using global::Android.OS;
+    using global::Android.Runtime;
+    using global::Android.Views;
+    using global::Android.Widget;
 
     using Galritro.App.Shared.Model;
     using Galritro.App.Shared.Presentation;

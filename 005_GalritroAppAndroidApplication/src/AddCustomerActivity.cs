@@ -1,11 +1,11 @@
 namespace Galritro.App.AndroidApplication
 {
     using System;
-    using Android.App;
-    using Android.Content.PM;
-    using Android.OS;
-    using Android.Views;
-    using Android.Widget;
+    using global::Android.App;
+    using global::Android.Content.PM;
+    using global::Android.OS;
+    using global::Android.Views;
+    using global::Android.Widget;
     using Galritro.App.Shared.Model;
 
     [Activity(Label = "", ScreenOrientation = ScreenOrientation.Landscape)]

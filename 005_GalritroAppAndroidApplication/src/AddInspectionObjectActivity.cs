@@ -8,7 +8,7 @@ using Galritro.App.Shared.Presentation;
 
 namespace Galritro.App.AndroidApplication
 {
-	[Activity (Label = "", ScreenOrientation = Android.Content.PM.ScreenOrientation.Portrait)]
+	[Activity (Label = "", ScreenOrientation = global::Android.Content.PM.ScreenOrientation.Portrait)]
 	public class AddInspectionObjectActivity : AddInspectionEntityActivity<Project, InspectionObject>
 	{
 		public InspectionObject InspectionObject { get; set; }
@@ -21,7 +21,7 @@ namespace Galritro.App.AndroidApplication
 		private EditText etZipAddInspectionObject;
 		private EditText etCityAddInspectionObject;
 
-		protected override void OnCreate (Android.OS.Bundle bundle)
+		protected override void OnCreate (global::Android.OS.Bundle bundle)
 		{
 			base.OnCreate (bundle);
 			SetContentView(Resource.Layout.AddInspectionObject);
@@ -59,7 +59,7 @@ namespace Galritro.App.AndroidApplication
 		private void HandleBackClicked (object sender, EventArgs e)
 		{
             var intent = new Intent(this, typeof (ObjectSelectionActivity));
-            intent.SetFlags(Android.Content.ActivityFlags.ClearTop);
+            intent.SetFlags(global::Android.Content.ActivityFlags.ClearTop);
             StartActivity(intent);
 		}
 
@@ -84,7 +84,7 @@ namespace Galritro.App.AndroidApplication
 		{
 			var ft = this.FragmentManager.BeginTransaction ();
 			var objectTypeSelectionFragment = new ObjectTypeSelectionFragment ();
-			ft.SetCustomAnimations (Android.Resource.Animation.FadeIn, Android.Resource.Animation.FadeOut);
+			ft.SetCustomAnimations (global::Android.Resource.Animation.FadeIn, global::Android.Resource.Animation.FadeOut);
 			ft.Add (Resource.Id.contentAddInspectionObject, objectTypeSelectionFragment);
 			ft.AddToBackStack (null);
 			ft.Commit ();

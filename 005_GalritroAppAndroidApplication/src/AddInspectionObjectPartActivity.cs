@@ -8,14 +8,14 @@ using Galritro.App.Shared.Presentation;
 
 namespace Galritro.App.AndroidApplication
 {
-	[Activity (Label = "", ScreenOrientation = Android.Content.PM.ScreenOrientation.Portrait)]
+	[Activity (Label = "", ScreenOrientation = global::Android.Content.PM.ScreenOrientation.Portrait)]
 	public class AddInspectionObjectPartActivity : AddInspectionEntityActivity<InspectionObject, InspectionObjectPart>
 	{
 		private Button btnBackAddInspectionObjectPart;
 		private Button btnSaveAddInspectionObjectPart;
 		private EditText etNameAddInspectionObjectPart;
 
-		protected override void OnCreate (Android.OS.Bundle bundle)
+		protected override void OnCreate (global::Android.OS.Bundle bundle)
 		{
 			base.OnCreate (bundle);
 			SetContentView(Resource.Layout.AddInspectionObjectPart);
@@ -43,7 +43,7 @@ namespace Galritro.App.AndroidApplication
 		private void HandleBackClicked (object sender, EventArgs e)
 		{
             var intent = new Intent(this, typeof (ObjectSelectionActivity));
-            intent.SetFlags(Android.Content.ActivityFlags.ClearTop);
+            intent.SetFlags(global::Android.Content.ActivityFlags.ClearTop);
             StartActivity(intent);
 		}
 

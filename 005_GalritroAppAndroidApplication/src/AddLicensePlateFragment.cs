@@ -63,7 +63,7 @@ namespace Galritro.App.AndroidApplication
         {
             switch (item.ItemId)
             {
-                case Android.Resource.Id.Home:
+                case global::Android.Resource.Id.Home:
                     presenter.HandleBackToItemRegistration();
                     return true;
                 case Resource.Id.Menu_Status_ButtonItem:

@@ -3,17 +3,17 @@ namespace Galritro.App.AndroidApplication
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using Android.App;
-    using Android.Content;
-    using Android.Content.PM;
-    using Android.OS;
-    using Android.Runtime;
-    using Android.Views;
-    using Android.Widget;
+    using global::Android.App;
+    using global::Android.Content;
+    using global::Android.Content.PM;
+    using global::Android.OS;
+    using global::Android.Runtime;
+    using global::Android.Views;
+    using global::Android.Widget;
     using Model = Galritro.App.Shared.Model;
     using Galritro.App.Shared.Presentation;
-    using Android.Graphics;
-    using Android.Print;
+    using global::Android.Graphics;
+    using global::Android.Print;
 
     [Activity(Label = "", ScreenOrientation = ScreenOrientation.Landscape)]
     public class AddProjectActivity : AddInspectionEntityActivity<Galritro.App.Shared.Model.Customer, Galritro.App.Shared.Model.Project>, IAddProjectPresenter
@@ -94,7 +94,7 @@ namespace Galritro.App.AndroidApplication
 
             OrganisationSelectionFragment organisation = new OrganisationSelectionFragment();
 
-            transaction.SetCustomAnimations(Android.Resource.Animation.FadeIn, Android.Resource.Animation.FadeOut);
+            transaction.SetCustomAnimations(global::Android.Resource.Animation.FadeIn, global::Android.Resource.Animation.FadeOut);
             transaction.Add(Resource.Id.addProjectContainer, organisation);
             transaction.AddToBackStack(null);
             transaction.Commit();
@@ -106,7 +106,7 @@ namespace Galritro.App.AndroidApplication
 
             ProjectTypeSelectionFragment projecttype = new ProjectTypeSelectionFragment();
 
-            transaction.SetCustomAnimations(Android.Resource.Animation.FadeIn, Android.Resource.Animation.FadeOut);
+            transaction.SetCustomAnimations(global::Android.Resource.Animation.FadeIn, global::Android.Resource.Animation.FadeOut);
             transaction.Add(Resource.Id.addProjectContainer, projecttype);
             transaction.AddToBackStack(null);
             transaction.Commit();
@@ -179,7 +179,7 @@ namespace Galritro.App.AndroidApplication
 
             CalculationSelectionFragment calculation = new CalculationSelectionFragment();
 
-            transaction.SetCustomAnimations(Android.Resource.Animation.FadeIn, Android.Resource.Animation.FadeOut);
+            transaction.SetCustomAnimations(global::Android.Resource.Animation.FadeIn, global::Android.Resource.Animation.FadeOut);
             transaction.Add(Resource.Id.addProjectContainer, calculation);
             transaction.AddToBackStack(null);
             transaction.Commit();

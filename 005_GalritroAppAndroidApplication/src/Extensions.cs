@@ -204,7 +204,7 @@ namespace Galritro.App.AndroidApplication
             }	
         }
 		
-        public static void FocusChangeEditText(this int resourceId, object context, EventHandler<Android.Views.View.FocusChangeEventArgs> eventHandler)
+        public static void FocusChangeEditText(this int resourceId, object context, EventHandler<global::Android.Views.View.FocusChangeEventArgs> eventHandler)
         {
             try
             {
@@ -566,7 +566,7 @@ namespace Galritro.App.AndroidApplication
             }		
 		}
 		
-		public static void SetEditTextAfterTextChanged(this int resourceId, object context, EventHandler<Android.Text.AfterTextChangedEventArgs> eventHandler)
+		public static void SetEditTextAfterTextChanged(this int resourceId, object context, EventHandler<global::Android.Text.AfterTextChangedEventArgs> eventHandler)
 		{
 			try
             {
@@ -761,7 +761,7 @@ namespace Galritro.App.AndroidApplication
 				return activity2.FindViewById(resourceId);
 			}
 			
-			var fragment = context as Android.Support.V4.App.Fragment;
+			var fragment = context as global::Android.Support.V4.App.Fragment;
 			if (fragment != null)
 			{
 				return fragment.Activity.FindViewById(resourceId);

@@ -12,7 +12,7 @@ using Android.Util;
 
 namespace Galritro.App.AndroidApplication
 {
-    [Activity(Label = "", ScreenOrientation = Android.Content.PM.ScreenOrientation.Portrait)]
+    [Activity(Label = "", ScreenOrientation = global::Android.Content.PM.ScreenOrientation.Portrait)]
     public class InspectionActivity : BaseFragmentActivity, IInspectionPresenter, IObjectSelectionPresenter
     {
         public InspectionObjectSelectionPresenter InspectionObjectSelectionPresenter { get; set; }
@@ -77,11 +77,11 @@ namespace Galritro.App.AndroidApplication
             InspectionObjectSelectionPresenter.Initialize(SelectedInspection);
         }
 
-        public override bool OnKeyDown (Android.Views.Keycode keyCode, Android.Views.KeyEvent e)
+        public override bool OnKeyDown (global::Android.Views.Keycode keyCode, global::Android.Views.KeyEvent e)
         {
             var currentFragment = FragmentManager.FindFragmentById (Resource.Id.contentInspection);
             if (currentFragment != null) {
-                if (keyCode == Android.Views.Keycode.Back && FragmentManager.BackStackEntryCount == 1) {
+                if (keyCode == global::Android.Views.Keycode.Back && FragmentManager.BackStackEntryCount == 1) {
                 }
             }
             return base.OnKeyDown (keyCode, e);
@@ -130,7 +130,7 @@ namespace Galritro.App.AndroidApplication
 			EmptyItemTitle = emptyItemTitle;
 			var inspectionSelectionFragment = new InspectionSelectionFragment (inspectionEntityType, title, enableAddButton, enableEditButton, addEmptyItem, emptyItemTitle, parent);
 			var ft = this.FragmentManager.BeginTransaction ();
-			ft.SetCustomAnimations (Android.Resource.Animation.FadeIn, Android.Resource.Animation.FadeOut);
+			ft.SetCustomAnimations (global::Android.Resource.Animation.FadeIn, global::Android.Resource.Animation.FadeOut);
 			ft.Add (Resource.Id.contentInspection, inspectionSelectionFragment);
 			ft.AddToBackStack (null);
 			ft.Commit ();

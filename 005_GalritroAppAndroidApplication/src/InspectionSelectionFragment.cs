@@ -116,7 +116,7 @@ namespace Galritro.App.AndroidApplication
 				var item = adapter [e.Position];
 				inspectionActivity.InspectionObjectSelectionPresenter.OnInspectionEntityValueSelected (inspectionEntityType, adapter [e.Position]);
 				var ft = FragmentManager.BeginTransaction ();
-				ft.SetCustomAnimations (Android.Resource.Animation.FadeIn, Android.Resource.Animation.FadeOut);
+				ft.SetCustomAnimations (global::Android.Resource.Animation.FadeIn, global::Android.Resource.Animation.FadeOut);
 				ft.Remove(this);
 				FragmentManager.PopBackStack();
 				ft.Commit ();
@@ -126,7 +126,7 @@ namespace Galritro.App.AndroidApplication
 		void HandleBackClicked (object sender, EventArgs e)
 		{
 			var ft = FragmentManager.BeginTransaction ();
-			ft.SetCustomAnimations (Android.Resource.Animation.FadeIn, Android.Resource.Animation.FadeOut);
+			ft.SetCustomAnimations (global::Android.Resource.Animation.FadeIn, global::Android.Resource.Animation.FadeOut);
 			ft.Remove (this);
 			FragmentManager.PopBackStack();
 			ft.Commit ();

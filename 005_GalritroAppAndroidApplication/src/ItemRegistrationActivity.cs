@@ -60,7 +60,7 @@ namespace Galritro.App.AndroidApplication
                 case Resource.Id.SearchImageView:
                     HandleGoToSearchClick(this, null);
                     return true;
-                case Android.Resource.Id.Home:         // (Android.Resource.Id.Home = android.R.id.home) is the up button or app icon in the action bar
+                case global::Android.Resource.Id.Home:         // (Android.Resource.Id.Home = android.R.id.home) is the up button or app icon in the action bar
                     HandleBackClicked(this, null);
                     return true;
             }

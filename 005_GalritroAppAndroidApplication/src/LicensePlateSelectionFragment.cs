@@ -58,7 +58,7 @@ namespace Galritro.App.AndroidApplication
         {
             switch (item.ItemId)
             {
-                case Android.Resource.Id.Home:
+                case global::Android.Resource.Id.Home:
                     Activity.OnBackPressed();
                     return true;
                 case Resource.Id.Menu_Status_ButtonItem:

@@ -158,7 +158,7 @@ namespace Galritro.App.AndroidApplication
                 baseFragmentActivity.InvalidateOptionsMenu();
 
                 FragmentTransaction transaction = this.FragmentManager.BeginTransaction();
-                transaction.SetCustomAnimations(Android.Resource.Animator.FadeIn, Android.Resource.Animator.FadeOut);
+                transaction.SetCustomAnimations(global::Android.Resource.Animator.FadeIn, global::Android.Resource.Animator.FadeOut);
                 transaction.Remove(this);
                 this.FragmentManager.PopBackStack();
                 transaction.Commit();
@@ -188,7 +188,7 @@ namespace Galritro.App.AndroidApplication
             baseFragmentActivity.InvalidateOptionsMenu();
 
             FragmentTransaction transaction = this.FragmentManager.BeginTransaction();
-            transaction.SetCustomAnimations(Android.Resource.Animator.FadeIn, Android.Resource.Animator.FadeOut);
+            transaction.SetCustomAnimations(global::Android.Resource.Animator.FadeIn, global::Android.Resource.Animator.FadeOut);
             transaction.Remove(this);
             this.FragmentManager.PopBackStack();
             transaction.Commit();

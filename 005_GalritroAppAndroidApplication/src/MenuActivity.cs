@@ -21,6 +21,7 @@ using System.IO;
 
 using SupportFragmentTransaction = Android.Support.V4.App.FragmentTransaction;
 using SupportFragmentManager = Android.Support.V4.App.FragmentManager;
+using Paint = Android.Graphics.Paint;
 
 using Xamarin;
 

@@ -62,7 +62,7 @@ namespace Galritro.App.AndroidApplication
         {
             switch (item.ItemId)
             {
-                case Android.Resource.Id.Home:
+                case global::Android.Resource.Id.Home:
                     presenter.HandleBackToLicensePlateSelection();
                     return true;
                 case Resource.Id.Menu_Status_ButtonItem:

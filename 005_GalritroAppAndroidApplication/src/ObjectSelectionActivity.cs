@@ -14,7 +14,7 @@ using Galritro.App.Shared.Model;
 using Galritro.App.AndroidApplication;
 namespace Galritro.App.AndroidApplication
 {
-    [Activity(Label = "", ScreenOrientation = Android.Content.PM.ScreenOrientation.Portrait)]
+    [Activity(Label = "", ScreenOrientation = global::Android.Content.PM.ScreenOrientation.Portrait)]
 public class ObjectSelectionActivity 
     : BaseFragmentActivity, IObjectSelectionPresenter
 {
@@ -145,7 +145,7 @@ public class ObjectSelectionActivity
 
         var topFragment = new ListItemSelectionFragmentOld(inspectionEntityType, title, enableAddButton, enableEditButton, addEmptyItem, emptyItemTitle, parent);
         var transaction = this.FragmentManager.BeginTransaction();
-        transaction.SetCustomAnimations(Android.Resource.Animator.FadeIn, Android.Resource.Animator.FadeOut);
+        transaction.SetCustomAnimations(global::Android.Resource.Animator.FadeIn, global::Android.Resource.Animator.FadeOut);
         transaction.Add(Resource.Id.selectionFrame, topFragment);
         transaction.AddToBackStack(null);
         transaction.Commit();

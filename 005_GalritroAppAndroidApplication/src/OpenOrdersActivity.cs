@@ -47,7 +47,7 @@ namespace Galritro.App.AndroidApplication
         {
             switch (item.ItemId)
             {
-                case Android.Resource.Id.Home:         // (Android.Resource.Id.Home = android.R.id.home) is the up button or app icon in the action bar
+                case global::Android.Resource.Id.Home:         // (Android.Resource.Id.Home = android.R.id.home) is the up button or app icon in the action bar
                     HandleBackClick(this, null);
                     return true;
             }

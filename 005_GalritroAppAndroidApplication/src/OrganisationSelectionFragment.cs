@@ -70,7 +70,7 @@ namespace Galritro.App.AndroidApplication
 					addProjectForTimeRegistrationActivity.InvalidateOptionsMenu ();
 				}
 				var ft = FragmentManager.BeginTransaction ();
-				ft.SetCustomAnimations (Android.Resource.Animation.FadeIn, Android.Resource.Animation.FadeOut);
+				ft.SetCustomAnimations (global::Android.Resource.Animation.FadeIn, global::Android.Resource.Animation.FadeOut);
 				ft.Remove (this);
 				FragmentManager.PopBackStack ();
 				ft.Commit ();
@@ -83,7 +83,7 @@ namespace Galritro.App.AndroidApplication
 			activity.ToFragment = false;
 			activity.InvalidateOptionsMenu ();
 			var ft = FragmentManager.BeginTransaction ();
-			ft.SetCustomAnimations (Android.Resource.Animation.FadeIn, Android.Resource.Animation.FadeOut);
+			ft.SetCustomAnimations (global::Android.Resource.Animation.FadeIn, global::Android.Resource.Animation.FadeOut);
 			ft.Remove (this);
 			FragmentManager.PopBackStack();
 			ft.Commit ();

@@ -26,7 +26,7 @@ namespace Galritro.App.AndroidApplication {
 			global::Galritro.App.Android.Logic.Resource.String.Hello = global::Galritro.App.AndroidApplication.Resource.String.Hello;
 		}
 		
-		public class Animator {
+		public class Animation {
 			
 			// aapt resource value: 0x7f040000
 			public const int slide_in_left = 2130968576;
@@ -40,10 +40,13 @@ namespace Galritro.App.AndroidApplication {
 			// aapt resource value: 0x7f040003
 			public const int slide_out_right = 2130968579;
 			
-			static Animator() {
+			// aapt resource value: 0x7f040004
+			public const int slide_out_right_fast = 2130968580;
+			
+			static Animation() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
 			}
-			private Animator() {
+			private Animation() {
 			}
 		}
 		
@@ -182,6 +185,30 @@ namespace Galritro.App.AndroidApplication {
 			
 			// aapt resource value: 0x7f070008
 			public const int white = 2131165192;
+			
+			// aapt resource value: 0x7f07002a
+			public const int add_button = 2131165226;
+			
+			// aapt resource value: 0x7f07002b
+			public const int add_button_disabled = 2131165227;
+			
+			// aapt resource value: 0x7f07002c
+			public const int black_font = 2131165228;
+			
+			// aapt resource value: 0x7f07002d
+			public const int brand_color = 2131165229;
+			
+			// aapt resource value: 0x7f07002e
+			public const int disableorange = 2131165230;
+			
+			// aapt resource value: 0x7f07002f
+			public const int gray_font = 2131165231;
+			
+			// aapt resource value: 0x7f070030
+			public const int orangebuttoncolor = 2131165232;
+			
+			// aapt resource value: 0x7f070031
+			public const int wit = 2131165233;
 			
 			static Color() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
@@ -322,28 +349,28 @@ namespace Galritro.App.AndroidApplication {
 			public const int borderbottom = 2130837509;
 			
 			// aapt resource value: 0x7f020006
-			public const int button_custom_choosepicture = 2130837510;
+			public const int ic_home_select = 2130837510;
 			
 			// aapt resource value: 0x7f020007
 			public const int button_custom_general = 2130837511;
 			
 			// aapt resource value: 0x7f020008
-			public const int button_custom_order_items = 2130837512;
+			public const int ic_home_order = 2130837512;
 			
 			// aapt resource value: 0x7f020009
-			public const int button_custom_productinformation = 2130837513;
+			public const int ic_home_information = 2130837513;
 			
 			// aapt resource value: 0x7f02000a
-			public const int button_custom_synchronize_indication = 2130837514;
+			public const int ic_home_between_synchronize = 2130837514;
 			
 			// aapt resource value: 0x7f02000b
-			public const int button_custom_synchronize_menu = 2130837515;
+			public const int ic_home_synchronize = 2130837515;
 			
 			// aapt resource value: 0x7f02000c
-			public const int button_custom_takepicture = 2130837516;
+			public const int ic_home_photo = 2130837516;
 			
 			// aapt resource value: 0x7f02000d
-			public const int button_custom_timeregistration = 2130837517;
+			public const int ic_home_time_sheet = 2130837517;
 			
 			// aapt resource value: 0x7f02000e
 			public const int button_text_red_pink_grey = 2130837518;
@@ -460,10 +487,10 @@ namespace Galritro.App.AndroidApplication {
 			public const int icon_zoeken_inactive = 2130837555;
 			
 			// aapt resource value: 0x7f020034
-			public const int overlay_indicator_active = 2130837556;
+			public const int indicator_selected = 2130837556;
 			
 			// aapt resource value: 0x7f020035
-			public const int overlay_indicator_inactive = 2130837557;
+			public const int indicator_unselected = 2130837557;
 			
 			// aapt resource value: 0x7f020036
 			public const int roundedborder = 2130837558;
@@ -642,6 +669,12 @@ namespace Galritro.App.AndroidApplication {
 			// aapt resource value: 0x7f020070
 			public const int zimg_logo_newnexus_mobile = 2130837616;
 			
+			// aapt resource value: 0x7f020071
+			public const int MenuButtonSynch = 2130837617;
+			
+			// aapt resource value: 0x7f020072
+			public const int MenuButtonSynchAlert = 2130837618;
+			
 			static Drawable() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
 			}
@@ -652,16 +685,16 @@ namespace Galritro.App.AndroidApplication {
 		public class Id {
 			
 			// aapt resource value: 0x7f0b010d
-			public const int action_search = 2131427597;
+			public const int SearchImageView = 2131427597;
 			
 			// aapt resource value: 0x7f0b0075
 			public const int btnAddItemResult = 2131427445;
 			
 			// aapt resource value: 0x7f0b0087
-			public const int btnAddListItemSelection = 2131427463;
+			public const int AddButton = 2131427463;
 			
 			// aapt resource value: 0x7f0b00f9
-			public const int btnAgain = 2131427577;
+			public const int btnOne = 2131427577;
 			
 			// aapt resource value: 0x7f0b0104
 			public const int btnAgainInspection = 2131427588;
@@ -694,7 +727,7 @@ namespace Galritro.App.AndroidApplication {
 			public const int btnBackAddOrderEntryDetail = 2131427373;
 			
 			// aapt resource value: 0x7f0b0039
-			public const int btnBackAddProject = 2131427385;
+			public const int btnBackAddProjectOfferte = 2131427385;
 			
 			// aapt resource value: 0x7f0b005a
 			public const int btnBackCalculationSelection = 2131427418;
@@ -706,7 +739,7 @@ namespace Galritro.App.AndroidApplication {
 			public const int btnBackItemResult = 2131427363;
 			
 			// aapt resource value: 0x7f0b0086
-			public const int btnBackListItemSelection = 2131427462;
+			public const int BackButton = 2131427462;
 			
 			// aapt resource value: 0x7f0b00b4
 			public const int btnBackOpenOrders = 2131427508;
@@ -721,16 +754,16 @@ namespace Galritro.App.AndroidApplication {
 			public const int btnBackToProductInfo = 2131427540;
 			
 			// aapt resource value: 0x7f0b003f
-			public const int btnCalculation = 2131427391;
+			public const int btnCalculationAddProject = 2131427391;
 			
 			// aapt resource value: 0x7f0b00f0
-			public const int btnCancelTab1 = 2131427568;
+			public const int btnAnnuleren = 2131427568;
 			
 			// aapt resource value: 0x7f0b00f5
 			public const int btnCancelTab2 = 2131427573;
 			
 			// aapt resource value: 0x7f0b0102
-			public const int btnCancelTab5 = 2131427586;
+			public const int btnViewAnnuleren = 2131427586;
 			
 			// aapt resource value: 0x7f0b00ce
 			public const int btnDeleteOrderEntry = 2131427534;
@@ -739,7 +772,7 @@ namespace Galritro.App.AndroidApplication {
 			public const int btnDeliver = 2131427522;
 			
 			// aapt resource value: 0x7f0b00aa
-			public const int btnEditObjectItem = 2131427498;
+			public const int btnEditInspectionListItemValue = 2131427498;
 			
 			// aapt resource value: 0x7f0b00bc
 			public const int btnFinishOrderDelivered = 2131427516;
@@ -763,7 +796,7 @@ namespace Galritro.App.AndroidApplication {
 			public const int btnKlaarTab3 = 2131427578;
 			
 			// aapt resource value: 0x7f0b00fc
-			public const int btnKlaarTab4 = 2131427580;
+			public const int btnFive = 2131427580;
 			
 			// aapt resource value: 0x7f0b0103
 			public const int btnKlaarTab6 = 2131427587;
@@ -775,13 +808,13 @@ namespace Galritro.App.AndroidApplication {
 			public const int btnManufacturerNewOrderEntry = 2131427492;
 			
 			// aapt resource value: 0x7f0b009c
-			public const int btnMenu = 2131427484;
+			public const int MenuButton_Button = 2131427484;
 			
 			// aapt resource value: 0x7f0b009d
-			public const int btnMenuText = 2131427485;
+			public const int MenuButton_TextView = 2131427485;
 			
 			// aapt resource value: 0x7f0b00b5
-			public const int btnNewOrder = 2131427509;
+			public const int NewOrderButton = 2131427509;
 			
 			// aapt resource value: 0x7f0b0014
 			public const int btnObjectTypeAddInspectionObject = 2131427348;
@@ -796,7 +829,7 @@ namespace Galritro.App.AndroidApplication {
 			public const int btnOrderTabOrder = 2131427458;
 			
 			// aapt resource value: 0x7f0b003c
-			public const int btnOrganisationAddProject = 2131427388;
+			public const int btnAddOrganisationAddProject = 2131427388;
 			
 			// aapt resource value: 0x7f0b0028
 			public const int btnPaintAddItemEntry = 2131427368;
@@ -808,7 +841,7 @@ namespace Galritro.App.AndroidApplication {
 			public const int btnPickUp = 2131427521;
 			
 			// aapt resource value: 0x7f0b003d
-			public const int btnProjectTypeAddProject = 2131427389;
+			public const int BtnProjectTypeAddProject = 2131427389;
 			
 			// aapt resource value: 0x7f0b007b
 			public const int btnResetItemSearch = 2131427451;
@@ -850,19 +883,19 @@ namespace Galritro.App.AndroidApplication {
 			public const int btnSelectActivityLocation = 2131427404;
 			
 			// aapt resource value: 0x7f0b002c
-			public const int btnSelectLicensePlate = 2131427372;
+			public const int AddLicensePlate_SelectButton = 2131427372;
 			
 			// aapt resource value: 0x7f0b0096
 			public const int btnSelectPicture = 2131427478;
 			
 			// aapt resource value: 0x7f0b00ba
-			public const int btnSendOrder = 2131427514;
+			public const int SubmitOrderButton = 2131427514;
 			
 			// aapt resource value: 0x7f0b0108
 			public const int btnSpecialLeaveTimeObjectSelection = 2131427592;
 			
 			// aapt resource value: 0x7f0b00f8
-			public const int btnStartInspectieTab3 = 2131427576;
+			public const int btnThree = 2131427576;
 			
 			// aapt resource value: 0x7f0b00fb
 			public const int btnStartInspectieTab4 = 2131427579;
@@ -892,40 +925,40 @@ namespace Galritro.App.AndroidApplication {
 			public const int btnUnitNewOrderEntry = 2131427490;
 			
 			// aapt resource value: 0x7f0b00ef
-			public const int btnVerderTab1 = 2131427567;
+			public const int btnVerder = 2131427567;
 			
 			// aapt resource value: 0x7f0b00f3
 			public const int btnVerderTab2 = 2131427571;
 			
 			// aapt resource value: 0x7f0b0100
-			public const int btnVerderTab5 = 2131427584;
+			public const int btnCameraUpload = 2131427584;
 			
 			// aapt resource value: 0x7f0b00f4
-			public const int btnWijzigenTab2 = 2131427572;
+			public const int buttonWijzigenObjectPart = 2131427572;
 			
 			// aapt resource value: 0x7f0b0101
-			public const int btnWijzigenTab5 = 2131427585;
+			public const int buttonWijzigen = 2131427585;
 			
 			// aapt resource value: 0x7f0b006d
-			public const int buttonCancel = 2131427437;
+			public const int CancelButtonTextView = 2131427437;
 			
 			// aapt resource value: 0x7f0b006e
-			public const int buttonConfirm = 2131427438;
+			public const int ConfirmButtonTextView = 2131427438;
 			
 			// aapt resource value: 0x7f0b0068
 			public const int calItemText = 2131427432;
 			
 			// aapt resource value: 0x7f0b006f
-			public const int container = 2131427439;
+			public const int FragmentContainer = 2131427439;
 			
 			// aapt resource value: 0x7f0b0064
 			public const int daysLayout = 2131427428;
 			
 			// aapt resource value: 0x7f0b006c
-			public const int edittextInput = 2131427436;
+			public const int EditTextView = 2131427436;
 			
 			// aapt resource value: 0x7f0b0006
-			public const int etAddCause = 2131427334;
+			public const int etNameAddCause = 2131427334;
 			
 			// aapt resource value: 0x7f0b0034
 			public const int etAmountAddOrderEntryDetail = 2131427380;
@@ -958,7 +991,7 @@ namespace Galritro.App.AndroidApplication {
 			public const int etItemDescriptionNewOrderEntry = 2131427489;
 			
 			// aapt resource value: 0x7f0b009e
-			public const int etLicensePlate = 2131427486;
+			public const int NewLicensePlate_NameEditText = 2131427486;
 			
 			// aapt resource value: 0x7f0b000b
 			public const int etNameAddCustomer = 2131427339;
@@ -1039,7 +1072,7 @@ namespace Galritro.App.AndroidApplication {
 			public const int fragment_container_add_item_entry = 2131427370;
 			
 			// aapt resource value: 0x7f0b0074
-			public const int fragment_container_inspection_selection = 2131427444;
+			public const int contentInspection = 2131427444;
 			
 			// aapt resource value: 0x7f0b0084
 			public const int fragment_container_item_search = 2131427460;
@@ -1048,10 +1081,10 @@ namespace Galritro.App.AndroidApplication {
 			public const int fragment_container_new_item_entry = 2131427496;
 			
 			// aapt resource value: 0x7f0b00ae
-			public const int fragment_container_object_selection = 2131427502;
+			public const int selectionFrame = 2131427502;
 			
 			// aapt resource value: 0x7f0b0019
-			public const int fragment_container_object_type_selection = 2131427353;
+			public const int contentAddInspectionObject = 2131427353;
 			
 			// aapt resource value: 0x7f0b00bb
 			public const int fragment_container_order = 2131427515;
@@ -1060,7 +1093,7 @@ namespace Galritro.App.AndroidApplication {
 			public const int fragment_container_order_delivery = 2131427529;
 			
 			// aapt resource value: 0x7f0b0044
-			public const int fragment_container_organisation_projecttype_selection = 2131427396;
+			public const int addProjectContainer = 2131427396;
 			
 			// aapt resource value: 0x7f0b0043
 			public const int fragment_container_subview = 2131427395;
@@ -1075,7 +1108,7 @@ namespace Galritro.App.AndroidApplication {
 			public const int frame2 = 2131427564;
 			
 			// aapt resource value: 0x7f0b00f1
-			public const int frameObjectPartPath = 2131427569;
+			public const int layoutObjectPartPath = 2131427569;
 			
 			// aapt resource value: 0x7f0b0065
 			public const int gridview = 2131427429;
@@ -1084,7 +1117,7 @@ namespace Galritro.App.AndroidApplication {
 			public const int gridviewContent = 2131427421;
 			
 			// aapt resource value: 0x7f0b0094
-			public const int gvMenu = 2131427476;
+			public const int menuButtonsGrid = 2131427476;
 			
 			// aapt resource value: 0x7f0b005e
 			public const int header = 2131427422;
@@ -1108,10 +1141,10 @@ namespace Galritro.App.AndroidApplication {
 			public const int imgProductInfoCellDownloadComplete = 2131427549;
 			
 			// aapt resource value: 0x7f0b00ee
-			public const int imgSelectedPicture = 2131427566;
+			public const int single_img = 2131427566;
 			
 			// aapt resource value: 0x7f0b00ed
-			public const int indicatorContainer = 2131427565;
+			public const int indicator = 2131427565;
 			
 			// aapt resource value: 0x7f0b0067
 			public const int layout = 2131427431;
@@ -1159,7 +1192,7 @@ namespace Galritro.App.AndroidApplication {
 			public const int llListItemSelection = 2131427467;
 			
 			// aapt resource value: 0x7f0b0042
-			public const int llProjectActivitySelection = 2131427394;
+			public const int linearLayoutActivities = 2131427394;
 			
 			// aapt resource value: 0x7f0b0048
 			public const int llRegistrationInfo = 2131427400;
@@ -1189,7 +1222,7 @@ namespace Galritro.App.AndroidApplication {
 			public const int lvCalculationSelection = 2131427420;
 			
 			// aapt resource value: 0x7f0b00e1
-			public const int lvInspectionObject = 2131427553;
+			public const int SelectInspectionObject_ListView = 2131427553;
 			
 			// aapt resource value: 0x7f0b0073
 			public const int lvInspectionSelection = 2131427443;
@@ -1198,13 +1231,13 @@ namespace Galritro.App.AndroidApplication {
 			public const int lvItemResult = 2131427446;
 			
 			// aapt resource value: 0x7f0b0085
-			public const int lvLicensePlate = 2131427461;
+			public const int LicensePlateSelection_ListView = 2131427461;
 			
 			// aapt resource value: 0x7f0b008a
-			public const int lvListItemSelection = 2131427466;
+			public const int ListView = 2131427466;
 			
 			// aapt resource value: 0x7f0b00ad
-			public const int lvObjectSelection = 2131427501;
+			public const int listView = 2131427501;
 			
 			// aapt resource value: 0x7f0b00b2
 			public const int lvObjectTypeSelection = 2131427506;
@@ -1216,7 +1249,7 @@ namespace Galritro.App.AndroidApplication {
 			public const int lvOrder = 2131427513;
 			
 			// aapt resource value: 0x7f0b00d0
-			public const int lvOrganisationSelection = 2131427536;
+			public const int lvOrganisationSelectionFragment = 2131427536;
 			
 			// aapt resource value: 0x7f0b0066
 			public const int lvOverviewHours = 2131427430;
@@ -1231,10 +1264,10 @@ namespace Galritro.App.AndroidApplication {
 			public const int lvTimeObjectSelection = 2131427589;
 			
 			// aapt resource value: 0x7f0b010b
-			public const int menuLogout = 2131427595;
+			public const int ab_logout = 2131427595;
 			
 			// aapt resource value: 0x7f0b010c
-			public const int menuaction_general = 2131427596;
+			public const int Menu_Status_ButtonItem = 2131427596;
 			
 			// aapt resource value: 0x7f0b0062
 			public const int nextMonth = 2131427426;
@@ -1255,13 +1288,13 @@ namespace Galritro.App.AndroidApplication {
 			public const int searchNameView = 2131427453;
 			
 			// aapt resource value: 0x7f0b0089
-			public const int searchView = 2131427465;
+			public const int SearchTextView = 2131427465;
 			
 			// aapt resource value: 0x7f0b0021
 			public const int textView1 = 2131427361;
 			
 			// aapt resource value: 0x7f0b006b
-			public const int textviewMessage = 2131427435;
+			public const int MessageTextView = 2131427435;
 			
 			// aapt resource value: 0x7f0b006a
 			public const int textviewTitle = 2131427434;
@@ -1270,7 +1303,7 @@ namespace Galritro.App.AndroidApplication {
 			public const int title = 2131427424;
 			
 			// aapt resource value: 0x7f0b009a
-			public const int transparent_overlay = 2131427482;
+			public const int Footer = 2131427482;
 			
 			// aapt resource value: 0x7f0b0002
 			public const int tvActivity = 2131427330;
@@ -1291,7 +1324,7 @@ namespace Galritro.App.AndroidApplication {
 			public const int tvCalculationSelectionAddProject = 2131427419;
 			
 			// aapt resource value: 0x7f0b00ff
-			public const int tvCijferGebrek = 2131427583;
+			public const int tvScoreWaarde = 2131427583;
 			
 			// aapt resource value: 0x7f0b0049
 			public const int tvCustomerAdvancedTimeRegistration = 2131427401;
@@ -1303,7 +1336,7 @@ namespace Galritro.App.AndroidApplication {
 			public const int tvDescriptionOrderEntry = 2131427531;
 			
 			// aapt resource value: 0x7f0b00f6
-			public const int tvGekoppeld = 2131427574;
+			public const int tvSubmitted = 2131427574;
 			
 			// aapt resource value: 0x7f0b003e
 			public const int tvGeneralAddProject = 2131427390;
@@ -1336,7 +1369,7 @@ namespace Galritro.App.AndroidApplication {
 			public const int tvHeaderItemSearch = 2131427452;
 			
 			// aapt resource value: 0x7f0b0088
-			public const int tvHeaderListItemSelection = 2131427464;
+			public const int TitleTextView = 2131427464;
 			
 			// aapt resource value: 0x7f0b009f
 			public const int tvHeaderNewOrderEntry = 2131427487;
@@ -1354,13 +1387,13 @@ namespace Galritro.App.AndroidApplication {
 			public const int tvHeaderOrderOverview = 2131427512;
 			
 			// aapt resource value: 0x7f0b00cf
-			public const int tvHeaderOrganisationSelection = 2131427535;
+			public const int tvHeaderOrganisationSelectionFragment = 2131427535;
 			
 			// aapt resource value: 0x7f0b00d1
 			public const int tvHoursHoursOverview = 2131427537;
 			
 			// aapt resource value: 0x7f0b00e2
-			public const int tvItem = 2131427554;
+			public const int ActivityFragment_ListItem_Text = 2131427554;
 			
 			// aapt resource value: 0x7f0b0030
 			public const int tvItemAddOrderEntry = 2131427376;
@@ -1378,13 +1411,13 @@ namespace Galritro.App.AndroidApplication {
 			public const int tvObject = 2131427504;
 			
 			// aapt resource value: 0x7f0b00a9
-			public const int tvObjectItem = 2131427497;
+			public const int tvLabelInspectionListItemValue = 2131427497;
 			
 			// aapt resource value: 0x7f0b00f2
-			public const int tvObjectdeel = 2131427570;
+			public const int tvObjectPart = 2131427570;
 			
 			// aapt resource value: 0x7f0b00b3
-			public const int tvOpenOrdersName = 2131427507;
+			public const int TextView = 2131427507;
 			
 			// aapt resource value: 0x7f0b00be
 			public const int tvOrdered = 2131427518;
@@ -1411,7 +1444,7 @@ namespace Galritro.App.AndroidApplication {
 			public const int tvProvideData = 2131427471;
 			
 			// aapt resource value: 0x7f0b00fe
-			public const int tvScoreGebrek = 2131427582;
+			public const int tvInspectionSet = 2131427582;
 			
 			// aapt resource value: 0x7f0b00df
 			public const int tvSearchFilterKey = 2131427551;
@@ -1420,7 +1453,7 @@ namespace Galritro.App.AndroidApplication {
 			public const int tvSearchFilterValue = 2131427552;
 			
 			// aapt resource value: 0x7f0b00f7
-			public const int tvStartInspectie = 2131427575;
+			public const int tvNotSubmitted = 2131427575;
 			
 			// aapt resource value: 0x7f0b0057
 			public const int tvTimeEndWorkAdvancedRegistration = 2131427415;
@@ -1461,6 +1494,45 @@ namespace Galritro.App.AndroidApplication {
 			// aapt resource value: 0x7f0b0063
 			public const int weekDaysHeader = 2131427427;
 			
+			// aapt resource value: 0x7f0b010e
+			public const int content_frame = 2131427598;
+			
+			// aapt resource value: 0x7f0b010f
+			public const int fragmentPanel = 2131427599;
+			
+			// aapt resource value: 0x7f0b0110
+			public const int listViewInspection = 2131427600;
+			
+			// aapt resource value: 0x7f0b0111
+			public const int tvHeaderInspectionListFragment = 2131427601;
+			
+			// aapt resource value: 0x7f0b0112
+			public const int btnAddInspectionListItemValue = 2131427602;
+			
+			// aapt resource value: 0x7f0b0113
+			public const int btnBackInspectionList = 2131427603;
+			
+			// aapt resource value: 0x7f0b0114
+			public const int etQuickSearchInspectionList = 2131427604;
+			
+			// aapt resource value: 0x7f0b0115
+			public const int tvLabelInspectionListItem = 2131427605;
+			
+			// aapt resource value: 0x7f0b0116
+			public const int tvValueInspectionListItem = 2131427606;
+			
+			// aapt resource value: 0x7f0b0117
+			public const int ivEditInspectionListItem = 2131427607;
+			
+			// aapt resource value: 0x7f0b0118
+			public const int menuItemLogout = 2131427608;
+			
+			// aapt resource value: 0x7f0b0119
+			public const int opt_logout = 2131427609;
+			
+			// aapt resource value: 0x7f0b011a
+			public const int btnSynchronizeTab6 = 2131427610;
+			
 			static Id() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
 			}
@@ -1492,10 +1564,10 @@ namespace Galritro.App.AndroidApplication {
 			public const int AddItemDetail = 2130903046;
 			
 			// aapt resource value: 0x7f030007
-			public const int AddItemEntry = 2130903047;
+			public const int Open_OrderEntryLayout = 2130903047;
 			
 			// aapt resource value: 0x7f030008
-			public const int AddLicensePlateFragment = 2130903048;
+			public const int AddLicensePlate = 2130903048;
 			
 			// aapt resource value: 0x7f030009
 			public const int AddOrderEntryDetail = 2130903049;
@@ -1516,16 +1588,16 @@ namespace Galritro.App.AndroidApplication {
 			public const int calendar_item = 2130903054;
 			
 			// aapt resource value: 0x7f03000f
-			public const int editdialog = 2130903055;
+			public const int FragmentEditDialogLayout = 2130903055;
 			
 			// aapt resource value: 0x7f030010
-			public const int FragmentActivity = 2130903056;
+			public const int LicensePlateLayout = 2130903056;
 			
 			// aapt resource value: 0x7f030011
 			public const int Inspection = 2130903057;
 			
 			// aapt resource value: 0x7f030012
-			public const int ItemResult = 2130903058;
+			public const int ItemResultLayout = 2130903058;
 			
 			// aapt resource value: 0x7f030013
 			public const int ItemResultCell = 2130903059;
@@ -1534,13 +1606,13 @@ namespace Galritro.App.AndroidApplication {
 			public const int ItemSearch = 2130903060;
 			
 			// aapt resource value: 0x7f030015
-			public const int LicensePlateSelectionFragment = 2130903061;
+			public const int LicensePlateSelection = 2130903061;
 			
 			// aapt resource value: 0x7f030016
 			public const int list_item = 2130903062;
 			
 			// aapt resource value: 0x7f030017
-			public const int ListItemSelection = 2130903063;
+			public const int ListItemSelectionLayout = 2130903063;
 			
 			// aapt resource value: 0x7f030018
 			public const int ListItemSelectionOld = 2130903064;
@@ -1549,22 +1621,22 @@ namespace Galritro.App.AndroidApplication {
 			public const int Login = 2130903065;
 			
 			// aapt resource value: 0x7f03001a
-			public const int Menu = 2130903066;
+			public const int MenuActivity = 2130903066;
 			
 			// aapt resource value: 0x7f03001b
 			public const int MenuButton = 2130903067;
 			
 			// aapt resource value: 0x7f03001c
-			public const int NewLicensePlateFragment = 2130903068;
+			public const int NewLicensePlate = 2130903068;
 			
 			// aapt resource value: 0x7f03001d
 			public const int NewOrderEntry = 2130903069;
 			
 			// aapt resource value: 0x7f03001e
-			public const int ObjectItem = 2130903070;
+			public const int InspectionListItemValue = 2130903070;
 			
 			// aapt resource value: 0x7f03001f
-			public const int ObjectSelection = 2130903071;
+			public const int ObjectSelectionLayout = 2130903071;
 			
 			// aapt resource value: 0x7f030020
 			public const int ObjectSelectionItem = 2130903072;
@@ -1573,10 +1645,10 @@ namespace Galritro.App.AndroidApplication {
 			public const int ObjectTypeSelection = 2130903073;
 			
 			// aapt resource value: 0x7f030022
-			public const int OpenOrderCell = 2130903074;
+			public const int ListItemLayout = 2130903074;
 			
 			// aapt resource value: 0x7f030023
-			public const int OpenOrders = 2130903075;
+			public const int OpenOrdersLayout = 2130903075;
 			
 			// aapt resource value: 0x7f030024
 			public const int Order = 2130903076;
@@ -1585,13 +1657,13 @@ namespace Galritro.App.AndroidApplication {
 			public const int OrderDelivered = 2130903077;
 			
 			// aapt resource value: 0x7f030026
-			public const int OrderDelivery = 2130903078;
+			public const int OrderDeliveryLayout = 2130903078;
 			
 			// aapt resource value: 0x7f030027
 			public const int OrderEntry = 2130903079;
 			
 			// aapt resource value: 0x7f030028
-			public const int OrganisationSelection = 2130903080;
+			public const int OrganisationSelectionFragment = 2130903080;
 			
 			// aapt resource value: 0x7f030029
 			public const int OverviewHoursCell = 2130903081;
@@ -1609,13 +1681,13 @@ namespace Galritro.App.AndroidApplication {
 			public const int SearchFilter = 2130903085;
 			
 			// aapt resource value: 0x7f03002e
-			public const int SelectInspectionObjectFragment = 2130903086;
+			public const int SelectInpectionObject = 2130903086;
 			
 			// aapt resource value: 0x7f03002f
-			public const int simpledialog = 2130903087;
+			public const int FragmentSimpleDialogLayout = 2130903087;
 			
 			// aapt resource value: 0x7f030030
-			public const int SimpleListItem = 2130903088;
+			public const int ActivityFragment_ListItem = 2130903088;
 			
 			// aapt resource value: 0x7f030031
 			public const int SimpleTimeRegistration = 2130903089;
@@ -1641,6 +1713,18 @@ namespace Galritro.App.AndroidApplication {
 			// aapt resource value: 0x7f030038
 			public const int TimeObjectSelection = 2130903096;
 			
+			// aapt resource value: 0x7f030039
+			public const int Fragment_ProjectTypeSelection = 2130903097;
+			
+			// aapt resource value: 0x7f03003a
+			public const int InspectionListFragment = 2130903098;
+			
+			// aapt resource value: 0x7f03003b
+			public const int InspectionListItem = 2130903099;
+			
+			// aapt resource value: 0x7f03003c
+			public const int Main = 2130903100;
+			
 			static Layout() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
 			}
@@ -1651,13 +1735,19 @@ namespace Galritro.App.AndroidApplication {
 		public class Menu {
 			
 			// aapt resource value: 0x7f0a0000
-			public const int mainmenu = 2131361792;
+			public const int ActionBarFragment = 2131361792;
 			
 			// aapt resource value: 0x7f0a0001
-			public const int menu_general = 2131361793;
+			public const int Items = 2131361793;
 			
 			// aapt resource value: 0x7f0a0002
 			public const int menu_general_search = 2131361794;
+			
+			// aapt resource value: 0x7f0a0003
+			public const int Logout = 2131361795;
+			
+			// aapt resource value: 0x7f0a0004
+			public const int globalmenu = 2131361796;
 			
 			static Menu() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();

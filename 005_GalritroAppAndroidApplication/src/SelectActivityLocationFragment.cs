@@ -53,7 +53,7 @@ namespace Galritro.App.AndroidApplication
         {
             switch (item.ItemId)
             {
-                case Android.Resource.Id.Home:
+                case global::Android.Resource.Id.Home:
                     Finish();
                     return true;
                 case Resource.Id.Menu_Status_ButtonItem:

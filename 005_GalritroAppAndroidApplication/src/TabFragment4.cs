@@ -66,7 +66,7 @@ namespace Galritro.App.AndroidApplication
 				ImageView imageView = new ImageView (this.menuActivity);
 				imageView.SetImageDrawable (this.Resources.GetDrawable (drawableResourceId));
 				imageView.LayoutParameters = new LinearLayout.LayoutParams (LinearLayout.LayoutParams.WrapContent, LinearLayout.LayoutParams.MatchParent) {
-					Gravity = Android.Views.GravityFlags.CenterVertical
+					Gravity = global::Android.Views.GravityFlags.CenterVertical
 				};
 
 				this.indicatorContainer.AddView (imageView);

@@ -1,0 +1,8 @@
+using Android.App;
+
+namespace Galritro.App.AndroidApplication
+{
+	public class ActivityAtLocationFragment : Fragment
+	{
+	}
+}

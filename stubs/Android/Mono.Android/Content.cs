@@ -1,0 +1,676 @@
+// Stand-in for Xamarin.Android's Mono.Android assembly (Android API and Support.V4): contexts, intents, bundles,
+// preferences, resources, storage, network state and media (namespaces Android.Content(.PM, .Res), Android.OS,
+// Android.Net, Android.Database, Android.Provider, Android.Media, Android.Util, Android.Preferences, Android.Print).
+// Plain state only; the host behaviour (starting activities, resource files) is added by the host.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Android.App;
+using Android.Content.PM;
+using Android.Content.Res;
+using Android.Graphics;
+using Android.OS;
+using Android.Views.InputMethods;
+
+namespace Android.Content
+{
+	public abstract class Context : Java.Lang.Object
+	{
+		public const string ConnectivityService = "connectivity";
+		public const string InputMethodService = "input_method";
+
+		private static readonly Android.Net.ConnectivityManager connectivityManager = new Android.Net.ConnectivityManager();
+		private static readonly Dictionary<string, ISharedPreferences> sharedPreferences = new Dictionary<string, ISharedPreferences>();
+
+		public virtual Context ApplicationContext
+		{
+			get { return Application.Context; }
+		}
+
+		public virtual Resources Resources
+		{
+			get { return Resources.System; }
+		}
+
+		public virtual ContentResolver ContentResolver
+		{
+			get { return ContentResolver.Instance; }
+		}
+
+		public virtual PackageManager PackageManager
+		{
+			get { return PackageManager.Instance; }
+		}
+
+		public virtual Java.Lang.Object GetSystemService(string name)
+		{
+			switch (name)
+			{
+				case ConnectivityService:
+					return connectivityManager;
+				case InputMethodService:
+					return new InputMethodManager();
+				default:
+					return null;
+			}
+		}
+
+		public virtual ISharedPreferences GetSharedPreferences(string name, FileCreationMode mode)
+		{
+			lock (sharedPreferences)
+			{
+				ISharedPreferences preferences;
+				if (!sharedPreferences.TryGetValue(name, out preferences))
+				{
+					preferences = new SharedPreferences();
+					sharedPreferences[name] = preferences;
+				}
+				return preferences;
+			}
+		}
+
+		// The host starts the activity the intent names, or keeps a request for another app.
+		public virtual void StartActivity(Intent intent)
+		{
+		}
+
+		public virtual void SendBroadcast(Intent intent)
+		{
+		}
+	}
+
+	public class ContextWrapper : Context
+	{
+		public Context BaseContext
+		{
+			get { return Application.Context; }
+		}
+	}
+
+	[Flags]
+	public enum ActivityFlags
+	{
+		ClearTop = 67108864,
+		NewTask = 268435456
+	}
+
+	public enum FileCreationMode
+	{
+		Private = 0
+	}
+
+	public class Intent : Java.Lang.Object, IParcelable
+	{
+		public const string ActionMain = "android.intent.action.MAIN";
+		public const string ActionGetContent = "android.intent.action.GET_CONTENT";
+		public const string ActionMediaMounted = "android.intent.action.MEDIA_MOUNTED";
+		public const string ActionChooser = "android.intent.action.CHOOSER";
+		public const string CategoryHome = "android.intent.category.HOME";
+		public const string ExtraIntent = "android.intent.extra.INTENT";
+		public const string ExtraTitle = "android.intent.extra.TITLE";
+
+		private Bundle extras;
+
+		public Intent()
+		{
+		}
+
+		public Intent(string action)
+		{
+			Action = action;
+		}
+
+		public Intent(string action, Android.Net.Uri uri)
+		{
+			Action = action;
+			Data = uri;
+		}
+
+		public Intent(Context packageContext, System.Type type)
+		{
+			ActivityType = type;
+		}
+
+		// The activity class named by Intent(Context, Type).
+		internal System.Type ActivityType { get; private set; }
+
+		public string Action { get; private set; }
+
+		public string Type { get; private set; }
+
+		public Android.Net.Uri Data { get; private set; }
+
+		public ActivityFlags Flags { get; private set; }
+
+		public ICollection<string> Categories { get; } = new List<string>();
+
+		public Bundle Extras
+		{
+			get { return extras; }
+		}
+
+		public static Intent CreateChooser(Intent target, string title)
+		{
+			return new Intent(ActionChooser).PutExtra(ExtraIntent, target).PutExtra(ExtraTitle, title);
+		}
+
+		public Intent SetAction(string action)
+		{
+			Action = action;
+			return this;
+		}
+
+		public Intent SetType(string type)
+		{
+			Type = type;
+			return this;
+		}
+
+		public Intent SetData(Android.Net.Uri data)
+		{
+			Data = data;
+			return this;
+		}
+
+		public Intent SetFlags(ActivityFlags flags)
+		{
+			Flags = flags;
+			return this;
+		}
+
+		public Intent AddCategory(string category)
+		{
+			Categories.Add(category);
+			return this;
+		}
+
+		public Intent PutExtra(string name, string value)
+		{
+			return PutValue(name, value);
+		}
+
+		public Intent PutExtra(string name, bool value)
+		{
+			return PutValue(name, value);
+		}
+
+		public Intent PutExtra(string name, IParcelable value)
+		{
+			return PutValue(name, value);
+		}
+
+		public bool GetBooleanExtra(string name, bool defaultValue)
+		{
+			return extras == null ? defaultValue : extras.GetBoolean(name, defaultValue);
+		}
+
+		public string GetStringExtra(string name)
+		{
+			return extras == null ? null : extras.GetString(name);
+		}
+
+		private Intent PutValue(string name, object value)
+		{
+			if (extras == null)
+			{
+				extras = new Bundle();
+			}
+			extras.Values[name] = value;
+			return this;
+		}
+	}
+
+	public enum DialogButtonType
+	{
+		Positive = -1,
+		Negative = -2,
+		Neutral = -3
+	}
+
+	public class DialogClickEventArgs : EventArgs
+	{
+		public DialogClickEventArgs(int which)
+		{
+			Which = which;
+		}
+
+		public int Which { get; }
+	}
+
+	public class ContentResolver : Java.Lang.Object
+	{
+		internal static readonly ContentResolver Instance = new ContentResolver();
+
+		internal ContentResolver()
+		{
+		}
+
+		// Pictures arrive as file URIs, which no content provider answers.
+		public Android.Database.ICursor Query(Android.Net.Uri uri, string[] projection, string selection, string[] selectionArgs, string sortOrder)
+		{
+			return null;
+		}
+	}
+
+	public interface ISharedPreferences
+	{
+		bool Contains(string key);
+
+		string GetString(string key, string defValue);
+
+		bool GetBoolean(string key, bool defValue);
+
+		int GetInt(string key, int defValue);
+
+		long GetLong(string key, long defValue);
+
+		ISharedPreferencesEditor Edit();
+	}
+
+	public interface ISharedPreferencesEditor
+	{
+		ISharedPreferencesEditor PutString(string key, string value);
+
+		ISharedPreferencesEditor PutBoolean(string key, bool value);
+
+		ISharedPreferencesEditor PutInt(string key, int value);
+
+		ISharedPreferencesEditor PutLong(string key, long value);
+
+		ISharedPreferencesEditor Remove(string key);
+
+		ISharedPreferencesEditor Clear();
+
+		bool Commit();
+
+		void Apply();
+	}
+
+	// Preferences kept in memory; the host keeps them in a file in the app's data folder.
+	internal class SharedPreferences : ISharedPreferences
+	{
+		internal readonly Dictionary<string, object> Values = new Dictionary<string, object>();
+
+		public bool Contains(string key)
+		{
+			lock (Values)
+			{
+				return Values.ContainsKey(key);
+			}
+		}
+
+		public string GetString(string key, string defValue)
+		{
+			return Get(key, defValue);
+		}
+
+		public bool GetBoolean(string key, bool defValue)
+		{
+			return Get(key, defValue);
+		}
+
+		public int GetInt(string key, int defValue)
+		{
+			return Get(key, defValue);
+		}
+
+		public long GetLong(string key, long defValue)
+		{
+			return Get(key, defValue);
+		}
+
+		public ISharedPreferencesEditor Edit()
+		{
+			return new Editor(this);
+		}
+
+		private T Get<T>(string key, T defValue)
+		{
+			lock (Values)
+			{
+				object value;
+				return Values.TryGetValue(key, out value) && value is T ? (T)value : defValue;
+			}
+		}
+
+		private class Editor : ISharedPreferencesEditor
+		{
+			private readonly SharedPreferences preferences;
+			private readonly Dictionary<string, object> changes = new Dictionary<string, object>();
+			private bool clear;
+
+			public Editor(SharedPreferences preferences)
+			{
+				this.preferences = preferences;
+			}
+
+			public ISharedPreferencesEditor PutString(string key, string value)
+			{
+				changes[key] = value;
+				return this;
+			}
+
+			public ISharedPreferencesEditor PutBoolean(string key, bool value)
+			{
+				changes[key] = value;
+				return this;
+			}
+
+			public ISharedPreferencesEditor PutInt(string key, int value)
+			{
+				changes[key] = value;
+				return this;
+			}
+
+			public ISharedPreferencesEditor PutLong(string key, long value)
+			{
+				changes[key] = value;
+				return this;
+			}
+
+			public ISharedPreferencesEditor Remove(string key)
+			{
+				changes[key] = null;
+				return this;
+			}
+
+			public ISharedPreferencesEditor Clear()
+			{
+				clear = true;
+				return this;
+			}
+
+			public bool Commit()
+			{
+				lock (preferences.Values)
+				{
+					if (clear)
+					{
+						preferences.Values.Clear();
+					}
+					foreach (var change in changes)
+					{
+						if (change.Value == null)
+						{
+							preferences.Values.Remove(change.Key);
+						}
+						else
+						{
+							preferences.Values[change.Key] = change.Value;
+						}
+					}
+				}
+				return true;
+			}
+
+			public void Apply()
+			{
+				Commit();
+			}
+		}
+	}
+}
+
+namespace Android.Content.PM
+{
+	public enum ScreenOrientation
+	{
+		Unspecified = -1,
+		Landscape = 0,
+		Portrait = 1
+	}
+
+	[Flags]
+	public enum PackageInfoFlags
+	{
+		MatchDefaultOnly = 65536
+	}
+
+	public class ResolveInfo : Java.Lang.Object
+	{
+	}
+
+	public class PackageManager : Java.Lang.Object
+	{
+		internal static readonly PackageManager Instance = new PackageManager();
+
+		internal PackageManager()
+		{
+		}
+
+		// The device has a camera and a gallery: the host answers their requests with a file.
+		public IList<ResolveInfo> QueryIntentActivities(Intent intent, PackageInfoFlags flags)
+		{
+			var activities = new List<ResolveInfo>();
+			if (intent.Action == Android.Provider.MediaStore.ActionImageCapture || intent.Action == Intent.ActionGetContent)
+			{
+				activities.Add(new ResolveInfo());
+			}
+			return activities;
+		}
+	}
+}
+
+namespace Android.Content.Res
+{
+	public class Resources : Java.Lang.Object
+	{
+		public static readonly Resources System = new Resources();
+
+		internal Resources()
+		{
+		}
+
+		public Android.Util.DisplayMetrics DisplayMetrics { get; } = new Android.Util.DisplayMetrics { WidthPixels = 720, HeightPixels = 1280 };
+
+		// Colours and drawables come from the app's resource files through the host; until then plain values.
+		public Color GetColor(int id)
+		{
+			return new Color();
+		}
+
+		public Android.Graphics.Drawables.Drawable GetDrawable(int id)
+		{
+			return new Android.Graphics.Drawables.Drawable();
+		}
+	}
+}
+
+namespace Android.OS
+{
+	public interface IParcelable
+	{
+	}
+
+	public interface IBinder
+	{
+	}
+
+	public class Bundle : Java.Lang.Object, IParcelable
+	{
+		internal readonly Dictionary<string, object> Values = new Dictionary<string, object>();
+
+		public bool GetBoolean(string key)
+		{
+			return GetBoolean(key, false);
+		}
+
+		public bool GetBoolean(string key, bool defaultValue)
+		{
+			object value;
+			return Values.TryGetValue(key, out value) && value is bool ? (bool)value : defaultValue;
+		}
+
+		public string GetString(string key)
+		{
+			object value;
+			return Values.TryGetValue(key, out value) ? value as string : null;
+		}
+
+		public void PutBoolean(string key, bool value)
+		{
+			Values[key] = value;
+		}
+
+		public void PutString(string key, string value)
+		{
+			Values[key] = value;
+		}
+	}
+
+	public class Message : Java.Lang.Object
+	{
+	}
+
+	public static class Environment
+	{
+		public const string DirectoryPictures = "Pictures";
+
+		// The device's external storage; the host places it in the app's data folder.
+		internal static string StorageRoot = Path.Combine(Path.GetTempPath(), "Mono.Android", "sdcard");
+
+		public static Java.IO.File ExternalStorageDirectory
+		{
+			get { return new Java.IO.File(StorageRoot); }
+		}
+
+		public static Java.IO.File GetExternalStoragePublicDirectory(string type)
+		{
+			return new Java.IO.File(ExternalStorageDirectory, type);
+		}
+	}
+}
+
+namespace Android.Net
+{
+	public class Uri : Java.Lang.Object, IParcelable
+	{
+		private readonly string uriString;
+
+		private Uri(string uriString)
+		{
+			this.uriString = uriString;
+		}
+
+		public string Path
+		{
+			get
+			{
+				System.Uri uri;
+				return System.Uri.TryCreate(uriString, UriKind.Absolute, out uri) ? uri.LocalPath : uriString;
+			}
+		}
+
+		public static Uri FromFile(Java.IO.File file)
+		{
+			return new Uri(new System.Uri(file.AbsolutePath).AbsoluteUri);
+		}
+
+		public static Uri Parse(string uriString)
+		{
+			return new Uri(uriString);
+		}
+
+		public override string ToString()
+		{
+			return uriString;
+		}
+	}
+
+	public enum ConnectivityType
+	{
+		Mobile = 0,
+		Wifi = 1
+	}
+
+	public class NetworkInfo : Java.Lang.Object
+	{
+		internal NetworkInfo(ConnectivityType type)
+		{
+			Type = type;
+		}
+
+		public ConnectivityType Type { get; }
+	}
+
+	public class ConnectivityManager : Java.Lang.Object
+	{
+		internal ConnectivityManager()
+		{
+		}
+
+		// Wi-Fi by default; null when there is no network.
+		public NetworkInfo ActiveNetworkInfo { get; internal set; } = new NetworkInfo(ConnectivityType.Wifi);
+	}
+}
+
+namespace Android.Database
+{
+	public interface ICursor : IDisposable
+	{
+		bool MoveToFirst();
+
+		int GetColumnIndex(string columnName);
+
+		string GetString(int columnIndex);
+
+		void Close();
+	}
+}
+
+namespace Android.Provider
+{
+	public static class MediaStore
+	{
+		public const string ActionImageCapture = "android.media.action.IMAGE_CAPTURE";
+		public const string ExtraOutput = "output";
+
+		public static class Images
+		{
+			public static class Media
+			{
+				public static Bitmap GetBitmap(Android.Content.ContentResolver cr, Android.Net.Uri url)
+				{
+					return BitmapFactory.DecodeFile(url.Path);
+				}
+			}
+		}
+	}
+}
+
+namespace Android.Media
+{
+	public class ExifInterface : Java.Lang.Object
+	{
+		public const string TagOrientation = "Orientation";
+
+		public ExifInterface(string filename)
+		{
+		}
+
+		// Bitmaps are not processed, so no EXIF tags are read.
+		public string GetAttribute(string tag)
+		{
+			return null;
+		}
+	}
+}
+
+namespace Android.Util
+{
+	public interface IAttributeSet
+	{
+	}
+
+	public class DisplayMetrics : Java.Lang.Object
+	{
+		public int WidthPixels { get; set; }
+
+		public int HeightPixels { get; set; }
+	}
+}
+
+// Namespaces the app only imports: a namespace without a type does not reach the referencing assembly.
+namespace Android.Preferences { internal static class Marker { } }
+
+namespace Android.Print { internal static class Marker { } }

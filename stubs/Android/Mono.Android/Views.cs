@@ -1,0 +1,334 @@
+// Stand-in for Xamarin.Android's Mono.Android assembly (Android API and Support.V4): views, menus, inflaters,
+// animations and the input method manager (namespaces Android.Views, Android.Views.Animations,
+// Android.Views.InputMethods). A view keeps its state and event handlers; the host inflates layout files.
+using System;
+using System.Collections.Generic;
+using Android.Content;
+using Android.Graphics;
+using Android.Graphics.Drawables;
+using Android.OS;
+using Android.Util;
+using Android.Views.Animations;
+
+namespace Android.Views
+{
+	public enum ViewStates
+	{
+		Visible = 0,
+		Invisible = 4,
+		Gone = 8
+	}
+
+	public enum Keycode
+	{
+		Back = 4
+	}
+
+	[Flags]
+	public enum GravityFlags
+	{
+		Right = 5,
+		CenterVertical = 16
+	}
+
+	[Flags]
+	public enum SoftInput
+	{
+		AdjustPan = 32
+	}
+
+	public class KeyEvent : Java.Lang.Object
+	{
+	}
+
+	public class View : Java.Lang.Object
+	{
+		private float x;
+
+		public View(Context context, IAttributeSet attrs = null, int defStyleAttr = 0)
+		{
+			Context = context;
+		}
+
+		public Context Context { get; }
+
+		public int Id { get; set; } = -1;
+
+		public Java.Lang.Object Tag { get; set; }
+
+		public ViewStates Visibility { get; set; }
+
+		public bool Enabled { get; set; } = true;
+
+		public bool Clickable { get; set; }
+
+		public ViewGroup.LayoutParams LayoutParameters { get; set; }
+
+		public int Width { get; internal set; }
+
+		public int Height { get; internal set; }
+
+		public IBinder WindowToken
+		{
+			get { return null; }
+		}
+
+		public Animation Animation { get; set; }
+
+		public Drawable Background { get; private set; }
+
+		internal Color? BackgroundColor { get; private set; }
+
+		public event EventHandler Click;
+
+		public event EventHandler<FocusChangeEventArgs> FocusChange;
+
+		public View FindViewById(int id)
+		{
+			return FindViewTraversal(id);
+		}
+
+		public T FindViewById<T>(int id) where T : View
+		{
+			return (T)FindViewById(id);
+		}
+
+		internal virtual View FindViewTraversal(int id)
+		{
+			return Id == id ? this : null;
+		}
+
+		public float GetX()
+		{
+			return x;
+		}
+
+		public void SetX(float x)
+		{
+			this.x = x;
+		}
+
+		public bool RequestFocus()
+		{
+			FocusChange?.Invoke(this, new FocusChangeEventArgs(true));
+			return true;
+		}
+
+		public void SetBackgroundColor(Color color)
+		{
+			BackgroundColor = color;
+		}
+
+		public void SetBackgroundDrawable(Drawable d)
+		{
+			Background = d;
+		}
+
+		public void SetPadding(int left, int top, int right, int bottom)
+		{
+		}
+
+		public virtual bool PerformClick()
+		{
+			if (Click == null)
+			{
+				return false;
+			}
+			Click(this, EventArgs.Empty);
+			return true;
+		}
+
+		public class FocusChangeEventArgs : EventArgs
+		{
+			public FocusChangeEventArgs(bool hasFocus)
+			{
+				HasFocus = hasFocus;
+			}
+
+			public bool HasFocus { get; }
+		}
+	}
+
+	public abstract class ViewGroup : View
+	{
+		private readonly List<View> children = new List<View>();
+
+		protected ViewGroup(Context context, IAttributeSet attrs = null, int defStyleAttr = 0)
+			: base(context, attrs, defStyleAttr)
+		{
+		}
+
+		public int ChildCount
+		{
+			get { return children.Count; }
+		}
+
+		public View GetChildAt(int index)
+		{
+			return index >= 0 && index < children.Count ? children[index] : null;
+		}
+
+		public virtual void AddView(View child)
+		{
+			children.Add(child);
+		}
+
+		public virtual void RemoveAllViews()
+		{
+			children.Clear();
+		}
+
+		internal override View FindViewTraversal(int id)
+		{
+			if (Id == id)
+			{
+				return this;
+			}
+			foreach (var child in children)
+			{
+				var view = child.FindViewTraversal(id);
+				if (view != null)
+				{
+					return view;
+				}
+			}
+			return null;
+		}
+
+		public class LayoutParams : Java.Lang.Object
+		{
+			public const int MatchParent = -1;
+			public const int WrapContent = -2;
+
+			public LayoutParams(int width, int height)
+			{
+				Width = width;
+				Height = height;
+			}
+
+			public int Width { get; set; }
+
+			public int Height { get; set; }
+		}
+	}
+
+	public class LayoutInflater : Java.Lang.Object
+	{
+		private LayoutInflater(Context context)
+		{
+			Context = context;
+		}
+
+		public Context Context { get; }
+
+		public static LayoutInflater From(Context context)
+		{
+			return new LayoutInflater(context);
+		}
+
+		public View Inflate(int resource, ViewGroup root)
+		{
+			return Inflate(resource, root, root != null);
+		}
+
+		// The host builds the views of the layout file; until then there is no view tree.
+		public View Inflate(int resource, ViewGroup root, bool attachToRoot)
+		{
+			return null;
+		}
+	}
+
+	public interface IMenu
+	{
+		IMenuItem FindItem(int id);
+	}
+
+	public interface IMenuItem
+	{
+		int ItemId { get; }
+
+		IMenuItem SetTitle(string title);
+
+		IMenuItem SetVisible(bool visible);
+	}
+
+	public class MenuInflater : Java.Lang.Object
+	{
+		internal MenuInflater(Context context)
+		{
+		}
+
+		// The host adds the items of the menu file.
+		public void Inflate(int menuRes, IMenu menu)
+		{
+		}
+	}
+}
+
+namespace Android.Views.Animations
+{
+	public abstract class Animation : Java.Lang.Object
+	{
+		public long Duration { get; set; }
+
+		public bool FillEnabled { get; set; }
+
+		public bool FillAfter { get; set; }
+	}
+
+	public class AnimationSet : Animation
+	{
+		private readonly List<Animation> animations = new List<Animation>();
+
+		public AnimationSet(bool shareInterpolator)
+		{
+		}
+
+		public void AddAnimation(Animation a)
+		{
+			animations.Add(a);
+		}
+	}
+
+	public class TranslateAnimation : Animation
+	{
+		public TranslateAnimation(float fromXDelta, float toXDelta, float fromYDelta, float toYDelta)
+		{
+		}
+	}
+
+	public class AlphaAnimation : Animation
+	{
+		public AlphaAnimation(float fromAlpha, float toAlpha)
+		{
+		}
+	}
+}
+
+namespace Android.Views.InputMethods
+{
+	[Flags]
+	public enum HideSoftInputFlags
+	{
+		None = 0,
+		ImplicitOnly = 1,
+		NotAlways = 2
+	}
+
+	public enum ImeAction
+	{
+		Done = 6
+	}
+
+	public class InputMethodManager : Java.Lang.Object
+	{
+		internal InputMethodManager()
+		{
+		}
+
+		public bool HideSoftInputFromWindow(IBinder windowToken, HideSoftInputFlags flags)
+		{
+			return false;
+		}
+	}
+}
