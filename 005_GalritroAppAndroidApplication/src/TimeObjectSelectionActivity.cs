@@ -1,0 +1,264 @@
+using System;
+using System.Collections.Generic;
+using Android.App;
+using Android.Content;
+using Android.Content.PM;
+using Android.OS;
+using Android.Views;
+using Android.Widget;
+using Galritro.App.Shared.Model;
+using Galritro.App.Shared.Presentation;
+
+namespace Galritro.App.AndroidApplication
+{
+	/// <summary>
+	/// The choice of what a registration is for: a customer, project and object (through ListItemSelectionFragment),
+	/// or illness, time off or special leave.
+	/// </summary>
+	[Activity(Label = "", ScreenOrientation = ScreenOrientation.Portrait)]
+	public class TimeObjectSelectionActivity : BaseFragmentActivity, ITimeObjectSelectionPresenter
+	{
+		#region Properties
+
+		public TimeObjectSelectionPresenter TimeObjectSelectionPresenter { get; private set; }
+
+		public Func<Type, InspectionEntity, string, IEnumerable<InspectionEntity>> DataRetrievalDelegate
+		{
+			get { return new Func<Type, InspectionEntity, string, IEnumerable<InspectionEntity>>(TimeObjectSelectionPresenter.GetInspectionEntityTypeValues); }
+		}
+
+		public Type InspectionEntityType { get; set; }
+
+		public InspectionEntity ParentItem { get; set; }
+
+		public InspectionObject SelectedObject { get; set; }
+
+		public Project SelectedProject { get; set; }
+
+		public Customer SelectedCustomer { get; set; }
+
+		private ListView lvTimeObjectSelection;
+
+		private InspectionEntityListItemAdapter adapter;
+
+		private Button btnIllness, btnSpecialLeave, btnTimeoff;
+
+		private bool attachEnabled;
+
+		#endregion
+
+		#region User Interface
+
+		protected override void OnCreate(Bundle bundle)
+		{
+			base.OnCreate(bundle);
+			SetContentView(Resource.Layout.TimeObjectSelection);
+			ActionBar.SetDisplayHomeAsUpEnabled(true);
+
+			lvTimeObjectSelection = FindViewById<ListView>(Resource.Id.lvTimeObjectSelection);
+			btnIllness = FindViewById<Button>(Resource.Id.btnIllnessTimeObjectSelection);
+			btnSpecialLeave = FindViewById<Button>(Resource.Id.btnSpecialLeaveTimeObjectSelection);
+			btnTimeoff = FindViewById<Button>(Resource.Id.btnTimeoffTimeObjectSelection);
+
+			lvTimeObjectSelection.ItemClick += HandleItemClick;
+			btnIllness.Click += (sender, e) => TimeObjectSelectionPresenter.OnIllnessSelected();
+			btnSpecialLeave.Click += (sender, e) => TimeObjectSelectionPresenter.OnSpecialLeaveSelected();
+			btnTimeoff.Click += (sender, e) => TimeObjectSelectionPresenter.OnTimeOffSelected();
+
+			TimeObjectSelectionPresenter = new TimeObjectSelectionPresenter(this);
+			TimeObjectSelectionPresenter.Initialize();
+		}
+
+		private void HandleItemClick(object sender, AdapterView.ItemClickEventArgs e)
+		{
+			if (e.Position >= 0 && e.Position < adapter.Count)
+			{
+				TimeObjectSelectionPresenter.OnInspectionEntityListItemSelected(adapter[e.Position]);
+			}
+		}
+
+		private void HandleAttachClick()
+		{
+			// The registration gets the chosen object before the choice is stored.
+			TimeObjectSelectionPresenter.RefreshRegistrationObject(SelectedObject);
+			TimeObjectSelectionPresenter.SaveCurrentInspectionEntitySelection();
+		}
+
+		public override void OnBackPressed()
+		{
+			// Back closes an open selection list first.
+			if (FragmentManager.BackStackEntryCount > 0)
+			{
+				ToFragment = false;
+				InvalidateOptionsMenu();
+			}
+
+			base.OnBackPressed();
+		}
+
+		public override bool OnCreateOptionsMenu(IMenu menu)
+		{
+			MenuInflater.Inflate(Resource.Menu.Items, menu);
+
+			var item = menu.FindItem(Resource.Id.Menu_Status_ButtonItem);
+			item.SetTitle("Verder");
+			item.SetVisible(attachEnabled && !ToFragment);
+
+			return true;
+		}
+
+		public override bool OnOptionsItemSelected(IMenuItem item)
+		{
+			switch (item.ItemId)
+			{
+				case global::Android.Resource.Id.Home:
+					OnBackPressed();
+					return true;
+				case Resource.Id.Menu_Status_ButtonItem:
+					HandleAttachClick();
+					return true;
+				default:
+					return base.OnOptionsItemSelected(item);
+			}
+		}
+
+		#endregion
+
+		#region ITimeObjectSelectionPresenter
+
+		public void ShowInspectionEntityListItems(List<InspectionEntityListItem> inspectionEntityList)
+		{
+			adapter = new InspectionEntityListItemAdapter(this, inspectionEntityList);
+			lvTimeObjectSelection.Adapter = adapter;
+		}
+
+		public void NavigateToInspectionEntityList(Type inspectionEntityType, string title, bool enableAddButton, bool enableEditButton, bool addEmptyItem, string emptyItemTitle = null, InspectionEntity parent = null)
+		{
+			InspectionEntityType = inspectionEntityType;
+			ParentItem = parent;
+
+			ShowSelectionFragment(new ListItemSelectionFragment(inspectionEntityType, title, enableAddButton, enableEditButton, addEmptyItem, emptyItemTitle, parent));
+		}
+
+		public void NavigateBackToTimeObjectSelection()
+		{
+			// The selection fragment removes itself.
+		}
+
+		public void NavigateToIndirectHoursSelection(List<RegistrationType> specialLeaveTypes)
+		{
+			ShowSelectionFragment(new SpecialLeaveSelectionFragment(specialLeaveTypes));
+		}
+
+		public void NavigateToAdvancedTimeRegistration()
+		{
+			StartActivity(new Intent(this, typeof(AdvancedTimeRegistrationActivity)));
+		}
+
+		public void EnableDisableAttachButton(bool enabled)
+		{
+			attachEnabled = enabled;
+			InvalidateOptionsMenu();
+		}
+
+		public void EnableDisableSpecialLeaves(bool enabled)
+		{
+			btnIllness.Enabled = enabled;
+			btnSpecialLeave.Enabled = enabled;
+			btnTimeoff.Enabled = enabled;
+		}
+
+		#endregion
+
+		private void ShowSelectionFragment(Fragment fragment)
+		{
+			ToFragment = true;
+			InvalidateOptionsMenu();
+
+			var transaction = FragmentManager.BeginTransaction();
+			transaction.SetCustomAnimations(global::Android.Resource.Animator.FadeIn, global::Android.Resource.Animator.FadeOut);
+			transaction.Add(Resource.Id.fragment_container_timeobject_selection, fragment);
+			transaction.AddToBackStack(null);
+			transaction.Commit();
+		}
+
+		#region Nested Classes
+
+		/// <summary>
+		/// The list of special leave types; picking one makes it the type of the registration.
+		/// </summary>
+		class SpecialLeaveSelectionFragment : Fragment
+		{
+			List<RegistrationType> specialLeaveTypes;
+
+			public SpecialLeaveSelectionFragment(List<RegistrationType> specialLeaveTypes)
+			{
+				this.specialLeaveTypes = specialLeaveTypes;
+			}
+
+			public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
+			{
+				var view = inflater.Inflate(Resource.Layout.SelectInpectionObject, container, false);
+				var listView = view.FindViewById<ListView>(Resource.Id.SelectInspectionObject_ListView);
+
+				listView.Adapter = new RegistrationTypeAdapter(Activity, specialLeaveTypes);
+				listView.ItemClick += HandleItemClick;
+				return view;
+			}
+
+			void HandleItemClick(object sender, AdapterView.ItemClickEventArgs e)
+			{
+				if (e.Position >= 0 && e.Position < specialLeaveTypes.Count)
+				{
+					var activity = (TimeObjectSelectionActivity)Activity;
+					activity.ToFragment = false;
+					activity.InvalidateOptionsMenu();
+
+					var transaction = FragmentManager.BeginTransaction();
+					transaction.SetCustomAnimations(global::Android.Resource.Animator.FadeIn, global::Android.Resource.Animator.FadeOut);
+					transaction.Remove(this);
+					FragmentManager.PopBackStack();
+					transaction.Commit();
+
+					activity.TimeObjectSelectionPresenter.OnSpecialLeaveSelected(specialLeaveTypes[e.Position]);
+				}
+			}
+		}
+
+		class RegistrationTypeAdapter : BaseAdapter<RegistrationType>
+		{
+			global::Android.App.Activity context;
+			List<RegistrationType> registrationTypes;
+
+			public RegistrationTypeAdapter(global::Android.App.Activity context, List<RegistrationType> registrationTypes)
+			{
+				this.context = context;
+				this.registrationTypes = registrationTypes;
+			}
+
+			public override RegistrationType this[int position]
+			{
+				get { return registrationTypes[position]; }
+			}
+
+			public override int Count
+			{
+				get { return registrationTypes.Count; }
+			}
+
+			public override long GetItemId(int position)
+			{
+				return position;
+			}
+
+			public override View GetView(int position, View convertView, ViewGroup parent)
+			{
+				var view = convertView ?? context.LayoutInflater.Inflate(Resource.Layout.ActivityFragment_ListItem, parent, false);
+				view.FindViewById<TextView>(Resource.Id.ActivityFragment_ListItem_Text).Text = registrationTypes[position].Name;
+				return view;
+			}
+		}
+
+		#endregion
+	}
+}
