@@ -1,7 +1,7 @@
 // Stand-in for Xamarin.Android's Mono.Android assembly and the Support.V4 library: activities, fragments,
 // dialogs and the framework resource ids (namespaces Android.App, Android.Support.V4.App,
-// Android.Support.V4.Widget, Android). Plain state only; the host (starting activities, inflating layouts,
-// the UI thread, recording dialogs) builds on the members marked for it.
+// Android.Support.V4.Widget, Android). The host (Host.cs: starting activities, the UI thread, recording
+// dialogs; AppResources.cs: layouts) does the work behind the members marked for it.
 using System;
 using System.Collections.Generic;
 using Android.Content;
@@ -62,10 +62,16 @@ namespace Android.App
 			get { return new MenuInflater(this); }
 		}
 
-		public bool IsFinishing { get; private set; }
+		public bool IsFinishing { get; internal set; }
 
 		// The view tree set by SetContentView.
 		internal View ContentView { get; set; }
+
+		// Host state: lifecycle state (Host.Created/Started/Resumed), the activity that started it for a result, the options menu.
+		internal int State;
+		internal Activity Starter;
+		internal int RequestCode = -1;
+		internal IMenu OptionsMenu;
 
 		protected internal virtual void OnCreate(Bundle savedInstanceState)
 		{
@@ -143,6 +149,7 @@ namespace Android.App
 		// The host builds the options menu again.
 		public virtual void InvalidateOptionsMenu()
 		{
+			OptionsMenu = null;
 		}
 
 		public virtual void SetContentView(int layoutResID)
@@ -160,21 +167,23 @@ namespace Android.App
 			return (T)FindViewById(id);
 		}
 
-		// The host posts the action to its UI thread.
+		// Runs at once on the UI thread; from another thread it is posted to the UI thread.
 		public void RunOnUiThread(Action action)
 		{
-			action();
+			Host.RunOnUiThread(action);
 		}
 
 		// The host starts the activity the intent names and delivers its result through OnActivityResult.
 		public virtual void StartActivityForResult(Intent intent, int requestCode)
 		{
+			Host.StartActivity(this, intent, requestCode);
 		}
 
 		// The host ends the activity and resumes the one below it.
 		public virtual void Finish()
 		{
 			IsFinishing = true;
+			Host.Finish(this);
 		}
 	}
 
@@ -213,6 +222,8 @@ namespace Android.App
 		public bool RetainInstance { get; set; }
 
 		internal bool HasOptionsMenu { get; private set; }
+
+		internal bool Created;
 
 		public FragmentManager FragmentManager
 		{
@@ -321,6 +332,11 @@ namespace Android.App
 		public int BackStackEntryCount
 		{
 			get { return backStack.Count; }
+		}
+
+		internal IEnumerable<Fragment> Added
+		{
+			get { return added.ToArray(); }
 		}
 
 		public FragmentTransaction BeginTransaction()
@@ -438,6 +454,7 @@ namespace Android.App
 			fragment.Tag = tag;
 			fragment.IsAdded = true;
 			added.Add(fragment);
+			Host.Attach(fragment);
 			return true;
 		}
 
@@ -448,6 +465,7 @@ namespace Android.App
 				return false;
 			}
 			fragment.IsAdded = false;
+			Host.Detach(fragment);
 			return true;
 		}
 	}
@@ -551,6 +569,9 @@ namespace Android.App
 
 		public bool IsShowing { get; private set; }
 
+		// The views of a dialog fragment's dialog.
+		internal View ContentView { get; set; }
+
 		internal string Title { get; private set; }
 
 		internal bool Cancelable { get; private set; } = true;
@@ -580,16 +601,19 @@ namespace Android.App
 		public virtual void Show()
 		{
 			IsShowing = true;
+			Host.Show(this);
 		}
 
 		public virtual void Hide()
 		{
 			IsShowing = false;
+			Host.Hide(this);
 		}
 
 		public virtual void Dismiss()
 		{
 			IsShowing = false;
+			Host.Hide(this);
 		}
 	}
 

@@ -1,10 +1,12 @@
 // Stand-in for Xamarin.Android's Mono.Android assembly (Android API and Support.V4): contexts, intents, bundles,
 // preferences, resources, storage, network state and media (namespaces Android.Content(.PM, .Res), Android.OS,
 // Android.Net, Android.Database, Android.Provider, Android.Media, Android.Util, Android.Preferences, Android.Print).
-// Plain state only; the host behaviour (starting activities, resource files) is added by the host.
+// The host (Host.cs, AppResources.cs) starts activities, keeps the preferences files and the network state, and
+// reads the app's resource files.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Xml.Linq;
 using Android.App;
 using Android.Content.PM;
 using Android.Content.Res;
@@ -19,8 +21,8 @@ namespace Android.Content
 		public const string ConnectivityService = "connectivity";
 		public const string InputMethodService = "input_method";
 
-		private static readonly Android.Net.ConnectivityManager connectivityManager = new Android.Net.ConnectivityManager();
-		private static readonly Dictionary<string, ISharedPreferences> sharedPreferences = new Dictionary<string, ISharedPreferences>();
+		internal static readonly Android.Net.ConnectivityManager Connectivity = new Android.Net.ConnectivityManager();
+		internal static readonly Dictionary<string, ISharedPreferences> OpenPreferences = new Dictionary<string, ISharedPreferences>();
 
 		public virtual Context ApplicationContext
 		{
@@ -47,7 +49,7 @@ namespace Android.Content
 			switch (name)
 			{
 				case ConnectivityService:
-					return connectivityManager;
+					return Connectivity;
 				case InputMethodService:
 					return new InputMethodManager();
 				default:
@@ -57,13 +59,13 @@ namespace Android.Content
 
 		public virtual ISharedPreferences GetSharedPreferences(string name, FileCreationMode mode)
 		{
-			lock (sharedPreferences)
+			lock (OpenPreferences)
 			{
 				ISharedPreferences preferences;
-				if (!sharedPreferences.TryGetValue(name, out preferences))
+				if (!OpenPreferences.TryGetValue(name, out preferences))
 				{
-					preferences = new SharedPreferences();
-					sharedPreferences[name] = preferences;
+					preferences = new SharedPreferences(Host.PreferencesFile(name));
+					OpenPreferences[name] = preferences;
 				}
 				return preferences;
 			}
@@ -72,6 +74,7 @@ namespace Android.Content
 		// The host starts the activity the intent names, or keeps a request for another app.
 		public virtual void StartActivity(Intent intent)
 		{
+			Host.StartActivity(this, intent, -1);
 		}
 
 		public virtual void SendBroadcast(Intent intent)
@@ -286,10 +289,49 @@ namespace Android.Content
 		void Apply();
 	}
 
-	// Preferences kept in memory; the host keeps them in a file in the app's data folder.
+	// Preferences kept in a file in the app's data folder (shared_prefs/<name>.xml, as Android writes it), or in memory
+	// when the host has no data folder.
 	internal class SharedPreferences : ISharedPreferences
 	{
 		internal readonly Dictionary<string, object> Values = new Dictionary<string, object>();
+		private readonly string file;
+
+		public SharedPreferences(string file)
+		{
+			this.file = file;
+			if (file == null || !File.Exists(file))
+			{
+				return;
+			}
+			foreach (var element in XDocument.Load(file).Root.Elements())
+			{
+				string value = (string)element.Attribute("value");
+				switch (element.Name.LocalName)
+				{
+					case "string": Values[(string)element.Attribute("name")] = element.Value; break;
+					case "boolean": Values[(string)element.Attribute("name")] = bool.Parse(value); break;
+					case "int": Values[(string)element.Attribute("name")] = int.Parse(value); break;
+					case "long": Values[(string)element.Attribute("name")] = long.Parse(value); break;
+				}
+			}
+		}
+
+		private void Save()
+		{
+			if (file == null)
+			{
+				return;
+			}
+			var map = new XElement("map");
+			foreach (var pair in Values)
+			{
+				var name = new XAttribute("name", pair.Key);
+				string type = pair.Value is string ? "string" : pair.Value is bool ? "boolean" : pair.Value is int ? "int" : "long";
+				map.Add(pair.Value is string ? new XElement(type, name, pair.Value) : new XElement(type, name, new XAttribute("value", pair.Value.ToString().ToLowerInvariant())));
+			}
+			Directory.CreateDirectory(Path.GetDirectoryName(file));
+			map.Save(file);
+		}
 
 		public bool Contains(string key)
 		{
@@ -399,6 +441,7 @@ namespace Android.Content
 							preferences.Values[change.Key] = change.Value;
 						}
 					}
+					preferences.Save();
 				}
 				return true;
 			}
@@ -463,10 +506,10 @@ namespace Android.Content.Res
 
 		public Android.Util.DisplayMetrics DisplayMetrics { get; } = new Android.Util.DisplayMetrics { WidthPixels = 720, HeightPixels = 1280 };
 
-		// Colours and drawables come from the app's resource files through the host; until then plain values.
+		// Colours come from the app's resource files; drawables are blank placeholders.
 		public Color GetColor(int id)
 		{
-			return new Color();
+			return AppResources.GetColor(id);
 		}
 
 		public Android.Graphics.Drawables.Drawable GetDrawable(int id)
@@ -526,7 +569,7 @@ namespace Android.OS
 	{
 		public const string DirectoryPictures = "Pictures";
 
-		// The device's external storage; the host places it in the app's data folder.
+		// The device's external storage; the host places it in its data folder.
 		internal static string StorageRoot = Path.Combine(Path.GetTempPath(), "Mono.Android", "sdcard");
 
 		public static Java.IO.File ExternalStorageDirectory

@@ -1,9 +1,11 @@
 // Stand-in for Xamarin.Android's Mono.Android assembly (Android API and Support.V4): views, menus, inflaters,
 // animations and the input method manager (namespaces Android.Views, Android.Views.Animations,
-// Android.Views.InputMethods). A view keeps its state and event handlers; the host inflates layout files.
+// Android.Views.InputMethods). A view keeps its state and event handlers; layout and menu files are read by
+// AppResources.cs.
 using System;
 using System.Collections.Generic;
 using Android.Content;
+using Android.Content.Res;
 using Android.Graphics;
 using Android.Graphics.Drawables;
 using Android.OS;
@@ -178,6 +180,11 @@ namespace Android.Views
 			children.Clear();
 		}
 
+		internal void RemoveView(View child)
+		{
+			children.Remove(child);
+		}
+
 		internal override View FindViewTraversal(int id)
 		{
 			if (Id == id)
@@ -231,10 +238,16 @@ namespace Android.Views
 			return Inflate(resource, root, root != null);
 		}
 
-		// The host builds the views of the layout file; until then there is no view tree.
+		// Builds the views of the layout file; attached to the root, the root is returned.
 		public View Inflate(int resource, ViewGroup root, bool attachToRoot)
 		{
-			return null;
+			View view = AppResources.Inflate(Context, resource);
+			if (root == null || !attachToRoot)
+			{
+				return view;
+			}
+			root.AddView(view);
+			return root;
 		}
 	}
 
@@ -258,9 +271,42 @@ namespace Android.Views
 		{
 		}
 
-		// The host adds the items of the menu file.
+		// Adds the items of the menu file.
 		public void Inflate(int menuRes, IMenu menu)
 		{
+			AppResources.InflateMenu(menuRes, (MenuBuilder)menu);
+		}
+	}
+
+	// The options menu the host builds for an activity.
+	internal class MenuBuilder : IMenu
+	{
+		internal readonly List<MenuItemImpl> Items = new List<MenuItemImpl>();
+
+		public IMenuItem FindItem(int id)
+		{
+			return Items.Find(i => i.ItemId == id);
+		}
+	}
+
+	internal class MenuItemImpl : IMenuItem
+	{
+		public int ItemId { get; set; }
+
+		internal string Title { get; set; }
+
+		internal bool Visible { get; set; } = true;
+
+		public IMenuItem SetTitle(string title)
+		{
+			Title = title;
+			return this;
+		}
+
+		public IMenuItem SetVisible(bool visible)
+		{
+			Visible = visible;
+			return this;
 		}
 	}
 }

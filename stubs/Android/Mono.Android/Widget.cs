@@ -48,9 +48,12 @@ namespace Android.Widget
 			return true;
 		}
 
-		// The list views read the adapter again when they are shown.
+		internal int Version;
+
+		// The list views bind their rows again.
 		public void NotifyDataSetChanged()
 		{
+			Version++;
 		}
 	}
 
@@ -202,6 +205,14 @@ namespace Android.Widget
 			this.listener = listener;
 		}
 
+		// A tap toggles the button, then raises Click.
+		public override bool PerformClick()
+		{
+			Checked = !Checked;
+			base.PerformClick();
+			return true;
+		}
+
 		public interface IOnCheckedChangeListener
 		{
 			void OnCheckedChanged(CompoundButton buttonView, bool isChecked);
@@ -288,6 +299,10 @@ namespace Android.Widget
 		{
 		}
 
+		// The adapter (and its version) the host bound the rows (the children) from.
+		internal IAdapter BoundAdapter;
+		internal int BoundVersion;
+
 		public event EventHandler<ItemClickEventArgs> ItemClick;
 
 		public virtual bool PerformItemClick(View view, int position, long id)
@@ -354,6 +369,33 @@ namespace Android.Widget
 		public void SetSelection(int position)
 		{
 			SelectedItemPosition = position;
+		}
+	}
+
+	public enum ToastLength
+	{
+		Short = 0,
+		Long = 1
+	}
+
+	// Shown toasts are recorded by the host until the next screen is read.
+	public class Toast : Java.Lang.Object
+	{
+		private readonly string text;
+
+		private Toast(string text)
+		{
+			this.text = text;
+		}
+
+		public static Toast MakeText(Context context, string text, ToastLength duration)
+		{
+			return new Toast(text);
+		}
+
+		public void Show()
+		{
+			Android.App.Host.Toast(text);
 		}
 	}
 
