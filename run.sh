@@ -16,7 +16,7 @@ dotnet run --no-build --project stubs/GalritroService -- --port "$PORT" --certfi
 SERVICE=$!
 trap 'kill $SERVICE 2>/dev/null' EXIT
 for i in $(seq 100); do
-	(exec 3<>/dev/tcp/127.0.0.1/"$PORT") 2>/dev/null && break
+	(exec 3<>/dev/tcp/localhost/"$PORT") 2>/dev/null && break
 	kill -0 $SERVICE 2>/dev/null || { cat "$LOG"; exit 1; }
 	sleep 0.2
 done
