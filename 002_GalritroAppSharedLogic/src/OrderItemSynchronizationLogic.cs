@@ -121,7 +121,7 @@ namespace Galritro.App.Shared.Logic
                     Console.WriteLine("There are " + numberOfRecords + " items.");
 		            foreach (Item item in response.DynamicItemData.Items)
 		            {
-                        syncContext.DeleteMappedObjectsByMappedParent(typeof(PdfFile), typeof(Item), item);
+                        syncContext.DeleteMappedObjectsByMappedParent(typeof(PdfFile), typeof(Item), item.Id);
 
 		                if (item.Operation.ToLower().Equals("delete"))
 		                {

@@ -200,6 +200,7 @@ namespace Galritro.App.Shared.Logic
 			using (var _context = GetDataContext ()) 
 			{
 				if (_context.Orders.Count(n => n.Id == ActiveOrder.Id) == 0) {
+					ActiveOrder.TimestampLastChanged = DateTime.Now;
 					_context.InsertNewOrder (ActiveOrder);
 				}
 				if (_context.Items.Count(n => n.Id == orderEntry.Item.Id) == 0) {
@@ -228,6 +229,12 @@ namespace Galritro.App.Shared.Logic
 		/// <returns>The item property values.</returns>
 		public List<TItemProperty> GetItemPropertyValues<TItemProperty>() where TItemProperty : IItemProperty, new()
 		{
+			// Paint, manufacturer and package are columns of Item, no tables: their values are the items', as the filters give them
+			var itemValues = GetFilteredItemPropertyValues (new List<IItemProperty> (), typeof(TItemProperty), false);
+			if (itemValues != null) {
+				return itemValues.Cast<TItemProperty> ().ToList ();
+			}
+
 			using (var _context = GetDataContext ()) 
 			{
 				var retval = _context.GetAll<TItemProperty>();
@@ -343,6 +350,8 @@ namespace Galritro.App.Shared.Logic
 			if (ActiveOrder.ShouldBeDelivered && string.IsNullOrEmpty (ActiveOrder.DeliveryLocation)) {
 				throw new OrderServiceException (" Vul adresgegevens in", ActiveOrder);
 			}
+
+			orderClient.SendOrder (ActiveOrder);
 
 			using (var _context = GetDataContext ())
 			{	

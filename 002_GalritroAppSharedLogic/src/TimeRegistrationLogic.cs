@@ -228,7 +228,7 @@ namespace Galritro.App.Shared.Logic
 		}
 
 		/// <summary>
-		/// Loads the registration type, activity and location of the registration by their ids, where it does not hold them yet.
+		/// Loads the registration type, activity, location and object of the registration by their ids, where it does not hold them yet.
 		/// </summary>
 		public void FillRegistrationDetails(Registration registration)
 		{
@@ -320,6 +320,10 @@ namespace Galritro.App.Shared.Logic
 			{
 				registration.ActivityLocation = dataContext.ActivityLocations.FirstOrDefault(l => l.InternalId.ToString() == registration.ActivityLocationId);
 			}
+			if (registration.InspectionObject == null)
+			{
+				registration.InspectionObject = dataContext.GetInspectionObjectChain(registration.InspectionObjectId);
+			}
 		}
 
 		private bool IsLastOrNewRegistration(Registration registration)
@@ -410,6 +414,7 @@ namespace Galritro.App.Shared.Logic
 			using (var dataContext = new TimeRegistrationDataContext(Configuration))
 			{
 				registration.IsDirty = true;
+				registration.InspectionObjectId = registration.InspectionObject != null ? registration.InspectionObject.InternalId : Guid.Empty;
 				dataContext.InsertOrUpdateMappedObject(registration);
 
 				// The day's registrations, with the active one as it is in memory.

@@ -96,6 +96,7 @@ namespace Galritro.App.Shared.Logic
               syncDataContext.DeleteAll<LicensePlate>();
 
               this.InsertAll<TimeRegistrationSynchronizeResponse.IdNameResponseElement, Organisation>(syncDataContext, response.CoreTimeRegistrationData.Organisations, progressCallback, message, (syncOrganisation, newOrganisation) => { newOrganisation.Name = syncOrganisation.Name; });
+              this.InsertAll<TimeRegistrationSynchronizeResponse.IdNameResponseElement, ProjectType>(syncDataContext, response.CoreTimeRegistrationData.ProjectTypes, progressCallback, message, (syncProjectType, newProjectType) => { newProjectType.Name = syncProjectType.Name; });
               this.InsertAll<TimeRegistrationSynchronizeResponse.IdNameResponseElement, InspectionObjectType>(syncDataContext, response.CoreTimeRegistrationData.InspectionObjectTypes, progressCallback, message, (syncInspectionObjectType, newInspectionObjectType) => { newInspectionObjectType.Name = syncInspectionObjectType.Name; });
               this.InsertAll<TimeRegistrationSynchronizeResponse.IdNameResponseElement, Activity>(syncDataContext, response.CoreTimeRegistrationData.ProjectActivities, progressCallback, message, (syncActivity, newActivity) => { newActivity.Name = syncActivity.Name; });
 

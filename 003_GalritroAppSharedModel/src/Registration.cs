@@ -44,6 +44,8 @@ namespace Galritro.App.Shared.Model
 		[Ignore]
 		public ActivityLocation ActivityLocation { get; set; }
 
+		public Guid InspectionObjectId { get; set; }
+
 		[Ignore]
 		public InspectionObject InspectionObject { get; set; }
 

@@ -618,7 +618,7 @@ namespace Galritro.App.Shared.Presentation
                 var message = this.Presenter.Configuration.GetApplicationMessage(Message.OnlyMobileInternetConnectionIsAvailableAreYouSureYouWantToSynchronizeNow);
                 var confirmButtonLabel = this.Presenter.Configuration.GetApplicationMessage(Message.Yes);
                 var declineButtonLabel = this.Presenter.Configuration.GetApplicationMessage(Message.No);
-                this.Presenter.ShowApprovalConfirmDialog(title, message, confirmButtonLabel, declineButtonLabel, confirmAction);
+                this.Presenter.ShowApprovalConfirmDialog(title, message, declineButtonLabel, confirmButtonLabel, confirmAction);
             }
             else
             {
@@ -697,7 +697,10 @@ namespace Galritro.App.Shared.Presentation
 					Xamarin.Insights.Report(sex);
 					success = false;
 					var resultMessage2 = this.Presenter.Configuration.GetApplicationMessage(Message.UnableToStoreImageUploadFailed);
-					resultMessage += string.Format(resultMessage2, sex.InspectionEntity.DisplayName);
+					if (sex.InspectionEntity != null)
+					{
+						resultMessage += string.Format(resultMessage2, sex.InspectionEntity.DisplayName);
+					}
 					if (sex.InnerException != null)
 					{
 						resultMessage += string.Format("{0}{0}{1}.", Environment.NewLine, sex.InnerException.Message);
@@ -767,7 +770,10 @@ namespace Galritro.App.Shared.Presentation
 					Xamarin.Insights.Report(sex);
 					success = false;
 					var resultMessage2 = this.Presenter.Configuration.GetApplicationMessage(Message.UnableToStoreImageUploadFailed);
-					resultMessage += string.Format(resultMessage2, sex.InspectionEntity.DisplayName);
+					if (sex.InspectionEntity != null)
+					{
+						resultMessage += string.Format(resultMessage2, sex.InspectionEntity.DisplayName);
+					}
 					if (sex.InnerException != null)
 					{
 						resultMessage += string.Format("{0}{0}{1}.", Environment.NewLine, sex.InnerException.Message);
@@ -833,7 +839,10 @@ namespace Galritro.App.Shared.Presentation
 					Xamarin.Insights.Report(sex);
 					success = false;
 					var resultMessage2 = this.Presenter.Configuration.GetApplicationMessage(Message.UnableToStoreImageUploadFailed);
-					resultMessage += string.Format(resultMessage2, sex.InspectionEntity.DisplayName);
+					if (sex.InspectionEntity != null)
+					{
+						resultMessage += string.Format(resultMessage2, sex.InspectionEntity.DisplayName);
+					}
 					if (sex.InnerException != null)
 					{
 						resultMessage += string.Format("{0}{0}{1}.", Environment.NewLine, sex.InnerException.Message);

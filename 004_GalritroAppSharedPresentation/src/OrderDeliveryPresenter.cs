@@ -29,7 +29,7 @@ namespace Galritro.App.Shared.Presentation
 
     public void Refresh ()
     {
-      if( OrderSession.ActiveOrder.ShouldBeDelivered && string.IsNullOrEmpty( OrderSession.ActiveOrder.DeliveryLocation.Trim() ) )
+      if( OrderSession.ActiveOrder.ShouldBeDelivered && string.IsNullOrWhiteSpace( OrderSession.ActiveOrder.DeliveryLocation ) )
       {
         Presenter.DisableSendOrderButton ();
       }

@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using Android.App;
 using Android.Content;
 using Android.OS;
@@ -87,7 +86,7 @@ namespace Galritro.App.AndroidApplication
 		{
 			var ft = this.FragmentManager.BeginTransaction ();
 			ft.SetCustomAnimations (global::Android.Resource.Animation.FadeIn, global::Android.Resource.Animation.FadeOut);
-			ft.Add (Resource.Id.contentAddInspectionObject, new ObjectTypeSelection ());
+			ft.Add (Resource.Id.contentAddInspectionObject, new ObjectTypeSelectionFragment ());
 			ft.AddToBackStack (null);
 			ft.Commit ();
 		}
@@ -95,46 +94,6 @@ namespace Galritro.App.AndroidApplication
 		public void NavigateToInspectionEntitiesList ()
 		{
 			Finish ();
-		}
-
-		/// <summary>
-		/// The building types of the time registration data, as ObjectTypeSelectionFragment offers them for AddInspectionObjectActivity.
-		/// </summary>
-		class ObjectTypeSelection : Fragment
-		{
-			private AddObjectForTimeRegistrationActivity activity;
-			private InspectionEntityValueAdapter adapter;
-
-			public override View OnCreateView (LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
-			{
-				activity = (AddObjectForTimeRegistrationActivity)Activity;
-				var view = inflater.Inflate (Resource.Layout.ObjectTypeSelection, container, false);
-				var listView = view.FindViewById<ListView> (Resource.Id.lvObjectTypeSelection);
-				view.FindViewById<TextView> (Resource.Id.tvHeaderObjectTypeSelection).Text = "Gebouwsoort selecteren";
-
-				var objectTypes = activity.Presenter.GetPickerFieldValues<InspectionObjectType> ().Cast<InspectionEntity> ().ToList ();
-				adapter = new InspectionEntityValueAdapter (activity, objectTypes);
-
-				listView.Adapter = adapter;
-				listView.ItemClick += HandleItemClick;
-				return view;
-			}
-
-			void HandleItemClick (object sender, AdapterView.ItemClickEventArgs e)
-			{
-				if (e.Position >= 0 && e.Position < adapter.Count) {
-					var objectType = adapter [e.Position] as InspectionObjectType;
-					activity.InspectionObject.ObjectType = objectType;
-					activity.InspectionObject.ObjectTypeId = objectType.InternalId;
-					activity.BtnObjectTypeAddInspectionObject.Text = string.Format ("Gebouwsoort - {0}", objectType.Name);
-
-					var ft = FragmentManager.BeginTransaction ();
-					ft.SetCustomAnimations (global::Android.Resource.Animation.FadeIn, global::Android.Resource.Animation.FadeOut);
-					ft.Remove (this);
-					FragmentManager.PopBackStack ();
-					ft.Commit ();
-				}
-			}
 		}
 	}
 }

@@ -193,7 +193,7 @@ namespace Galritro.App.AndroidApplication
 		}
 
 		/// <summary>
-		/// The registrations of the selected day: type and hours; the accessory shows the ones that can still be changed.
+		/// The registrations of the selected day: project (or type) and hours; the accessory shows the ones that can still be changed.
 		/// </summary>
 		class OverviewHoursAdapter : BaseAdapter<Registration>
 		{
@@ -234,7 +234,8 @@ namespace Galritro.App.AndroidApplication
 					hours = string.Format("{0} - {1}", hours, registration.EndWork.ToString("HH:mm"));
 				}
 
-				view.FindViewById<TextView>(Resource.Id.tvProjectHoursOverview).Text = registration.RegistrationType != null ? registration.RegistrationType.Name : string.Empty;
+				view.FindViewById<TextView>(Resource.Id.tvProjectHoursOverview).Text = registration.InspectionObject != null ? registration.InspectionObject.Project.DisplayName
+					: registration.RegistrationType != null ? registration.RegistrationType.Name : string.Empty;
 				view.FindViewById<TextView>(Resource.Id.tvHoursHoursOverview).Text = hours;
 				view.FindViewById<ImageView>(Resource.Id.imgHoursOverviewItem).Visibility =
 					isWithinThreeDays && !registration.IsConfirmed ? ViewStates.Visible : ViewStates.Invisible;

@@ -350,7 +350,7 @@ namespace Galritro.App.AndroidApplication
                 }
                 global::Android.App.FragmentTransaction trans = this.FragmentManager.BeginTransaction();
 
-                trans.Add(Resource.Id.fragmentPanel, TabFragment1);
+                trans.Add(Resource.Id.fragment_container, TabFragment1);
                 trans.AddToBackStack(null);
                 trans.Commit();
 
@@ -364,7 +364,7 @@ namespace Galritro.App.AndroidApplication
 
         public override bool OnKeyDown(Keycode keyCode, KeyEvent e)
         {
-            global::Android.App.Fragment frag = FragmentManager.FindFragmentById(Resource.Id.fragmentPanel);
+            global::Android.App.Fragment frag = FragmentManager.FindFragmentById(Resource.Id.fragment_container);
             if (frag != null)
             {
                 if (keyCode == Keycode.Back)
@@ -630,7 +630,7 @@ namespace Galritro.App.AndroidApplication
                 TabFragment5 tabFrag = TabFragment5;
                 global::Android.App.FragmentTransaction trans = FragmentManager.BeginTransaction();
 
-                trans.Add(Resource.Id.fragmentPanel, tabFrag, "Fragment5");
+                trans.Add(Resource.Id.fragment_container, tabFrag, "Fragment5");
                 trans.AddToBackStack(null);
                 trans.CommitAllowingStateLoss();
             }

@@ -61,10 +61,11 @@ namespace Galritro.App.AndroidApplication
 
 		private void HandleUnitClick(object sender, EventArgs e)
 		{
-			ShowPicker<Package>("Eenheid", package =>
+			// The unit of the order request is the base unit (BaseUnitId); a package is volume and unit together
+			ShowPicker<BaseUnit>("Eenheid", baseUnit =>
 			{
-				orderEntry.Item.Package = package.Name;
-				Extensions.SetText(Resource.Id.btnUnitNewOrderEntry, this, string.Format("Eenheid - {0}", package.Name));
+				orderEntry.Item.BaseUnitId = baseUnit.Id;
+				Extensions.SetText(Resource.Id.btnUnitNewOrderEntry, this, string.Format("Eenheid - {0}", baseUnit.Name));
 			});
 		}
 

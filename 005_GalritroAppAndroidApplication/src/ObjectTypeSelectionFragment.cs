@@ -9,11 +9,13 @@ using Galritro.App.Shared.Model;
 namespace Galritro.App.AndroidApplication
 {
 	/// <summary>
-	/// Lets the user pick the object type of the object that AddInspectionObjectActivity adds.
+	/// Lets the user pick the object type of the object that AddInspectionObjectActivity or AddObjectForTimeRegistrationActivity adds.
 	/// </summary>
 	public class ObjectTypeSelectionFragment : Fragment
 	{
 		private AddInspectionObjectActivity addInspectionObjectActivity;
+
+		private AddObjectForTimeRegistrationActivity addObjectForTimeRegistrationActivity;
 
 		private InspectionEntityValueAdapter adapter;
 
@@ -26,6 +28,7 @@ namespace Galritro.App.AndroidApplication
 			base.OnCreate (savedInstanceState);
 
 			addInspectionObjectActivity = Activity as AddInspectionObjectActivity;
+			addObjectForTimeRegistrationActivity = Activity as AddObjectForTimeRegistrationActivity;
 		}
 
 		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
@@ -35,8 +38,13 @@ namespace Galritro.App.AndroidApplication
 			var listView = view.FindViewById<ListView> (Resource.Id.lvObjectTypeSelection);
 			textView.Text = "Gebouwsoort selecteren";
 
-			var objectTypes = addInspectionObjectActivity.Presenter.GetPickerFieldValues<InspectionObjectType> ().Cast<InspectionEntity> ().ToList ();
-			adapter = new InspectionEntityValueAdapter (addInspectionObjectActivity, objectTypes);
+			if (addInspectionObjectActivity != null) {
+				var objectTypes = addInspectionObjectActivity.Presenter.GetPickerFieldValues<InspectionObjectType> ().Cast<InspectionEntity> ().ToList ();
+				adapter = new InspectionEntityValueAdapter (addInspectionObjectActivity, objectTypes);
+			} else if (addObjectForTimeRegistrationActivity != null) {
+				var objectTypes = addObjectForTimeRegistrationActivity.Presenter.GetPickerFieldValues<InspectionObjectType> ().Cast<InspectionEntity> ().ToList ();
+				adapter = new InspectionEntityValueAdapter (addObjectForTimeRegistrationActivity, objectTypes);
+			}
 
 			listView.Adapter = adapter;
 			listView.ItemClick += HandleItemClick;
@@ -47,9 +55,15 @@ namespace Galritro.App.AndroidApplication
 		{
 			if (e.Position >= 0 && e.Position < adapter.Count) {
 				var objectType = adapter [e.Position] as InspectionObjectType;
-				addInspectionObjectActivity.InspectionObject.ObjectType = objectType;
-				addInspectionObjectActivity.InspectionObject.ObjectTypeId = objectType.InternalId;
-				addInspectionObjectActivity.BtnObjectTypeAddInspectionObject.Text = string.Format ("Gebouwsoort - {0}", objectType.Name);
+				if (addInspectionObjectActivity != null) {
+					addInspectionObjectActivity.InspectionObject.ObjectType = objectType;
+					addInspectionObjectActivity.InspectionObject.ObjectTypeId = objectType.InternalId;
+					addInspectionObjectActivity.BtnObjectTypeAddInspectionObject.Text = string.Format ("Gebouwsoort - {0}", objectType.Name);
+				} else if (addObjectForTimeRegistrationActivity != null) {
+					addObjectForTimeRegistrationActivity.InspectionObject.ObjectType = objectType;
+					addObjectForTimeRegistrationActivity.InspectionObject.ObjectTypeId = objectType.InternalId;
+					addObjectForTimeRegistrationActivity.BtnObjectTypeAddInspectionObject.Text = string.Format ("Gebouwsoort - {0}", objectType.Name);
+				}
 
 				var ft = FragmentManager.BeginTransaction ();
 				ft.SetCustomAnimations (global::Android.Resource.Animation.FadeIn, global::Android.Resource.Animation.FadeOut);

@@ -57,7 +57,7 @@ namespace Galritro.App.AndroidApplication
         
         private void HandleNewOrderClick(object sender, EventArgs e)
         {
-            NavigateToOrderScreen();
+            openOrdersPresenter.GoToNewOrder();
         }
 
         private void HandleItemClick(object sender, AdapterView.ItemClickEventArgs e)

@@ -1533,6 +1533,9 @@ namespace Galritro.App.AndroidApplication {
 			// aapt resource value: 0x7f0b011a
 			public const int btnSynchronizeTab6 = 2131427610;
 			
+			// aapt resource value: 0x7f0b011b
+			public const int btnSynchronizeTab3 = 2131427611;
+			
 			static Id() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
 			}

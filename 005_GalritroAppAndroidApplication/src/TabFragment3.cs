@@ -21,6 +21,7 @@ namespace Galritro.App.AndroidApplication
 		private MenuActivity menuActivity;
 		private LinearLayout indicatorContainer;
 		private TextView mainText;
+		private Button synchronizeButton;
 
 		public TabFragment3 ()
 		{
@@ -45,6 +46,8 @@ namespace Galritro.App.AndroidApplication
 
 			Button button = view.FindViewById<Button> (Resource.Id.btnVerder);
 			this.mainText = view.FindViewById<TextView> (Resource.Id.tvSubmitted);
+			this.synchronizeButton = view.FindViewById<Button> (Resource.Id.btnSynchronizeTab3);
+			this.synchronizeButton.Click += this.OnSynchronize;
 
 			button.Text = "Klaar";	
 
@@ -87,11 +90,15 @@ namespace Galritro.App.AndroidApplication
 		public void SetSyncText (string text)
 		{
 			if (this.mainText != null) {
+				this.mainText.Text = text;
 			}
 		}
 
 		public void SetButtonSynchVisible (bool visible)
 		{
+			if (this.synchronizeButton != null) {
+				this.synchronizeButton.Visibility = visible ? ViewStates.Visible : ViewStates.Gone;
+			}
 		}
 
 		public void Continue ()

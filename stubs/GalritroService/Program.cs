@@ -19,6 +19,7 @@ using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
 using SReq = Galritro.App.Shared.DataAccess.ServiceAccess.SynchronizationResponse;
@@ -54,6 +55,8 @@ namespace Galritro.Service
 
 			var state = JsonConvert.DeserializeObject<State> (File.ReadAllText (seedFile));
 			state.CoverCurrentWeeks ();
+			// What the service received, for the tests that run it in their process (app.Services)
+			builder.Services.AddSingleton (state);
 			var app = builder.Build ();
 			Console.WriteLine ("Galritro service stub: https://localhost:{0}/index.php/api/ (certificate {1})", port, certFile);
 
@@ -381,6 +384,7 @@ namespace Galritro.Service
 				RefreshCoreTimeRegistrationData = true,
 				CoreTimeRegistrationData = new TReq.CoreData {
 					Organisations = idNames (Organisations),
+					ProjectTypes = idNames (ProjectTypes),
 					InspectionObjectTypes = idNames (InspectionObjectTypes),
 					ProjectActivities = ProjectActivities.Select (a => new TReq.ProjectActivity { Id = a.Id, Name = a.Name }).ToList (),
 					ProjectActivityLocations = idNames (ProjectActivityLocations),

@@ -6,6 +6,7 @@ using System.Runtime.InteropServices;
 using Galritro.App.Shared.Model;
 using Galritro.App.Shared.Utility;
 using Microsoft.AspNetCore.Builder;
+using Microsoft.Extensions.DependencyInjection;
 using Xunit;
 
 namespace Galritro.Tests.Service
@@ -44,6 +45,12 @@ namespace Galritro.Tests.Service
 		}
 
 		public TestConfiguration Configuration { get; } = new TestConfiguration ();
+
+		/// <summary>The stub's data: its seed and what it received since; lock it while reading or changing it.</summary>
+		public Galritro.Service.State State
+		{
+			get { return service.Services.GetRequiredService<Galritro.Service.State> (); }
+		}
 
 		/// <summary>A seed user (inspecteur: every permission; monteur: time registration only).</summary>
 		public User User (string username, string password = "geheim")

@@ -31,6 +31,7 @@ namespace Galritro.Tests.Start
 		protected string Start ()
 		{
 			SecuritySession.End ();
+			OrderSession.Reset ();
 			return Device.Start ();
 		}
 

@@ -57,6 +57,11 @@ namespace Galritro.App.Shared.DataAccess.ServiceAccess
             public IEnumerable<IdNameResponseElement> Organisations { get; set; }
 
             /// <summary>
+            /// ProjectTypes known to the central system. Visible in dropdown when creating new project.
+            /// </summary>
+            public IEnumerable<IdNameResponseElement> ProjectTypes { get; set; }
+
+            /// <summary>
             /// InpectionObjectTypes known to the central system. Visible in dropdown when creating new object.
             /// </summary>
             public IEnumerable<IdNameResponseElement> InspectionObjectTypes { get; set; }

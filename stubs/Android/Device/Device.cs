@@ -164,7 +164,8 @@ namespace AndroidDevice
 			return Idle();
 		}
 
-		// One command line: type <id> <text>, tap <id>, tap <list-id> <row> <id>, pick <list-id> <row>,
+		// One command line (a list without an id is named <id>/<n>: the n-th list inside the view <id>):
+		// type <id> <text>, tap <id>, tap <list-id> <row> <id>, pick <list-id> <row>,
 		// dialog <button text>, menu <item-id>, back, result <file>, network wifi|mobile|none, show.
 		public string Execute(string line)
 		{
@@ -310,7 +311,9 @@ namespace AndroidDevice
 		{
 			string id = AppResources.Name("Id", view.Id);
 			var text = view as TextView;
-			if (id == null && (text == null || text.Text.Length == 0))
+			string background = view.Background != null && view.Background.ResourceId != 0 ? AppResources.Name("Drawable", view.Background.ResourceId)
+				: view.BackgroundColor != null ? AppResources.ColorName(view.BackgroundColor.Value) : null;
+			if (id == null && (text == null || text.Text.Length == 0) && background == null && !(view is AdapterView))
 			{
 				return null;
 			}
@@ -331,6 +334,10 @@ namespace AndroidDevice
 					line.Append(" icon " + AppResources.Name("Drawable", drawable));
 				}
 			}
+			if (view is ImageView && ((ImageView)view).Bitmap != null)
+			{
+				line.Append(" picture " + ((ImageView)view).Bitmap.Data.Length + " bytes");
+			}
 			if (view is CompoundButton)
 			{
 				line.Append(((CompoundButton)view).Checked ? " checked" : " unchecked");
@@ -350,6 +357,10 @@ namespace AndroidDevice
 			if (!view.Enabled)
 			{
 				line.Append(" disabled");
+			}
+			if (background != null)
+			{
+				line.Append(" background " + background);
 			}
 			return line.ToString();
 		}
@@ -395,11 +406,27 @@ namespace AndroidDevice
 		}
 
 		// The visible view with the id: in the given row, else in the dialog on top, else in the activity.
+		// A list made without an id is named by the view it is in: "<id>/<n>", its n-th list (from 0).
 		private static View Find(View root, string name)
 		{
-			int id = Id(name);
+			string[] path = name.Split('/');
+			int id = Id(path[0]);
 			var view = root != null ? Find(root, id) : Find(Dialogs().LastOrDefault()?.ContentView, id) ?? Find(TopActivity().ContentView, id);
+			if (view != null && path.Length == 2)
+			{
+				view = Lists(view).ElementAtOrDefault(int.Parse(path[1]));
+			}
 			return view ?? throw new InvalidOperationException("No visible view " + name + " on the screen.");
+		}
+
+		private static IEnumerable<View> Lists(View view)
+		{
+			var group = view as ViewGroup;
+			if (view.Visibility != ViewStates.Visible || group == null)
+			{
+				return Enumerable.Empty<View>();
+			}
+			return view is AdapterView ? new[] { view } : Enumerable.Range(0, group.ChildCount).SelectMany(i => Lists(group.GetChildAt(i)));
 		}
 
 		private static View Find(View view, int id)

@@ -87,6 +87,13 @@ namespace Android.Content.Res
 			return new Color((int)(argb >> 16) & 255, (int)(argb >> 8) & 255, (int)argb & 255, (int)(argb >> 24));
 		}
 
+		// The shortest name of a colour resource with the colour's value, or null.
+		internal static string ColorName(Color color)
+		{
+			Dictionary<string, int> names;
+			return ids.TryGetValue("Color", out names) ? names.Keys.OrderBy(n => n.Length).FirstOrDefault(n => GetColor(names[n]).Equals(color)) : null;
+		}
+
 		internal static View Inflate(Context context, int layout)
 		{
 			string name = Name("Layout", layout);

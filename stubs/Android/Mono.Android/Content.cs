@@ -514,7 +514,7 @@ namespace Android.Content.Res
 
 		public Android.Graphics.Drawables.Drawable GetDrawable(int id)
 		{
-			return new Android.Graphics.Drawables.Drawable();
+			return new Android.Graphics.Drawables.Drawable { ResourceId = id };
 		}
 	}
 }

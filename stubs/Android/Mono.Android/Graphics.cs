@@ -207,5 +207,7 @@ namespace Android.Graphics.Drawables
 	// Drawables are blank placeholders.
 	public class Drawable : Java.Lang.Object
 	{
+		// The drawable resource it was loaded from (0: none), for the Device to name.
+		internal int ResourceId;
 	}
 }

@@ -159,7 +159,8 @@ namespace Android.App
 		}
 
 		// Runs the queue on the UI thread until it is empty and no background work of the app runs or waits to run (a
-		// thread that is starting counts from its first instruction, hence the short second look), then lays out the lists.
+		// thread that is starting counts from its first instruction, hence the second look, long enough for a new thread
+		// to be scheduled on a busy machine), then lays out the lists.
 		internal static void WaitIdle()
 		{
 			var until = DateTime.UtcNow.AddSeconds(60);
@@ -203,7 +204,7 @@ namespace Android.App
 				{
 					throw new TimeoutException("The app did not become idle within 60 seconds.");
 				}
-				signal.WaitOne(20);
+				signal.WaitOne(quiet ? 100 : 20);
 			}
 		}
 
