@@ -122,6 +122,7 @@ namespace Galritro.App.Shared.Logic
                         syncDataContext.DeleteAll<InspectionObjectType>();
                         syncDataContext.DeleteAll<Organisation>();
                         this.InsertAll<SReq.IdNameResponseElement, Organisation>(syncDataContext, synchronizationResponse.CoreData.Organisations, progressCallback, message, (syncOrganisation, newOrganisation) => newOrganisation.Name = syncOrganisation.Name);
+                        this.InsertAll<SReq.IdNameResponseElement, ProjectType>(syncDataContext, synchronizationResponse.CoreData.ProjectTypes, progressCallback, message, (syncProjectType, newProjectType) => newProjectType.Name = syncProjectType.Name);
                         this.InsertAll<SReq.IdNameResponseElement, InspectionObjectType>(syncDataContext, synchronizationResponse.CoreData.InspectionObjectTypes, progressCallback, message, (syncInspectionObjectType, newInspectionObjectType) => newInspectionObjectType.Name = syncInspectionObjectType.Name);
                         this.InsertAll<SReq.IdNameResponseElement, Activity>(syncDataContext, synchronizationResponse.CoreData.ProjectActivities, progressCallback, message, (syncActivity, newActivity) => newActivity.Name = syncActivity.Name);
                         this.InsertAll<SReq.IdNameResponseElement, ActivityLocation>(syncDataContext, synchronizationResponse.CoreData.ProjectActivityLocations, progressCallback, message, (syncLocation, newLocation) => newLocation.Name = syncLocation.Name);
@@ -672,6 +673,7 @@ namespace Galritro.App.Shared.Logic
                 project.Customer = dataContext.Customers.FirstOrDefault(customer => customer.InternalId == project.CustomerId);
                 project.ProjectType = dataContext.ProjectTypes.FirstOrDefault(projectType => projectType.InternalId == project.ProjectTypeId);
                 project.Organisation = dataContext.Organisations.FirstOrDefault(organisation => organisation.InternalId == project.OrganisationId);
+                project.Calculation = dataContext.Calculations.FirstOrDefault(calculation => calculation.InternalId == project.CalculationId);
                 project.Activities = dataContext.ProjectActivities.Where(projectActivity => projectActivity.ProjectId == project.InternalId).ToList();
 
                 foreach (ProjectActivity projectActivity in project.Activities)

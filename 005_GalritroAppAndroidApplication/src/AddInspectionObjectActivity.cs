@@ -75,6 +75,7 @@ namespace Galritro.App.AndroidApplication
 				InspectionObject.HouseNumber = etStreetNumberAddInspectionObject.Text;
 				InspectionObject.InternalId = System.Guid.NewGuid ();
 				InspectionObject.City = etCityAddInspectionObject.Text;
+				InspectionObject.Zipcode = etZipAddInspectionObject.Text;
 				InspectionObject.ProjectId = ParentId;
 				Presenter.SaveInspectionEntity (InspectionObject);
 			}

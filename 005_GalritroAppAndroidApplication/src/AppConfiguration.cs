@@ -234,9 +234,7 @@ namespace Galritro.App.AndroidApplication
 
 		public override void ExecuteOnNewThread<T>(Action<T> action, T state)
 		{
-			var thread = new Thread(() => action(state));
-			thread.IsBackground = true;
-			thread.Start();
+			ThreadPool.QueueUserWorkItem((dummy) => action(state));
 		}
 
 		public override void ShowNetworkActivityIndicator()

@@ -94,7 +94,7 @@ namespace Galritro.App.AndroidApplication
 			var causename = inspectionEntityListItemValue.DisplayName;
 			var guid = inspectionEntityListItemValue.ParentIdentifier.ToString();
 			var parentname = this.parent.DisplayName;
-			var externalid = this.parent.ExternalId;
+			var externalid = inspectionEntityListItemValue.ExternalId;
 			var intent = new Intent ((context as InspectionActivity), typeof(AddCauseActivity));
 			intent.PutExtra ("internalCauseId", internalCauseId);
 			intent.PutExtra ("causename", causename);

@@ -103,6 +103,11 @@ namespace Galritro.Service
 						project.Id = state.NewId ();
 						project.AllowItemRegistration = state.ProjectTypes.Any (type => type.Id == project.ProjectTypeId && type.Name == "Regiewerk");
 						state.Projects.Add (project);
+						// A project made from a calculation (offerte) takes over the calculation's objects.
+						foreach (var o in state.Objects.Where (o => project.CalculationId != null && o.CalculationId == project.CalculationId)) {
+							o.CalculationId = null;
+							o.ProjectId = project.Id;
+						}
 						return Created (project.Id);
 					});
 				});
@@ -348,7 +353,7 @@ namespace Galritro.Service
 				Success = true,
 				RefreshCoreData = true,
 				CoreData = new SReq.CoreSystemData {
-					Organisations = Organisations, InspectionObjectTypes = InspectionObjectTypes,
+					Organisations = Organisations, ProjectTypes = ProjectTypes, InspectionObjectTypes = InspectionObjectTypes,
 					ProjectActivities = ProjectActivities, ProjectActivityLocations = ProjectActivityLocations
 				},
 				RefreshInspectionMatrix = true,

@@ -5,6 +5,10 @@ using Galritro.App.Shared.Logic;
 using Galritro.Tests.Service;
 using Xunit;
 
+// The host tells idle from busy by the app's threads; tests of other collections running beside it would only slow
+// those threads down and make that harder, so the collections run one after another.
+[assembly: CollectionBehavior (DisableTestParallelization = true)]
+
 namespace Galritro.Tests.Start
 {
 	/// <summary>

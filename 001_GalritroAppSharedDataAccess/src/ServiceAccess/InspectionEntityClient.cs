@@ -119,6 +119,11 @@ namespace Galritro.App.Shared.DataAccess.ServiceAccess
 
         public void UpdateCause(Cause cause)
         {
+            // All mandatory arguments are filled by prior validation
+            ArgumentHelper.AssertMandatoryArgumentIsNotNull("cause", cause);
+
+            var request = UpdateCauseRequest.FromCause(cause);
+            this.ExecutePutRestRequest(client, "Cause", cause.ExternalId, request, HttpStatusCode.OK, cause);
         }
 
         public string PersistPicture(InspectionObjectPart inspectionObjectPart, byte[] pictureData)

@@ -71,6 +71,11 @@ namespace Galritro.App.Shared.DataAccess.ServiceAccess
             public IEnumerable<IdNameResponseElement> Organisations { get; set; }
 
             /// <summary>
+            /// All available project types.
+            /// </summary>
+            public IEnumerable<IdNameResponseElement> ProjectTypes { get; set; }
+
+            /// <summary>
             /// All available inspection object types.
             /// </summary>
             public IEnumerable<IdNameResponseElement> InspectionObjectTypes { get; set; }

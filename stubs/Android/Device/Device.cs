@@ -407,8 +407,14 @@ namespace AndroidDevice
 
 		// The visible view with the id: in the given row, else in the dialog on top, else in the activity.
 		// A list made without an id is named by the view it is in: "<id>/<n>", its n-th list (from 0).
+		// In a row, a view without an id of the app (shown as "- Button") is named by its type: the first such view.
 		private static View Find(View root, string name)
 		{
+			if (root != null && AppResources.Id("Id", name) == -1)
+			{
+				return Views(root).FirstOrDefault(v => v.GetType().Name == name && AppResources.Name("Id", v.Id) == null)
+					?? throw new InvalidOperationException("No visible view " + name + " in the row.");
+			}
 			string[] path = name.Split('/');
 			int id = Id(path[0]);
 			var view = root != null ? Find(root, id) : Find(Dialogs().LastOrDefault()?.ContentView, id) ?? Find(TopActivity().ContentView, id);
@@ -417,6 +423,16 @@ namespace AndroidDevice
 				view = Lists(view).ElementAtOrDefault(int.Parse(path[1]));
 			}
 			return view ?? throw new InvalidOperationException("No visible view " + name + " on the screen.");
+		}
+
+		private static IEnumerable<View> Views(View view)
+		{
+			var group = view as ViewGroup;
+			if (view.Visibility != ViewStates.Visible)
+			{
+				return Enumerable.Empty<View>();
+			}
+			return new[] { view }.Concat(group == null ? Enumerable.Empty<View>() : Enumerable.Range(0, group.ChildCount).SelectMany(i => Views(group.GetChildAt(i))));
 		}
 
 		private static IEnumerable<View> Lists(View view)

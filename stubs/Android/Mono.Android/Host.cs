@@ -126,10 +126,15 @@ namespace Android.App
 			}
 		}
 
-		// The thread that drives the app (the Device's) is its UI thread; it is never counted as background work.
+		// The thread that drives the app (the Device's) is its UI thread; it is never counted as background work. The work
+		// it starts belongs to the current run, also where the caller's flow did not start the run (a test's constructor).
 		internal static void Drive()
 		{
 			uiThread = Thread.CurrentThread;
+			if (current != null && run.Value != current)
+			{
+				run.Value = current;
+			}
 			if (counted != null)
 			{
 				Interlocked.Decrement(ref counted.Busy);
@@ -204,7 +209,11 @@ namespace Android.App
 				{
 					throw new TimeoutException("The app did not become idle within 60 seconds.");
 				}
-				signal.WaitOne(quiet ? 100 : 20);
+				if (signal.WaitOne(quiet ? 100 : 20))
+				{
+					// Something happened meanwhile: the second look starts over
+					quiet = false;
+				}
 			}
 		}
 
