@@ -134,6 +134,8 @@ namespace Galritro.App.Shared.Logic
 					foreach(var orderEntry in ActiveOrder.OrderEntries)
 					{
 						orderEntry.OrderId = ActiveOrder.Id.ToString();
+						if(dataContext.Items.Count(n => n.Id == orderEntry.Item.Id) == 0)
+							dataContext.InsertNewItem(orderEntry.Item);
 						dataContext.InsertOrUpdateOrderEntry(orderEntry);
 					}
 				}

@@ -217,6 +217,7 @@ namespace Galritro.App.Shared.Logic
 
 		public bool DeleteOrderEntry(OrderEntry orderEntry)
 		{
+			ActiveOrder.OrderEntries.Remove (orderEntry);
 			using (var _context = GetDataContext ()) 
 			{
 				return _context.DeleteMappedObject<OrderEntry> (orderEntry);
