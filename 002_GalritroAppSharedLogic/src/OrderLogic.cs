@@ -147,10 +147,12 @@ namespace Galritro.App.Shared.Logic
 				}
 
 				if (!string.IsNullOrEmpty (itemId) && retval != null) {
+					// A free entry of a draft has an item that is not stored yet
+					var draftItem = retval.Item;
 					retval.Item = new Item ();
 
 					retval.ItemId = itemId;
-					retval.Item = _context.Items.FirstOrDefault (n => n.Id.ToString() == retval.ItemId);
+					retval.Item = _context.Items.FirstOrDefault (n => n.Id.ToString() == retval.ItemId) ?? draftItem;
 
 					if (!string.IsNullOrEmpty (baseUnitId)) {
 						retval.Item.BaseUnit = new BaseUnit ();

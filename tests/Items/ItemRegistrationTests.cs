@@ -108,6 +108,12 @@ namespace Galritro.Tests.Items
 			Assert.Contains ("[0] tvDescriptionOrderEntry TextView \"Rubbol BL Satura wit\" | tvAmountOrderEntry TextView \"3\"", screen);
 			Assert.Contains ("[1] tvDescriptionOrderEntry TextView \"Kwast plat 40 mm\" | tvAmountOrderEntry TextView \"4\" | tvVolumeOrderEntry TextView \"1\" | tvUnitOrderEntry TextView \"stuks\"", screen);
 
+			// A free entry of the draft, not stored yet, opens for editing
+			screen = Device.Pick ("lvOrder", 1);
+			Assert.StartsWith ("AddItemRegistrationEntryActivity", screen);
+			Assert.Contains ("\"Kwast plat 40 mm\"", screen);
+			Device.Back ();
+
 			screen = Device.Tap ("lvOrder", 0, "btnDeleteOrderEntry");
 			Assert.Contains ("lvOrder ListView 1 rows", screen);
 			Assert.DoesNotContain ("Rubbol", screen);
