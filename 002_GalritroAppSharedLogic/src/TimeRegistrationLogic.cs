@@ -193,11 +193,13 @@ namespace Galritro.App.Shared.Logic
 
 		public Registration GetLastUnconfirmedRegistration()
 		{
-			var registration = HasUnconfirmedRegistrations().OrderBy(r => r.RegistrationDate).ThenBy(r => r.StartTravelToWork).LastOrDefault();
-			if (registration != null)
+			var registrations = HasUnconfirmedRegistrations();
+			if (registrations.Count == 0)
 			{
-				FillRegistrationDetails(registration);
+				return null;
 			}
+			var registration = registrations.GetLastRegistrationOfLastRegistrationDate();
+			FillRegistrationDetails(registration);
 			return registration;
 		}
 

@@ -1,14 +1,10 @@
-using System;
 using SQLite;
 
 namespace Galritro.App.Shared.Model
 {
-	public class Cause : ListItemInspectionEntity
+	public class Cause : DefectChild
 	{
 		public Cause() { }
-
-		[ForeignKey(typeof(Defect))]
-		public Guid DefectId { get; set; }
 
 		[Ignore]
 		public Defect Defect { get; set; }
@@ -18,22 +14,6 @@ namespace Galritro.App.Shared.Model
 			get
 			{
 				return this.Defect;
-			}
-		}
-
-		public override Guid ParentIdentifier
-		{
-			get
-			{
-				return this.DefectId;
-			}
-		}
-
-		public override Type ParentType
-		{
-			get
-			{
-				return typeof(Defect);
 			}
 		}
 	}

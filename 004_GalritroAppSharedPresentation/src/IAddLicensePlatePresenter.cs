@@ -14,10 +14,6 @@ namespace Galritro.App.Shared.Presentation
 
 		void NavigateToLicensePlateSelection();
 
-		void RefreshLicensePlates(List<LicensePlate> licensePlates);
-
-		void NavigateBackToAddLicensePlates();
-
 		void SetTitleLicensePlateButton(LicensePlate licensePlate);
 
 		void NavigateBackToTimeRegistration();

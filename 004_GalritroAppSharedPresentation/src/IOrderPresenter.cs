@@ -14,11 +14,5 @@ namespace Galritro.App.Shared.Presentation
 		void RedirectToItemSearch();
 
 		void FillEntryList(Order order);
-
-		void NavigateToOrderDelivery();
-
-		void NavigateToAddOrderEntry(OrderEntry orderEntry);
-
-		void NavigateToItemSearch(bool showProductInformation);
 	}
 }

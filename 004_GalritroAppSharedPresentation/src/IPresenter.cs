@@ -26,10 +26,6 @@ namespace Galritro.App.Shared.Presentation
 
 		void ExecuteOnGuiThread<T>(Action<T> action, T parameter);
 
-		void ShowProgressDialog(string title, string message);
-
-		void DismissProgressDialog();
-
 		void ShowWaitDialog(string title = null, string text = null);
 
 		void HideWaitDialog();

@@ -19,11 +19,5 @@ namespace Galritro.App.Shared.Presentation
 		void NavigateToItemPropertyList(SearchFilter searchFilter);
 
 		void NavigateToResults(List<Item> items, List<SearchFilter> searchFilters);
-
-		void NavigateToOrder();
-
-		void NavigateToAddOrderEntry(Item selectedItem);
-
-		void NavigateToNewOrderEntry();
 	}
 }

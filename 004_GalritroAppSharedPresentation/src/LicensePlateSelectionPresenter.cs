@@ -27,7 +27,6 @@ namespace Galritro.App.Shared.Presentation
 		public void SelectLicensePlate(LicensePlate licensePlate)
 		{
 			itemRegistrationLogic.ActiveOrder.LicensePlate = licensePlate;
-			itemRegistrationLogic.ActiveOrder.LicensePlateId = licensePlate.Id.ToString();
 			Presenter.NavigateToAddLicensePlate();
 		}
 

@@ -48,7 +48,6 @@ namespace Galritro.App.Shared.Presentation
 			}
 
 			itemRegistrationLogic.ActiveOrder.LicensePlate = licensePlate;
-			itemRegistrationLogic.ActiveOrder.LicensePlateId = licensePlate.Id.ToString();
 			Presenter.NavigateBackToAddLicensePlate();
 		}
 	}

@@ -18,6 +18,7 @@ using Galritro.App.Shared.Model;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Http;
+using Microsoft.AspNetCore.Routing;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
@@ -83,65 +84,50 @@ namespace Galritro.Service
 			api.MapGet ("OrderItemSynchronize", (bool justUpdate, string timestamp) => Locked (state, () => Json (state.ItemSynchronization (justUpdate, timestamp))));
 			api.MapGet ("SynchronizeForItemRegistration", (bool justUpdate, string timestamp) => Locked (state, () => Json (state.ItemSynchronization (justUpdate, timestamp))));
 
-			api.MapPost ("Customer", async (HttpRequest request) => {
-				var customer = await Body<CustomerRow> (request);
-				return Locked (state, () => {
-					if (string.IsNullOrWhiteSpace (customer.Name)) return Missing ("Name");
-					customer.Id = state.NewId ();
-					state.Customers.Add (customer);
-					return Created (customer.Id);
-				});
+			Post<CustomerRow> (api, state, "Customer", customer => {
+				if (string.IsNullOrWhiteSpace (customer.Name)) return Missing ("Name");
+				customer.Id = state.NewId ();
+				state.Customers.Add (customer);
+				return Created (customer.Id);
 			});
 			// A work order (time registration) is a project without an order amount.
 			foreach (var resource in new[] { "Project", "Workorder" }) {
-				api.MapPost (resource, async (HttpRequest request) => {
-					var project = await Body<ProjectRow> (request);
-					return Locked (state, () => {
-						if (!state.Customers.Any (customer => customer.Id == project.CustomerId)) return Missing ("CustomerId");
-						if (!state.Organisations.Any (organisation => organisation.Id == project.OrganisationId)) return Missing ("OrganisationId");
-						if (string.IsNullOrWhiteSpace (project.Name)) return Missing ("Name");
-						project.Id = state.NewId ();
-						project.AllowItemRegistration = state.ProjectTypes.Any (type => type.Id == project.ProjectTypeId && type.Name == "Regiewerk");
-						state.Projects.Add (project);
-						// A project made from a calculation (offerte) takes over the calculation's objects.
-						foreach (var o in state.Objects.Where (o => project.CalculationId != null && o.CalculationId == project.CalculationId)) {
-							o.CalculationId = null;
-							o.ProjectId = project.Id;
-						}
-						return Created (project.Id);
-					});
+				Post<ProjectRow> (api, state, resource, project => {
+					if (!state.Customers.Any (customer => customer.Id == project.CustomerId)) return Missing ("CustomerId");
+					if (!state.Organisations.Any (organisation => organisation.Id == project.OrganisationId)) return Missing ("OrganisationId");
+					if (string.IsNullOrWhiteSpace (project.Name)) return Missing ("Name");
+					project.Id = state.NewId ();
+					project.AllowItemRegistration = state.ProjectTypes.Any (type => type.Id == project.ProjectTypeId && type.Name == "Regiewerk");
+					state.Projects.Add (project);
+					// A project made from a calculation (offerte) takes over the calculation's objects.
+					foreach (var o in state.Objects.Where (o => project.CalculationId != null && o.CalculationId == project.CalculationId)) {
+						o.CalculationId = null;
+						o.ProjectId = project.Id;
+					}
+					return Created (project.Id);
 				});
 			}
-			api.MapPost ("InspectionObject", async (HttpRequest request) => {
-				var inspectionObject = await Body<ObjectRow> (request);
-				return Locked (state, () => {
-					if (!state.Projects.Any (project => project.Id == inspectionObject.ProjectId)) return Missing ("ProjectId");
-					if (!state.InspectionObjectTypes.Any (type => type.Id == inspectionObject.ObjectTypeId)) return Missing ("ObjectTypeId");
-					inspectionObject.Id = state.NewId ();
-					state.Objects.Add (inspectionObject);
-					return Created (inspectionObject.Id);
-				});
+			Post<ObjectRow> (api, state, "InspectionObject", inspectionObject => {
+				if (!state.Projects.Any (project => project.Id == inspectionObject.ProjectId)) return Missing ("ProjectId");
+				if (!state.InspectionObjectTypes.Any (type => type.Id == inspectionObject.ObjectTypeId)) return Missing ("ObjectTypeId");
+				inspectionObject.Id = state.NewId ();
+				state.Objects.Add (inspectionObject);
+				return Created (inspectionObject.Id);
 			});
-			api.MapPost ("InspectionObjectPart", async (HttpRequest request) => {
-				var part = await Body<PartRow> (request);
-				return Locked (state, () => {
-					if (!state.Objects.Any (inspectionObject => inspectionObject.Id == part.ObjectId)) return Missing ("ObjectId");
-					if (string.IsNullOrWhiteSpace (part.Name)) return Missing ("Name");
-					part.Id = state.NewId ();
-					state.ObjectParts.Add (part);
-					return Created (part.Id);
-				});
+			Post<PartRow> (api, state, "InspectionObjectPart", part => {
+				if (!state.Objects.Any (inspectionObject => inspectionObject.Id == part.ObjectId)) return Missing ("ObjectId");
+				if (string.IsNullOrWhiteSpace (part.Name)) return Missing ("Name");
+				part.Id = state.NewId ();
+				state.ObjectParts.Add (part);
+				return Created (part.Id);
 			});
-			api.MapPost ("Cause", async (HttpRequest request) => {
-				var cause = await Body<CreateCauseRequest> (request);
-				return Locked (state, () => {
-					var defect = state.Defects ().FirstOrDefault (d => d.Id == cause.DefectId);
-					if (defect == null) return Missing ("DefectId");
-					if (string.IsNullOrWhiteSpace (cause.Name)) return Missing ("Name");
-					var id = state.NewId ();
-					defect.Causes = defect.Causes.Append (new SReq.IdNameResponseElement { Id = id, Name = cause.Name }).ToList ();
-					return Created (id);
-				});
+			Post<CreateCauseRequest> (api, state, "Cause", cause => {
+				var defect = state.Defects ().FirstOrDefault (d => d.Id == cause.DefectId);
+				if (defect == null) return Missing ("DefectId");
+				if (string.IsNullOrWhiteSpace (cause.Name)) return Missing ("Name");
+				var id = state.NewId ();
+				defect.Causes = defect.Causes.Append (new SReq.IdNameResponseElement { Id = id, Name = cause.Name }).ToList ();
+				return Created (id);
 			});
 			api.MapPut ("Cause/{id}", async (string id, HttpRequest request) => {
 				var update = await Body<UpdateCauseRequest> (request);
@@ -156,63 +142,54 @@ namespace Galritro.Service
 					return Results.Ok ();
 				});
 			});
-			api.MapPost ("Picture", async (HttpRequest request) => {
-				var picture = await Body<AttachPictureRequest> (request);
-				return Locked (state, () => {
-					if (!state.ObjectParts.Any (part => part.Id == picture.ObjectPartId)) return Missing ("ObjectPartId");
-					if (string.IsNullOrWhiteSpace (picture.PictureData)) return Missing ("PictureData");
-					var id = state.NewId ();
-					state.Pictures[id] = picture;
-					return Created (id);
-				});
+			Post<AttachPictureRequest> (api, state, "Picture", picture => {
+				if (!state.ObjectParts.Any (part => part.Id == picture.ObjectPartId)) return Missing ("ObjectPartId");
+				if (string.IsNullOrWhiteSpace (picture.PictureData)) return Missing ("PictureData");
+				var id = state.NewId ();
+				state.Pictures[id] = picture;
+				return Created (id);
 			});
-			api.MapPost ("Inspection", async (HttpRequest request) => {
-				var inspection = await Body<CreateInspectionRequest> (request);
-				return Locked (state, () => {
-					if (!state.Pictures.ContainsKey (inspection.PictureId ?? string.Empty)) return Missing ("PictureId");
-					var ids = new[] { inspection.ElementId, inspection.SurfaceId, inspection.DefectId, inspection.IntensityId, inspection.ScopeId, inspection.ObjectPartId };
-					if (ids.Any (string.IsNullOrWhiteSpace)) return Missing ("ElementId, SurfaceId, DefectId, IntensityId, ScopeId, ObjectPartId");
-					state.Inspections.Add (inspection);
-					return Results.Ok ();
-				});
+			Post<CreateInspectionRequest> (api, state, "Inspection", inspection => {
+				if (!state.Pictures.ContainsKey (inspection.PictureId ?? string.Empty)) return Missing ("PictureId");
+				var ids = new[] { inspection.ElementId, inspection.SurfaceId, inspection.DefectId, inspection.IntensityId, inspection.ScopeId, inspection.ObjectPartId };
+				if (ids.Any (string.IsNullOrWhiteSpace)) return Missing ("ElementId, SurfaceId, DefectId, IntensityId, ScopeId, ObjectPartId");
+				state.Inspections.Add (inspection);
+				return Results.Ok ();
 			});
-			api.MapPost ("Order", async (HttpRequest request) => {
-				var order = await Body<CreateOrderRequest> (request);
-				return Locked (state, () => {
-					if (order.OrderEntries == null || order.OrderEntries.Length == 0) return Missing ("OrderEntries");
-					state.Orders.Add (order);
-					return Results.Ok ();
-				});
+			Post<CreateOrderRequest> (api, state, "Order", order => {
+				if (order.OrderEntries == null || order.OrderEntries.Length == 0) return Missing ("OrderEntries");
+				state.Orders.Add (order);
+				return Results.Ok ();
 			});
-			api.MapPost ("ItemRegistration", async (HttpRequest request) => {
-				var itemRegistration = await Body<CreateOrderRequest> (request);
-				return Locked (state, () => {
-					if (!state.Registrations.ContainsKey (itemRegistration.RegistrationId ?? string.Empty)) return Missing ("RegistrationId");
-					if (itemRegistration.OrderEntries == null) return Missing ("OrderEntries");
-					state.ItemRegistrations.Add (itemRegistration);
-					return Results.Ok ();
-				});
+			Post<CreateOrderRequest> (api, state, "ItemRegistration", itemRegistration => {
+				if (!state.Registrations.ContainsKey (itemRegistration.RegistrationId ?? string.Empty)) return Missing ("RegistrationId");
+				if (itemRegistration.OrderEntries == null) return Missing ("OrderEntries");
+				state.ItemRegistrations.Add (itemRegistration);
+				return Results.Ok ();
 			});
 			// With a RegistrationId the registration replaces the one with that id; without one it gets a new id.
-			api.MapPost ("Registration", async (HttpRequest request) => {
-				var registration = await Body<CreateTimeRegistrationRequest> (request);
-				return Locked (state, () => {
-					if (string.IsNullOrWhiteSpace (registration.RegistrationTypeId)) return Missing ("RegistrationTypeId");
-					if (string.IsNullOrWhiteSpace (registration.RegistrationId)) registration.RegistrationId = state.NewId ();
-					state.Registrations[registration.RegistrationId] = registration;
-					return Created (registration.RegistrationId);
-				});
+			Post<CreateTimeRegistrationRequest> (api, state, "Registration", registration => {
+				if (string.IsNullOrWhiteSpace (registration.RegistrationTypeId)) return Missing ("RegistrationTypeId");
+				if (string.IsNullOrWhiteSpace (registration.RegistrationId)) registration.RegistrationId = state.NewId ();
+				state.Registrations[registration.RegistrationId] = registration;
+				return Created (registration.RegistrationId);
 			});
-			api.MapPost ("LicensePlate", async (HttpRequest request) => {
-				var licensePlate = await Body<CreateLicensePlateRequest> (request);
-				return Locked (state, () => {
-					if (string.IsNullOrWhiteSpace (licensePlate.LicensePlateNumber)) return Missing ("LicensePlateNumber");
-					if (!state.LicensePlates.Contains (licensePlate.LicensePlateNumber)) state.LicensePlates.Add (licensePlate.LicensePlateNumber);
-					return Created (licensePlate.LicensePlateNumber);
-				});
+			Post<CreateLicensePlateRequest> (api, state, "LicensePlate", licensePlate => {
+				if (string.IsNullOrWhiteSpace (licensePlate.LicensePlateNumber)) return Missing ("LicensePlateNumber");
+				if (!state.LicensePlates.Contains (licensePlate.LicensePlateNumber)) state.LicensePlates.Add (licensePlate.LicensePlateNumber);
+				return Created (licensePlate.LicensePlateNumber);
 			});
 
 			return app;
+		}
+
+		// A resource that is posted to: the handler gets the request's body and runs with the state locked.
+		static void Post<T> (RouteGroupBuilder api, State state, string resource, Func<T, IResult> handle)
+		{
+			api.MapPost (resource, async (HttpRequest request) => {
+				var body = await Body<T> (request);
+				return Locked (state, () => handle (body));
+			});
 		}
 
 		static IResult Locked (State state, Func<IResult> action)

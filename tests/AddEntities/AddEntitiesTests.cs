@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Text;
 using Galritro.Tests.Service;
@@ -14,9 +13,6 @@ namespace Galritro.Tests.AddEntities
 	/// </summary>
 	public class AddEntitiesTests : AppTest
 	{
-		const string Success = "dialog \"Gelukt\": \"De synchronisatie is geslaagd.\" [OK]";
-		const string Badge = "icon ic_home_between_synchronize";
-
 		// Names told apart from the other tests' in the stub.
 		readonly string name = Guid.NewGuid ().ToString ("N").Substring (0, 8);
 
@@ -172,12 +168,7 @@ namespace Galritro.Tests.AddEntities
 		public void ACauseAddedInTheInspectionIsSentAndItsNameEditedLaterIsUpdatedUnderItsOwnId ()
 		{
 			OpenObjectSelection ();
-			foreach (var choice in new[] { "Klantsoort", "Particulier", "Klant", "Fam. de Vries", "Project", "Onderhoud woning De Vries",
-				"Gebouwsoort", "Woning Dorpsstraat 5 De Bilt", "Gebouwdeel", "Dakkapel" }.Chunk (2))
-			{
-				Choose (choice[0], choice[1]);
-			}
-			Device.Tap ("btnAttach");
+			ChoosePart ();
 			Device.Tap ("btnVerder");
 
 			OpenCauses ();
@@ -196,7 +187,7 @@ namespace Galritro.Tests.AddEntities
 			// The cause as the stub sent it back: edit its name.
 			Device.Dialog ("OK");
 			OpenCauses ();
-			var screen = Device.Tap ("lvInspectionSelection", Row ("lvInspectionSelection", "Vorst " + name), "Button");
+			var screen = Pick ("lvInspectionSelection", "Vorst " + name, "Button");
 			Assert.Contains ("etNameAddCause EditText \"Vorst " + name + "\"", screen);
 			Device.Type ("etNameAddCause", "Nachtvorst " + name);
 			Device.Tap ("btnSaveAddCause");
@@ -207,29 +198,14 @@ namespace Galritro.Tests.AddEntities
 			}
 		}
 
-		string TapMenu (int row)
-		{
-			return Device.Tap ("menuButtonsGrid", row, "MenuButton_Button");
-		}
-
 		// Logs in and opens object selection as the user does: chooses a picture and changes its object part.
 		void OpenObjectSelection ()
 		{
 			LogIn ("inspecteur");
 			Device.Dialog ("OK");
-			var file = Path.Combine (Device.DataFolder, "picture.jpg");
-			File.WriteAllBytes (file, Encoding.ASCII.GetBytes ("JPEG"));
-			TapMenu (1);
-			Device.Result (file);
+			Picture (1, Encoding.ASCII.GetBytes ("JPEG"));
 			Device.Tap ("btnVerder");
 			Device.Tap ("buttonWijzigenObjectPart");
-		}
-
-		// In object selection: opens the level's list and picks the value.
-		string Choose (string level, string value)
-		{
-			Pick ("listView", level);
-			return Pick ("ListView", value);
 		}
 
 		// From the attached picture: starts the inspection of a crack in the brickwork and opens its causes.
@@ -250,19 +226,6 @@ namespace Galritro.Tests.AddEntities
 			Device.Tap ("btnBackInspectionList");
 			Assert.Contains (Badge, Device.Tap ("btnBackInspection"));
 			return TapMenu (2);
-		}
-
-		// Picks the row of the list (on the screen) that shows the text.
-		string Pick (string list, string text)
-		{
-			return Device.Pick (list, Row (list, text));
-		}
-
-		int Row (string list, string text)
-		{
-			var rows = Device.Screen.Split ('\n').SkipWhile (line => !line.StartsWith ("  " + list + " ", StringComparison.Ordinal)).Skip (1)
-				.TakeWhile (line => line.StartsWith ("    [", StringComparison.Ordinal)).ToList ();
-			return rows.FindIndex (row => row.Contains ("\"" + text + "\""));
 		}
 	}
 }

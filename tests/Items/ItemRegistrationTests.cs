@@ -1,9 +1,4 @@
-using System;
-using System.Globalization;
-using System.IO;
 using System.Linq;
-using System.Text.RegularExpressions;
-using Galritro.App.Shared.DataAccess;
 using Galritro.App.Shared.Model;
 using Galritro.Tests.Service;
 using Galritro.Tests.Start;
@@ -24,47 +19,19 @@ namespace Galritro.Tests.Items
 			Device.Dialog ("OK");
 		}
 
-		/// <summary>Today, or on a weekend the Friday before: a contract day on which new registrations can be made.</summary>
-		static readonly DateTime Day = DateTime.Today.AddDays (DateTime.Today.DayOfWeek == DayOfWeek.Sunday ? -2 : DateTime.Today.DayOfWeek == DayOfWeek.Saturday ? -1 : 0);
-
-		/// <summary>From the menu: the calendar, on the day.</summary>
+		/// <summary>From the menu: the calendar, on today or on a weekend the Friday before (a contract day).</summary>
 		string OpenDay ()
 		{
-			Device.Tap ("menuButtonsGrid", 4, "MenuButton_Button");
-			var shown = DateTime.ParseExact (Regex.Match (Device.Screen, "title TextView \"([^\"]*)\"").Groups[1].Value, "MMMM yyyy", new CultureInfo ("nl-NL"));
-			var first = new DateTime (Day.Year, Day.Month, 1);
-			if (shown > first) {
-				Device.Tap ("prevMonth");
-			}
-			return Device.Pick ("gridview", (Day - first.AddDays (-(((int)first.DayOfWeek + 6) % 7))).Days);
+			TapMenu (4);
+			return PickDay (Workday ());
 		}
 
 		/// <summary>On the day: a new registration for Lindelaan 12 with its times, then its item registration.</summary>
 		string OpenItemRegistration ()
 		{
 			OpenDay ();
-			Device.Menu ("Menu_Status_ButtonItem");
-			foreach (var choice in new[] { "Linde", "Schilderwerk", "Lindelaan 12" }.Select ((search, row) => (search, row))) {
-				Device.Pick ("lvTimeObjectSelection", choice.row);
-				Device.Type ("SearchTextView", choice.search);
-				Device.Pick ("ListView", 0);
-			}
-			Device.Menu ("Menu_Status_ButtonItem");
-			Device.Tap ("btnSelectActivity");
-			Device.Pick ("SelectInspectionObject_ListView", 0);
-			Device.Type ("etTimeLeaveAdvancedRegistration", "07:30");
-			Device.Type ("etTimeStartWorkAdvancedRegistration", "08:00");
+			NewRegistration ("07:30", "08:00");
 			return Device.Tap ("btnItemRegistration");
-		}
-
-		/// <summary>From the item search: the first item found by the name, with the amount.</summary>
-		string AddItem (string name, string amount)
-		{
-			Device.Type ("searchNameView", name);
-			Device.Tap ("btnSearch");
-			Device.Pick ("lvItemResult", 0);
-			Device.Type ("etAmountAddOrderEntryDetail", amount);
-			return Device.Tap ("btnSaveAddOrderEntryDetail");
 		}
 
 		/// <summary>From the license plate screen of the item registration: a new license plate.</summary>
@@ -74,11 +41,6 @@ namespace Galritro.Tests.Items
 			Device.Menu ("Menu_Status_ButtonItem");
 			Device.Type ("NewLicensePlate_NameEditText", name);
 			return Device.Menu ("Menu_Status_ButtonItem");
-		}
-
-		TimeRegistrationDataContext Data ()
-		{
-			return new TimeRegistrationDataContext (Path.Combine (Device.DataFolder, "GalritroTimeRegistration.s3db"));
 		}
 
 		[Fact]
@@ -144,7 +106,7 @@ namespace Galritro.Tests.Items
 
 			screen = Device.Tap ("AddLicensePlate_SelectButton");
 			Assert.Contains ("[0] ActivityFragment_ListItem_Text TextView \"12-ABC-3\"", screen);
-			screen = Device.Pick ("LicensePlateSelection_ListView", int.Parse (Regex.Match (screen, @"\[(\d+)\] [^\n]*""VX-123-Z""").Groups[1].Value));
+			screen = Pick ("LicensePlateSelection_ListView", "VX-123-Z");
 			Assert.StartsWith ("AddLicensePlateActivity", screen);
 			Assert.Contains ("AddLicensePlate_SelectButton Button \"Kenteken: VX-123-Z\"", screen);
 			Assert.Contains ("menu: Menu_Status_ButtonItem \"Opslaan\"", screen);
@@ -160,7 +122,7 @@ namespace Galritro.Tests.Items
 			Assert.StartsWith ("AdvancedTimeRegistrationActivity", screen);
 			Device.Menu ("Menu_Status_ButtonItem");
 			Device.Dialog ("Nee");
-			using (var data = Data ()) {
+			using (var data = TimeRegistrationData ()) {
 				var plate = data.LicensePlates.Single (p => p.Name == "34-XYZ-5");
 				Assert.True (plate.IsDirty);
 				Assert.Equal (plate.Id.ToString (), data.Orders.Single ().LicensePlateId);
@@ -183,7 +145,7 @@ namespace Galritro.Tests.Items
 
 			screen = Device.Back ();
 			Assert.StartsWith ("LicensePlateSelectionActivity", screen);
-			using (var data = Data ()) {
+			using (var data = TimeRegistrationData ()) {
 				Assert.DoesNotContain (data.LicensePlates, p => p.IsDirty);
 			}
 		}
@@ -204,7 +166,7 @@ namespace Galritro.Tests.Items
 			screen = Device.Dialog ("OK");
 			Assert.StartsWith ("CalendarActivity", screen);
 
-			using (var data = Data ()) {
+			using (var data = TimeRegistrationData ()) {
 				var registration = data.Registrations.Single ();
 				Assert.True (registration.IsConfirmed);
 				Assert.Empty (data.Orders);
@@ -219,11 +181,11 @@ namespace Galritro.Tests.Items
 			}
 
 			Device.Back ();
-			Assert.Contains ("dialog \"Gelukt\"", Device.Tap ("menuButtonsGrid", 2, "MenuButton_Button"));
+			Assert.Contains ("dialog \"Gelukt\"", TapMenu (2));
 			lock (Service.State) {
 				Assert.Contains ("56-KLM-7", Service.State.LicensePlates);
 			}
-			using (var data = Data ()) {
+			using (var data = TimeRegistrationData ()) {
 				Assert.False (data.LicensePlates.Single (p => p.Name == "56-KLM-7").IsDirty);
 			}
 		}

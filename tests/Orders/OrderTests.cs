@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Text.RegularExpressions;
 using Galritro.App.Shared.DataAccess;
 using Galritro.App.Shared.Logic;
 using Galritro.App.Shared.Model;
@@ -19,23 +18,6 @@ namespace Galritro.Tests.Orders
 		{
 			LogIn ("inspecteur");
 			Device.Dialog ("OK");
-		}
-
-		// Taps the row of the list on the screen that shows the text (a list row, or a menu button with the id).
-		string Pick (string list, string text, string id = null)
-		{
-			var row = Regex.Matches (Device.Screen, @"\[(\d+)\] [^\n]*""" + Regex.Escape (text) + @"""").Select (m => int.Parse (m.Groups[1].Value)).First ();
-			return id == null ? Device.Pick (list, row) : Device.Tap (list, row, id);
-		}
-
-		// From the item search: searches by name and opens the first item found.
-		string AddItem (string name, string amount)
-		{
-			Device.Type ("searchNameView", name);
-			Device.Tap ("btnSearch");
-			Device.Pick ("lvItemResult", 0);
-			Device.Type ("etAmountAddOrderEntryDetail", amount);
-			return Device.Tap ("btnSaveAddOrderEntryDetail");
 		}
 
 		[Fact]

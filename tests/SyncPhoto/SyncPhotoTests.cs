@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Text;
 using Galritro.App.Shared.DataAccess.ServiceAccess;
@@ -16,9 +15,6 @@ namespace Galritro.Tests.SyncPhoto
 	/// </summary>
 	public class SyncPhotoTests : AppTest
 	{
-		const string Success = "dialog \"Gelukt\": \"De synchronisatie is geslaagd.\" [OK]";
-		const string Badge = "icon ic_home_between_synchronize";
-
 		// This test's picture file, told apart from the other tests' pictures in the stub by its bytes.
 		readonly byte[] picture = Encoding.ASCII.GetBytes ("JPEG " + Guid.NewGuid ());
 
@@ -35,11 +31,7 @@ namespace Galritro.Tests.SyncPhoto
 			Assert.DoesNotContain (Badge, Device.Dialog ("OK"));
 
 			// The stub's customers are in object selection; the attached picture waits to be sent.
-			Picture (1);
-			Device.Tap ("btnVerder");
-			Device.Tap ("buttonWijzigenObjectPart");
-			ChoosePart ();
-			Device.Tap ("btnVerder");
+			AttachPicture (1);
 			Assert.Contains (Badge, Device.Tap ("btnVerder"));
 			Assert.Null (Received ().Value);
 
@@ -73,7 +65,7 @@ namespace Galritro.Tests.SyncPhoto
 			LogIn ("inspecteur");
 			Device.Dialog ("OK");
 
-			Assert.Contains ("single_img ImageView picture " + picture.Length + " bytes", Picture (0));
+			Assert.Contains ("single_img ImageView picture " + picture.Length + " bytes", Picture (0, picture));
 
 			// Without an object part there is nothing to attach to: no Verder, and object selection cannot attach yet.
 			var screen = Device.Tap ("btnVerder");
@@ -97,11 +89,7 @@ namespace Galritro.Tests.SyncPhoto
 		{
 			LogIn ("inspecteur");
 			Device.Dialog ("OK");
-			Picture (0);
-			Device.Tap ("btnVerder");
-			Device.Tap ("buttonWijzigenObjectPart");
-			ChoosePart ();
-			Device.Tap ("btnVerder");
+			AttachPicture (0);
 
 			var screen = Inspect (element, surface, defect, cause, "Gering", "Plaatselijk", stage);
 			Assert.Contains ("tvScoreWaarde TextView \"" + score + "\"", screen);
@@ -123,11 +111,7 @@ namespace Galritro.Tests.SyncPhoto
 		{
 			LogIn ("inspecteur");
 			Device.Dialog ("OK");
-			Picture (0);
-			Device.Tap ("btnVerder");
-			Device.Tap ("buttonWijzigenObjectPart");
-			ChoosePart ();
-			Device.Tap ("btnVerder");
+			AttachPicture (0);
 			Device.Tap ("btnSynchronizeTab3");
 			Inspect ("Gevel", "Metselwerk", "Scheurvorming", null, "Gering", "Plaatselijk", null);
 			Device.Tap ("btnCameraUpload");
@@ -145,31 +129,14 @@ namespace Galritro.Tests.SyncPhoto
 			Assert.Contains (Badge, Device.Dialog ("OK"));
 		}
 
-		string TapMenu (int row)
+		// Takes (row 0) or chooses (row 1) this test's picture, attaches it to the object part Dakkapel (id 505) and goes on to step 3.
+		string AttachPicture (int row)
 		{
-			return Device.Tap ("menuButtonsGrid", row, "MenuButton_Button");
-		}
-
-		// Takes (row 0) or chooses (row 1) this test's picture: the camera or the gallery is answered with its file.
-		string Picture (int row)
-		{
-			var file = Path.Combine (Device.DataFolder, "picture.jpg");
-			File.WriteAllBytes (file, picture);
-			TapMenu (row);
-			return Device.Result (file);
-		}
-
-		// In object selection: chooses the seed's object part Dakkapel (id 505) of Fam. de Vries and attaches it.
-		string ChoosePart ()
-		{
-			var choices = new[] { "Klantsoort", "Particulier", "Klant", "Fam. de Vries", "Project", "Onderhoud woning De Vries",
-				"Gebouwsoort", "Woning Dorpsstraat 5 De Bilt", "Gebouwdeel", "Dakkapel" };
-			for (int i = 0; i < choices.Length; i += 2)
-			{
-				Pick ("listView", choices[i]);
-				Pick ("ListView", choices[i + 1]);
-			}
-			return Device.Tap ("btnAttach");
+			Picture (row, picture);
+			Device.Tap ("btnVerder");
+			Device.Tap ("buttonWijzigenObjectPart");
+			ChoosePart ();
+			return Device.Tap ("btnVerder");
 		}
 
 		// From step 3: starts the inspection, picks the values (null: none) and completes it.
@@ -186,14 +153,6 @@ namespace Galritro.Tests.SyncPhoto
 				}
 			}
 			return Device.Tap ("btnAttachInspection");
-		}
-
-		// Picks the row of the list (on the screen) that shows the text.
-		string Pick (string list, string text)
-		{
-			var rows = Device.Screen.Split ('\n').SkipWhile (line => !line.StartsWith ("  " + list + " ", StringComparison.Ordinal)).Skip (1)
-				.TakeWhile (line => line.StartsWith ("    [", StringComparison.Ordinal)).ToList ();
-			return Device.Pick (list, rows.FindIndex (row => row.Contains ("\"" + text + "\"")));
 		}
 
 		// The picture with this test's bytes that the stub received, with its id (a null value when there is none).

@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
 using System.Linq;
-using System.Text.RegularExpressions;
-using Galritro.App.Shared.DataAccess;
 using Galritro.App.Shared.DataAccess.ServiceAccess;
 using Galritro.App.Shared.Model;
 using Galritro.Tests.Service;
@@ -25,75 +22,25 @@ namespace Galritro.Tests.Time
 		{
 		}
 
-		/// <summary>The last weekday (contract day) before the date.</summary>
-		static DateTime WeekdayBefore (DateTime date)
-		{
-			do {
-				date = date.AddDays (-1);
-			} while (date.DayOfWeek == DayOfWeek.Saturday || date.DayOfWeek == DayOfWeek.Sunday);
-			return date;
-		}
-
-		/// <summary>Today, or on a weekend the Friday before: a contract day on which new registrations can be made.</summary>
-		static DateTime Workday ()
-		{
-			return WeekdayBefore (DateTime.Today.AddDays (1));
-		}
-
 		string OpenCalendar ()
 		{
 			LogIn ("monteur");
 			Device.Dialog ("OK");
-			return Device.Tap ("menuButtonsGrid", 1, "MenuButton_Button");
-		}
-
-		/// <summary>Shows the month of the date (from the month shown) and taps the date's tile.</summary>
-		string PickDay (DateTime date)
-		{
-			var shown = DateTime.ParseExact (Regex.Match (Device.Screen, "title TextView \"([^\"]*)\"").Groups[1].Value, "MMMM yyyy", new CultureInfo ("nl-NL"));
-			var first = new DateTime (date.Year, date.Month, 1);
-			for (; shown < first; shown = shown.AddMonths (1)) {
-				Device.Tap ("nextMonth");
-			}
-			for (; shown > first; shown = shown.AddMonths (-1)) {
-				Device.Tap ("prevMonth");
-			}
-			return Device.Pick ("gridview", (date - first.AddDays (-(((int)first.DayOfWeek + 6) % 7))).Days);
-		}
-
-		/// <summary>Picks a value of the list row (0 customer, 1 project, 2 object), found by the search text.</summary>
-		string Choose (int row, string search)
-		{
-			Device.Pick ("lvTimeObjectSelection", row);
-			Device.Type ("SearchTextView", search);
-			return Device.Pick ("ListView", 0);
+			return TapMenu (1);
 		}
 
 		/// <summary>On the calendar: a new registration for the object Lindelaan 12 of Schilderwerk Lindelaan, then its hours.</summary>
 		string RegisterHours (string travel, string work, string breakMinutes = "0")
 		{
-			Device.Menu ("Menu_Status_ButtonItem");
-			Choose (0, "Linde");
-			Choose (1, "Schilderwerk");
-			Choose (2, "Lindelaan 12");
-			Device.Menu ("Menu_Status_ButtonItem");
-			Device.Tap ("btnSelectActivity");
-			Device.Pick ("SelectInspectionObject_ListView", 0);
-			Device.Type ("etTimeLeaveAdvancedRegistration", travel);
-			Device.Type ("etTimeStartWorkAdvancedRegistration", work);
+			NewRegistration (travel, work);
 			Device.Type ("etBreakAdvancedRegistration", breakMinutes);
 			return Device.Menu ("Menu_Status_ButtonItem");
-		}
-
-		TimeRegistrationDataContext Data ()
-		{
-			return new TimeRegistrationDataContext (Path.Combine (Device.DataFolder, "GalritroTimeRegistration.s3db"));
 		}
 
 		/// <summary>The registrations the app keeps, in order.</summary>
 		List<Registration> Registrations ()
 		{
-			using (var data = Data ()) {
+			using (var data = TimeRegistrationData ()) {
 				return data.Registrations.OrderBy (r => r.StartTravelToWork).ToList ();
 			}
 		}
@@ -133,7 +80,7 @@ namespace Galritro.Tests.Time
 			Assert.Contains ("[0] tvProjectHoursOverview TextView \"Ziek\" | tvHoursHoursOverview TextView \"07:30 - ", screen);
 
 			Start ();
-			screen = Device.Tap ("menuButtonsGrid", 1, "MenuButton_Button");
+			screen = TapMenu (1);
 			Assert.Contains ("dialog \"Let op\": \"  Er zijn niet afgesloten dagen in het verleden.", screen);
 			screen = Device.Dialog ("OK");
 			Assert.StartsWith ("AdvancedTimeRegistrationActivity", screen);
@@ -176,7 +123,7 @@ namespace Galritro.Tests.Time
 			Assert.StartsWith ("AdvancedTimeRegistrationActivity", screen);
 			Assert.Contains ("tvCustomerAdvancedTimeRegistration TextView \"Woonstichting De Linde\"", screen);
 			Assert.Contains ("tvProjectAdvancedTimeRegistration TextView \"Schilderwerk Lindelaan\"", screen);
-			using (var data = Data ()) {
+			using (var data = TimeRegistrationData ()) {
 				var lastUsed = data.Settings.Single (s => s.Name == "LastUsedInternalInspectionObjectId").Value;
 				Assert.Equal (data.InspectionObjects.Single (o => o.ExternalId == "402").InternalId.ToString (), lastUsed);
 			}
@@ -234,7 +181,7 @@ namespace Galritro.Tests.Time
 				Assert.Equal (new[] { "1|1", "3|2" }, project.Activities.Select (a => a.ActivityId + "|" + a.LocationId));
 				var inspectionObject = Service.State.Objects.Single (o => o.ProjectId == project.Id);
 				Assert.Equal (new[] { "3", "Schoolweg", "8" }, new[] { inspectionObject.ObjectTypeId, inspectionObject.Street, inspectionObject.HouseNumber });
-				using (var data = Data ()) {
+				using (var data = TimeRegistrationData ()) {
 					Assert.Equal (customer.Id, data.Customers.Single (c => c.Name == "Fam. Urenregistratie").ExternalId);
 					Assert.Equal (inspectionObject.Id, data.InspectionObjects.Single (o => o.Street == "Schoolweg").ExternalId);
 				}
@@ -261,7 +208,7 @@ namespace Galritro.Tests.Time
 
 			// Started again, the registration is read back with its object.
 			Start ();
-			Device.Tap ("menuButtonsGrid", 1, "MenuButton_Button");
+			TapMenu (1);
 			screen = PickDay (day);
 			Assert.Contains ("tvProjectHoursOverview TextView \"Schilderwerk Lindelaan\"", screen);
 			screen = Device.Pick ("lvOverviewHours", 0);
@@ -325,9 +272,9 @@ namespace Galritro.Tests.Time
 			Assert.Contains ("dialog \"Let op\": \"Dag reeds afgesloten, storing registreren?\" [Ja] [Nee]", Device.Menu ("Menu_Status_ButtonItem"));
 			screen = Device.Dialog ("Ja");
 			Assert.Contains ("btnIllnessTimeObjectSelection Button \"Ziek\" disabled", screen);
-			Choose (0, "Linde");
-			Choose (1, "Schilderwerk");
-			Choose (2, "Lindelaan 12");
+			ChooseTimeObject (0, "Linde");
+			ChooseTimeObject (1, "Schilderwerk");
+			ChooseTimeObject (2, "Lindelaan 12");
 			screen = Device.Menu ("Menu_Status_ButtonItem");
 			Assert.Contains ("viewTitle TextView \"Storingsdienst registreren\"", screen);
 		}
