@@ -67,8 +67,13 @@ namespace Galritro.App.AndroidApplication
                 customer.CustomerTypeId = this.ParentId;
                 customer.Zipcode = this.etZipAddCustomer.Text;
 
-                this.Presenter.SaveInspectionEntity(customer);
+                this.SaveCustomer(customer);
             }
+        }
+
+        protected virtual void SaveCustomer(Customer customer)
+        {
+            this.Presenter.SaveInspectionEntity(customer);
         }
 
         private void HandleBackClicked(object sender, EventArgs e)

@@ -56,7 +56,7 @@ namespace Galritro.App.AndroidApplication
 			return valid;
 		}
 
-		private void HandleBackClicked (object sender, EventArgs e)
+		protected virtual void HandleBackClicked (object sender, EventArgs e)
 		{
             var intent = new Intent(this, typeof (ObjectSelectionActivity));
             intent.SetFlags(global::Android.Content.ActivityFlags.ClearTop);
@@ -77,8 +77,13 @@ namespace Galritro.App.AndroidApplication
 				InspectionObject.City = etCityAddInspectionObject.Text;
 				InspectionObject.Zipcode = etZipAddInspectionObject.Text;
 				InspectionObject.ProjectId = ParentId;
-				Presenter.SaveInspectionEntity (InspectionObject);
+				SaveInspectionObject ();
 			}
+		}
+
+		protected virtual void SaveInspectionObject ()
+		{
+			Presenter.SaveInspectionEntity (InspectionObject);
 		}
 
 		void HandleObjectTypeClicked (object sender, EventArgs e)

@@ -14,7 +14,7 @@ namespace Galritro.App.AndroidApplication
 	/// the item registration; the right bar button saves it.
 	/// </summary>
 	[Activity(Label = "", ScreenOrientation = ScreenOrientation.Portrait)]
-	public class AdvancedTimeRegistrationActivity : BaseFragmentActivity, IAdvancedTimeRegistrationPresenter
+	public class AdvancedTimeRegistrationActivity : RightBarButtonActivity, IAdvancedTimeRegistrationPresenter
 	{
 		private AdvancedTimeRegistrationPresenter presenter;
 		private TextView viewTitle;
@@ -23,7 +23,6 @@ namespace Galritro.App.AndroidApplication
 		private EditText etTimeStartTravel, etTimeStartWork, etBreak, etTimeEndWork;
 		private Button btnSelectActivity, btnSelectActivityLocation, btnItemRegistration;
 		private DateTime timePickerTime = DateTime.MinValue;
-		private bool rightBarButtonEnabled;
 
 		protected override void OnCreate(Bundle bundle)
 		{
@@ -81,30 +80,11 @@ namespace Galritro.App.AndroidApplication
 			presenter.Initialize();
 		}
 
-		public override bool OnCreateOptionsMenu(IMenu menu)
+		protected override string RightBarButtonTitle { get { return "Klaar"; } }
+
+		protected override void HandleRightBarButtonClick()
 		{
-			MenuInflater.Inflate(Resource.Menu.Items, menu);
-
-			var item = menu.FindItem(Resource.Id.Menu_Status_ButtonItem);
-			item.SetTitle("Klaar");
-			item.SetVisible(rightBarButtonEnabled);
-
-			return true;
-		}
-
-		public override bool OnOptionsItemSelected(IMenuItem item)
-		{
-			switch (item.ItemId)
-			{
-				case global::Android.Resource.Id.Home:
-					OnBackPressed();
-					return true;
-				case Resource.Id.Menu_Status_ButtonItem:
-					presenter.HandleDoneButtonClick(etTimeStartTravel.Text, etTimeStartWork.Text, etBreak.Text, etTimeEndWork.Text);
-					return true;
-				default:
-					return base.OnOptionsItemSelected(item);
-			}
+			presenter.HandleDoneButtonClick(etTimeStartTravel.Text, etTimeStartWork.Text, etBreak.Text, etTimeEndWork.Text);
 		}
 
 		#region IAdvancedTimeRegistrationPresenter
@@ -169,12 +149,6 @@ namespace Galritro.App.AndroidApplication
 		public void SetTitle(string title)
 		{
 			viewTitle.Text = title;
-		}
-
-		public void EnableDisableRightBarButton(bool enabled)
-		{
-			rightBarButtonEnabled = enabled;
-			InvalidateOptionsMenu();
 		}
 
 		public void NavigateToSelectActivity()

@@ -106,19 +106,6 @@ namespace Galritro.App.AndroidApplication
 			});
 		}
 
-		public void ShowProgressDialog(string title, string message)
-		{
-			progressDialog = new ProgressDialog(this);
-			progressDialog.SetMessage(message);
-			progressDialog.Show();
-		}
-
-		public void DismissProgressDialog()
-		{
-			if (progressDialog != null)
-				progressDialog.Dismiss();
-		}
-
 		public void ShowWaitDialog(string title = null, string text = null)
 		{
 			progressDialog = new ProgressDialog(this);

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using Android.App;
 using Android.Content;
 using Android.Content.PM;
@@ -16,7 +17,7 @@ namespace Galritro.App.AndroidApplication
 	/// The time registration calendar: a month of days and the registrations of the selected day.
 	/// </summary>
 	[Activity(Label = "", ScreenOrientation = ScreenOrientation.Portrait)]
-	public class CalendarActivity : BaseFragmentActivity, ICalendarPresenter
+	public class CalendarActivity : RightBarButtonActivity, ICalendarPresenter
 	{
 		private CalendarPresenter presenter;
 		private TextView title;
@@ -24,8 +25,6 @@ namespace Galritro.App.AndroidApplication
 		private ListView lvOverviewHours;
 		private DateTime month;
 		private DateTime selectedDate = DateTime.Today;
-		private List<Registration> registrations = new List<Registration>();
-		private bool rightBarButtonEnabled;
 		private bool initialized;
 
 		protected override void OnCreate(Bundle bundle)
@@ -64,62 +63,79 @@ namespace Galritro.App.AndroidApplication
 		{
 			month = firstOfMonth;
 			title.Text = month.ToString("MMMM yyyy", new CultureInfo("nl-NL"));
-			gridview.Adapter = new CalendarAdapter(this, month, selectedDate);
+
+			// Six weeks, Monday first.
+			var firstDay = month.AddDays(-(((int)month.DayOfWeek + 6) % 7));
+			var days = Enumerable.Range(0, 42).Select(day => firstDay.AddDays(day)).ToList();
+			gridview.Adapter = new RowAdapter<DateTime>(this, days, Resource.Layout.calendar_item, ShowDay);
 		}
 
 		private void HandleDayClick(object sender, AdapterView.ItemClickEventArgs e)
 		{
-			selectedDate = ((CalendarAdapter)gridview.Adapter)[e.Position];
+			selectedDate = ((RowAdapter<DateTime>)gridview.Adapter)[e.Position];
 			ShowMonth(new DateTime(selectedDate.Year, selectedDate.Month, 1));
 			presenter.InitializeSelectedDay(selectedDate, false);
 		}
 
 		private void HandleRegistrationClick(object sender, AdapterView.ItemClickEventArgs e)
 		{
+			var registrations = (RowAdapter<Registration>)lvOverviewHours.Adapter;
 			if (e.Position >= 0 && e.Position < registrations.Count)
 			{
 				presenter.ViewExistingRegistration(registrations[e.Position], false);
 			}
 		}
 
-		public override bool OnCreateOptionsMenu(IMenu menu)
+		protected override string RightBarButtonTitle { get { return "Toevoegen"; } }
+
+		protected override void HandleRightBarButtonClick()
 		{
-			MenuInflater.Inflate(Resource.Menu.Items, menu);
-
-			var item = menu.FindItem(Resource.Id.Menu_Status_ButtonItem);
-			item.SetTitle("Toevoegen");
-			item.SetVisible(rightBarButtonEnabled);
-
-			return true;
+			presenter.IsDayConfirmed(selectedDate);
 		}
 
-		public override bool OnOptionsItemSelected(IMenuItem item)
+		/// <summary>
+		/// A day's tile of the month.
+		/// </summary>
+		private void ShowDay(View view, DateTime date)
 		{
-			switch (item.ItemId)
+			view.FindViewById<TextView>(Resource.Id.calItemText).Text = date.Day.ToString();
+
+			int tile = Resource.Drawable.tile_regular;
+			if (date == selectedDate)
+				tile = Resource.Drawable.tile_selectedday;
+			else if (date == DateTime.Today)
+				tile = Resource.Drawable.tile_currentday;
+			else if (date.Month != month.Month)
+				tile = Resource.Drawable.tile_disabled;
+			else if (date < DateTime.Today && date >= DateTime.Today.AddDays(-3))
+				tile = Resource.Drawable.tile_threedays;
+			view.SetBackgroundDrawable(Resources.GetDrawable(tile));
+		}
+
+		/// <summary>
+		/// A registration of the selected day: project (or type) and hours; the accessory shows the ones that can still be changed.
+		/// </summary>
+		private static void ShowRegistration(View view, Registration registration, bool isWithinThreeDays)
+		{
+			string hours = registration.StartWork.ToString("HH:mm");
+			if (registration.EndWork > registration.StartWork)
 			{
-				case global::Android.Resource.Id.Home:
-					OnBackPressed();
-					return true;
-				case Resource.Id.Menu_Status_ButtonItem:
-					presenter.IsDayConfirmed(selectedDate);
-					return true;
-				default:
-					return base.OnOptionsItemSelected(item);
+				hours = string.Format("{0} - {1}", hours, registration.EndWork.ToString("HH:mm"));
 			}
+
+			view.FindViewById<TextView>(Resource.Id.tvProjectHoursOverview).Text = registration.InspectionObject != null ? registration.InspectionObject.Project.DisplayName
+				: registration.RegistrationType != null ? registration.RegistrationType.Name : string.Empty;
+			view.FindViewById<TextView>(Resource.Id.tvHoursHoursOverview).Text = hours;
+			view.FindViewById<ImageView>(Resource.Id.imgHoursOverviewItem).Visibility =
+				isWithinThreeDays && !registration.IsConfirmed ? ViewStates.Visible : ViewStates.Invisible;
 		}
 
 		#region ICalendarPresenter
 
-		public void EnableDisableRightBarButton(bool enabled)
-		{
-			rightBarButtonEnabled = enabled;
-			InvalidateOptionsMenu();
-		}
-
 		public void RefreshTimeRegistrationOverview(List<Registration> registrations, bool isWithinThreeDays)
 		{
-			this.registrations = registrations;
-			lvOverviewHours.Adapter = new OverviewHoursAdapter(this, registrations, isWithinThreeDays);
+			lvOverviewHours.Adapter = new RowAdapter<Registration>(this, registrations, Resource.Layout.OverviewHoursCell,
+				(view, registration) => ShowRegistration(view, registration, isWithinThreeDays));
 		}
 
 		public void NavigateToAdvancedTimeRegistration()
@@ -130,118 +146,6 @@ namespace Galritro.App.AndroidApplication
 		public void NavigateToTimeObjectSelection()
 		{
 			StartActivity(new Intent(this, typeof(TimeObjectSelectionActivity)));
-		}
-
-		#endregion
-
-		#region Nested Classes
-
-		/// <summary>
-		/// The six weeks (Monday first) that show the month; the day cells are tiles.
-		/// </summary>
-		class CalendarAdapter : BaseAdapter<DateTime>
-		{
-			BaseFragmentActivity context;
-			DateTime month;
-			DateTime selectedDate;
-			DateTime firstDay;
-
-			public CalendarAdapter(BaseFragmentActivity context, DateTime month, DateTime selectedDate)
-			{
-				this.context = context;
-				this.month = month;
-				this.selectedDate = selectedDate;
-				firstDay = month.AddDays(-(((int)month.DayOfWeek + 6) % 7));
-			}
-
-			public override DateTime this[int position]
-			{
-				get { return firstDay.AddDays(position); }
-			}
-
-			public override int Count
-			{
-				get { return 42; }
-			}
-
-			public override long GetItemId(int position)
-			{
-				return position;
-			}
-
-			public override View GetView(int position, View convertView, ViewGroup parent)
-			{
-				var view = convertView ?? context.LayoutInflater.Inflate(Resource.Layout.calendar_item, parent, false);
-				var date = this[position];
-
-				view.FindViewById<TextView>(Resource.Id.calItemText).Text = date.Day.ToString();
-				view.FindViewById<TextView>(Resource.Id.hiddenValue).Text = date.ToString("yyyy-MM-dd");
-
-				int tile = Resource.Drawable.tile_regular;
-				if (date == selectedDate)
-					tile = Resource.Drawable.tile_selectedday;
-				else if (date == DateTime.Today)
-					tile = Resource.Drawable.tile_currentday;
-				else if (date.Month != month.Month)
-					tile = Resource.Drawable.tile_disabled;
-				else if (date < DateTime.Today && date >= DateTime.Today.AddDays(-3))
-					tile = Resource.Drawable.tile_threedays;
-				view.SetBackgroundDrawable(context.Resources.GetDrawable(tile));
-
-				return view;
-			}
-		}
-
-		/// <summary>
-		/// The registrations of the selected day: project (or type) and hours; the accessory shows the ones that can still be changed.
-		/// </summary>
-		class OverviewHoursAdapter : BaseAdapter<Registration>
-		{
-			BaseFragmentActivity context;
-			List<Registration> registrations;
-			bool isWithinThreeDays;
-
-			public OverviewHoursAdapter(BaseFragmentActivity context, List<Registration> registrations, bool isWithinThreeDays)
-			{
-				this.context = context;
-				this.registrations = registrations;
-				this.isWithinThreeDays = isWithinThreeDays;
-			}
-
-			public override Registration this[int position]
-			{
-				get { return registrations[position]; }
-			}
-
-			public override int Count
-			{
-				get { return registrations.Count; }
-			}
-
-			public override long GetItemId(int position)
-			{
-				return position;
-			}
-
-			public override View GetView(int position, View convertView, ViewGroup parent)
-			{
-				var view = convertView ?? context.LayoutInflater.Inflate(Resource.Layout.OverviewHoursCell, parent, false);
-				var registration = registrations[position];
-
-				string hours = registration.StartWork.ToString("HH:mm");
-				if (registration.EndWork > registration.StartWork)
-				{
-					hours = string.Format("{0} - {1}", hours, registration.EndWork.ToString("HH:mm"));
-				}
-
-				view.FindViewById<TextView>(Resource.Id.tvProjectHoursOverview).Text = registration.InspectionObject != null ? registration.InspectionObject.Project.DisplayName
-					: registration.RegistrationType != null ? registration.RegistrationType.Name : string.Empty;
-				view.FindViewById<TextView>(Resource.Id.tvHoursHoursOverview).Text = hours;
-				view.FindViewById<ImageView>(Resource.Id.imgHoursOverviewItem).Visibility =
-					isWithinThreeDays && !registration.IsConfirmed ? ViewStates.Visible : ViewStates.Invisible;
-
-				return view;
-			}
 		}
 
 		#endregion

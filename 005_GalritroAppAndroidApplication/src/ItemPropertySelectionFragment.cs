@@ -18,7 +18,7 @@ namespace Galritro.App.AndroidApplication
 		private string title;
 		private List<IItemProperty> itemProperties;
 		private Action<IItemProperty> itemPropertySelected;
-		private ItemPropertyAdapter adapter;
+		private RowAdapter<IItemProperty> adapter;
 		private ListView listView;
 
 		public ItemPropertySelectionFragment(string title, List<IItemProperty> itemProperties, Action<IItemProperty> itemPropertySelected)
@@ -47,7 +47,8 @@ namespace Galritro.App.AndroidApplication
 		private void UpdateItems(string filter)
 		{
 			var items = itemProperties.FindAll(n => n.Name != null && n.Name.IndexOf(filter, StringComparison.OrdinalIgnoreCase) >= 0);
-			adapter = new ItemPropertyAdapter(Activity, items);
+			adapter = new RowAdapter<IItemProperty>(Activity, items, Resource.Layout.ActivityFragment_ListItem,
+				(view, itemProperty) => view.FindViewById<TextView>(Resource.Id.ActivityFragment_ListItem_Text).Text = itemProperty.Name);
 			listView.Adapter = adapter;
 		}
 

@@ -12,7 +12,7 @@ namespace Galritro.App.AndroidApplication
     [Activity(Label = "ItemResultActivity")]
     public class ItemResultActivity : Activity
     {
-        private ItemResultAdapter adapter;
+        private RowAdapter<Galritro.App.Shared.Model.Item> adapter;
         private bool showProductInformation;
 
         public ItemResultActivity() { }
@@ -30,7 +30,7 @@ namespace Galritro.App.AndroidApplication
 
             showProductInformation = Intent.GetBooleanExtra("showproductinformation", false);
 
-            adapter = new ItemResultAdapter(this, Items);
+            adapter = new RowAdapter<Galritro.App.Shared.Model.Item>(this, Items, Resource.Layout.ItemResultCell, ShowItem);
             var listView = FindViewById<ListView>(Resource.Id.lvItemResult);
             listView.Adapter = adapter;
             listView.ItemClick += HandleItemClick;
@@ -41,6 +41,12 @@ namespace Galritro.App.AndroidApplication
                 addButton.Visibility = ViewStates.Gone;
 
             FindViewById<Button>(Resource.Id.btnBackItemResult).Click += HandleBackClick;
+        }
+
+        private static void ShowItem(View view, Galritro.App.Shared.Model.Item item)
+        {
+            view.FindViewById<TextView>(Resource.Id.tvItemResultName).Text = item.Name;
+            view.FindViewById<TextView>(Resource.Id.tvItemResultDetail).Text = string.Format("{0} {1} - {2}", item.Volume, item.BaseUnit != null ? item.BaseUnit.Name : item.Package, item.Supplier != null ? item.Supplier.Name : item.Manufacturer);
         }
 
         private void HandleItemClick(object sender, AdapterView.ItemClickEventArgs e)

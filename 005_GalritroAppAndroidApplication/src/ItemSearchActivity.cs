@@ -20,7 +20,7 @@ namespace Galritro.App.AndroidApplication
 	public class ItemSearchActivity : BaseFragmentActivity, ISearchItemPresenter
 	{
 		private SearchItemPresenter presenter;
-		private SearchFilterAdapter adapter;
+		private RowAdapter<SearchFilter> adapter;
 		private ListView listView;
 		private List<SearchFilter> searchFilters;
 		private SearchName searchName = new SearchName();
@@ -134,7 +134,11 @@ namespace Galritro.App.AndroidApplication
 		{
 			this.searchFilters = searchFilters;
 
-			adapter = new SearchFilterAdapter(this, searchFilters);
+			adapter = new RowAdapter<SearchFilter>(this, searchFilters, Resource.Layout.SearchFilter, (view, searchFilter) =>
+			{
+				view.FindViewById<TextView>(Resource.Id.tvSearchFilterKey).Text = searchFilter.Name;
+				view.FindViewById<TextView>(Resource.Id.tvSearchFilterValue).Text = searchFilter.SelectedItem != null ? searchFilter.SelectedItem.Name : string.Empty;
+			});
 			listView.Adapter = adapter;
 		}
 

@@ -9,13 +9,11 @@ using Galritro.App.Shared.Model;
 namespace Galritro.App.AndroidApplication
 {
 	/// <summary>
-	/// Lets the user pick the object type of the object that AddInspectionObjectActivity or AddObjectForTimeRegistrationActivity adds.
+	/// Lets the user pick the object type of the object that AddInspectionObjectActivity (or its AddObjectForTimeRegistrationActivity) adds.
 	/// </summary>
 	public class ObjectTypeSelectionFragment : Fragment
 	{
 		private AddInspectionObjectActivity addInspectionObjectActivity;
-
-		private AddObjectForTimeRegistrationActivity addObjectForTimeRegistrationActivity;
 
 		private InspectionEntityValueAdapter adapter;
 
@@ -28,7 +26,6 @@ namespace Galritro.App.AndroidApplication
 			base.OnCreate (savedInstanceState);
 
 			addInspectionObjectActivity = Activity as AddInspectionObjectActivity;
-			addObjectForTimeRegistrationActivity = Activity as AddObjectForTimeRegistrationActivity;
 		}
 
 		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
@@ -38,13 +35,12 @@ namespace Galritro.App.AndroidApplication
 			var listView = view.FindViewById<ListView> (Resource.Id.lvObjectTypeSelection);
 			textView.Text = "Gebouwsoort selecteren";
 
-			if (addInspectionObjectActivity != null) {
-				var objectTypes = addInspectionObjectActivity.Presenter.GetPickerFieldValues<InspectionObjectType> ().Cast<InspectionEntity> ().ToList ();
-				adapter = new InspectionEntityValueAdapter (addInspectionObjectActivity, objectTypes);
-			} else if (addObjectForTimeRegistrationActivity != null) {
-				var objectTypes = addObjectForTimeRegistrationActivity.Presenter.GetPickerFieldValues<InspectionObjectType> ().Cast<InspectionEntity> ().ToList ();
-				adapter = new InspectionEntityValueAdapter (addObjectForTimeRegistrationActivity, objectTypes);
-			}
+			// While registering time the object types come from the time registration data.
+			var addObjectForTimeRegistrationActivity = Activity as AddObjectForTimeRegistrationActivity;
+			var objectTypes = addObjectForTimeRegistrationActivity != null
+				? addObjectForTimeRegistrationActivity.TimeRegistrationPresenter.GetPickerFieldValues<InspectionObjectType> ()
+				: addInspectionObjectActivity.Presenter.GetPickerFieldValues<InspectionObjectType> ();
+			adapter = new InspectionEntityValueAdapter (addInspectionObjectActivity, objectTypes.Cast<InspectionEntity> ().ToList ());
 
 			listView.Adapter = adapter;
 			listView.ItemClick += HandleItemClick;
@@ -55,15 +51,9 @@ namespace Galritro.App.AndroidApplication
 		{
 			if (e.Position >= 0 && e.Position < adapter.Count) {
 				var objectType = adapter [e.Position] as InspectionObjectType;
-				if (addInspectionObjectActivity != null) {
-					addInspectionObjectActivity.InspectionObject.ObjectType = objectType;
-					addInspectionObjectActivity.InspectionObject.ObjectTypeId = objectType.InternalId;
-					addInspectionObjectActivity.BtnObjectTypeAddInspectionObject.Text = string.Format ("Gebouwsoort - {0}", objectType.Name);
-				} else if (addObjectForTimeRegistrationActivity != null) {
-					addObjectForTimeRegistrationActivity.InspectionObject.ObjectType = objectType;
-					addObjectForTimeRegistrationActivity.InspectionObject.ObjectTypeId = objectType.InternalId;
-					addObjectForTimeRegistrationActivity.BtnObjectTypeAddInspectionObject.Text = string.Format ("Gebouwsoort - {0}", objectType.Name);
-				}
+				addInspectionObjectActivity.InspectionObject.ObjectType = objectType;
+				addInspectionObjectActivity.InspectionObject.ObjectTypeId = objectType.InternalId;
+				addInspectionObjectActivity.BtnObjectTypeAddInspectionObject.Text = string.Format ("Gebouwsoort - {0}", objectType.Name);
 
 				var ft = FragmentManager.BeginTransaction ();
 				ft.SetCustomAnimations (global::Android.Resource.Animation.FadeIn, global::Android.Resource.Animation.FadeOut);

@@ -3,6 +3,7 @@ using Android.App;
 using Android.Content.PM;
 using Android.OS;
 using Android.Views;
+using Android.Widget;
 using Galritro.App.Shared.Logic;
 using Galritro.App.Shared.Model;
 
@@ -39,7 +40,8 @@ namespace Galritro.App.AndroidApplication
 			var pdfFiles = new OrderLogic(activity.Configuration).LoadProductInformationFilesByItem(item);
 
 			Extensions.SetText(Resource.Id.tvProductInformation, activity, item.Name);
-			Extensions.SetListAdapter(Resource.Id.lvPdfFiles, activity, new PdfFileAdapter(activity, pdfFiles));
+			Extensions.SetListAdapter(Resource.Id.lvPdfFiles, activity, new RowAdapter<PdfFile>(activity, pdfFiles, Resource.Layout.ProductInformationCell,
+				(view, pdfFile) => view.FindViewById<TextView>(Resource.Id.tvPdfFileName).Text = pdfFile.Name));
 		}
 
 		private void HandleBackClick(object sender, EventArgs e)

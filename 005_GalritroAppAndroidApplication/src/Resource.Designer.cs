@@ -1497,9 +1497,6 @@ namespace Galritro.App.AndroidApplication {
 			// aapt resource value: 0x7f0b010e
 			public const int content_frame = 2131427598;
 			
-			// aapt resource value: 0x7f0b010f
-			public const int fragmentPanel = 2131427599;
-			
 			// aapt resource value: 0x7f0b0110
 			public const int listViewInspection = 2131427600;
 			

@@ -21,8 +21,6 @@ namespace Galritro.App.AndroidApplication
 		private LinearLayout indicatorContainer;
 		private TextView mainText;
 		private Button synchronizeButton;
-		private string syncText;
-		private bool synchronizeButtonVisible = true;
 
 		public TabFragment6 ()
 		{
@@ -50,9 +48,6 @@ namespace Galritro.App.AndroidApplication
 			this.indicatorContainer = view.FindViewById<LinearLayout> (Resource.Id.indicator);
 			this.SetIndicators ();
 
-			this.SetSyncText (this.syncText);
-			this.SetButtonSynchVisible (this.synchronizeButtonVisible);
-
 			this.synchronizeButton.Click += (sender, e) => this.OnSynchronizeInspection?.Invoke (this, e);
 			Extensions.SetClick (Resource.Id.btnAgainInspection, view, (sender, e) => this.OnAgainInspection?.Invoke (this, e));
 			Extensions.SetText (Resource.Id.btnAgainInspection, view, this.menuActivity.AgainButtonText);
@@ -72,17 +67,13 @@ namespace Galritro.App.AndroidApplication
 
 		public void SetSyncText (string text)
 		{
-			this.syncText = text;
-
-			if (this.mainText != null && text != null) {
+			if (this.mainText != null) {
 				this.mainText.Text = text;
 			}
 		}
 
 		public void SetButtonSynchVisible (bool visible)
 		{
-			this.synchronizeButtonVisible = visible;
-
 			if (this.synchronizeButton != null) {
 				this.synchronizeButton.Visibility = visible ? ViewStates.Visible : ViewStates.Gone;
 			}

@@ -16,7 +16,7 @@ namespace Galritro.App.AndroidApplication
 	/// or illness, time off or special leave.
 	/// </summary>
 	[Activity(Label = "", ScreenOrientation = ScreenOrientation.Portrait)]
-	public class TimeObjectSelectionActivity : BaseFragmentActivity, ITimeObjectSelectionPresenter
+	public class TimeObjectSelectionActivity : RightBarButtonActivity, ITimeObjectSelectionPresenter
 	{
 		#region Properties
 
@@ -42,8 +42,6 @@ namespace Galritro.App.AndroidApplication
 		private InspectionEntityListItemAdapter adapter;
 
 		private Button btnIllness, btnSpecialLeave, btnTimeoff;
-
-		private bool attachEnabled;
 
 		#endregion
 
@@ -77,7 +75,11 @@ namespace Galritro.App.AndroidApplication
 			}
 		}
 
-		private void HandleAttachClick()
+		protected override string RightBarButtonTitle { get { return "Verder"; } }
+
+		protected override bool RightBarButtonVisible { get { return base.RightBarButtonVisible && !ToFragment; } }
+
+		protected override void HandleRightBarButtonClick()
 		{
 			// The registration gets the chosen object before the choice is stored.
 			TimeObjectSelectionPresenter.RefreshRegistrationObject(SelectedObject);
@@ -94,32 +96,6 @@ namespace Galritro.App.AndroidApplication
 			}
 
 			base.OnBackPressed();
-		}
-
-		public override bool OnCreateOptionsMenu(IMenu menu)
-		{
-			MenuInflater.Inflate(Resource.Menu.Items, menu);
-
-			var item = menu.FindItem(Resource.Id.Menu_Status_ButtonItem);
-			item.SetTitle("Verder");
-			item.SetVisible(attachEnabled && !ToFragment);
-
-			return true;
-		}
-
-		public override bool OnOptionsItemSelected(IMenuItem item)
-		{
-			switch (item.ItemId)
-			{
-				case global::Android.Resource.Id.Home:
-					OnBackPressed();
-					return true;
-				case Resource.Id.Menu_Status_ButtonItem:
-					HandleAttachClick();
-					return true;
-				default:
-					return base.OnOptionsItemSelected(item);
-			}
 		}
 
 		#endregion
@@ -157,8 +133,7 @@ namespace Galritro.App.AndroidApplication
 
 		public void EnableDisableAttachButton(bool enabled)
 		{
-			attachEnabled = enabled;
-			InvalidateOptionsMenu();
+			EnableDisableRightBarButton(enabled);
 		}
 
 		public void EnableDisableSpecialLeaves(bool enabled)
@@ -201,7 +176,8 @@ namespace Galritro.App.AndroidApplication
 				var view = inflater.Inflate(Resource.Layout.SelectInpectionObject, container, false);
 				var listView = view.FindViewById<ListView>(Resource.Id.SelectInspectionObject_ListView);
 
-				listView.Adapter = new RegistrationTypeAdapter(Activity, specialLeaveTypes);
+				listView.Adapter = new RowAdapter<RegistrationType>(Activity, specialLeaveTypes, Resource.Layout.ActivityFragment_ListItem,
+					(row, registrationType) => row.FindViewById<TextView>(Resource.Id.ActivityFragment_ListItem_Text).Text = registrationType.Name);
 				listView.ItemClick += HandleItemClick;
 				return view;
 			}
@@ -222,40 +198,6 @@ namespace Galritro.App.AndroidApplication
 
 					activity.TimeObjectSelectionPresenter.OnSpecialLeaveSelected(specialLeaveTypes[e.Position]);
 				}
-			}
-		}
-
-		class RegistrationTypeAdapter : BaseAdapter<RegistrationType>
-		{
-			global::Android.App.Activity context;
-			List<RegistrationType> registrationTypes;
-
-			public RegistrationTypeAdapter(global::Android.App.Activity context, List<RegistrationType> registrationTypes)
-			{
-				this.context = context;
-				this.registrationTypes = registrationTypes;
-			}
-
-			public override RegistrationType this[int position]
-			{
-				get { return registrationTypes[position]; }
-			}
-
-			public override int Count
-			{
-				get { return registrationTypes.Count; }
-			}
-
-			public override long GetItemId(int position)
-			{
-				return position;
-			}
-
-			public override View GetView(int position, View convertView, ViewGroup parent)
-			{
-				var view = convertView ?? context.LayoutInflater.Inflate(Resource.Layout.ActivityFragment_ListItem, parent, false);
-				view.FindViewById<TextView>(Resource.Id.ActivityFragment_ListItem_Text).Text = registrationTypes[position].Name;
-				return view;
 			}
 		}
 
