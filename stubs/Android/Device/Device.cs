@@ -20,20 +20,18 @@ namespace AndroidDevice
 {
 	public class Device
 	{
-		public const string GalritroApp = "Galritro.App.AndroidApplication";
-
 		// The app keeps its own files (databases, pictures) in the folder this variable names: the device's data folder.
 		public const string DataFolderVariable = "GALRITRO_DATA";
 
 		private readonly Assembly app;
 		private List<string> toasts = new List<string>();
 
-		public Device(string dataFolder, string appName = GalritroApp)
+		public Device(string dataFolder)
 		{
 			DataFolder = Path.GetFullPath(dataFolder);
 			Directory.CreateDirectory(DataFolder);
 			Environment.SetEnvironmentVariable(DataFolderVariable, DataFolder);
-			app = Assembly.Load(new AssemblyName(appName));
+			app = Assembly.Load(new AssemblyName("Galritro.App.AndroidApplication"));
 		}
 
 		public string DataFolder { get; }
@@ -47,121 +45,118 @@ namespace AndroidDevice
 
 		public string Type(string id, string text)
 		{
-			Host.Drive();
-			((TextView)Find(null, id)).Text = text;
-			return Idle();
+			return Command(() => ((TextView)Find(null, id)).Text = text);
 		}
 
 		public string Tap(string id)
 		{
-			Host.Drive();
-			Click(Find(null, id));
-			return Idle();
+			return Command(() => Click(Find(null, id)));
 		}
 
 		public string Tap(string list, int row, string id)
 		{
-			Host.Drive();
-			Click(Find(Row(list, row), id));
-			return Idle();
+			return Command(() => Click(Find(Row(list, row), id)));
 		}
 
 		public string Pick(string list, int row)
 		{
-			Host.Drive();
-			var view = Row(list, row);
-			var adapterView = (AdapterView)Find(null, list);
-			if (adapterView is Spinner)
+			return Command(() =>
 			{
-				((Spinner)adapterView).SetSelection(row);
-			}
-			else
-			{
-				adapterView.PerformItemClick(view, row, Host.AdapterOf(adapterView).GetItemId(row));
-			}
-			return Idle();
+				Row(list, row); // the row must be on the screen
+				var adapterView = (AdapterView)Find(null, list);
+				if (adapterView is Spinner)
+				{
+					((Spinner)adapterView).SetSelection(row);
+				}
+				else
+				{
+					adapterView.PerformItemClick(row);
+				}
+			});
 		}
 
 		public string Dialog(string button)
 		{
-			Host.Drive();
-			var dialog = Dialogs().LastOrDefault() as AlertDialog ?? throw new InvalidOperationException("There is no dialog with buttons.");
-			var pair = dialog.Buttons.FirstOrDefault(b => b.Value.Key == button);
-			if (pair.Value.Key == null)
+			return Command(() =>
 			{
-				throw new InvalidOperationException("The dialog has no button \"" + button + "\".");
-			}
-			pair.Value.Value?.Invoke(dialog, new DialogClickEventArgs((int)pair.Key));
-			dialog.Dismiss();
-			return Idle();
+				var dialog = Dialogs().LastOrDefault() as AlertDialog ?? throw new InvalidOperationException("There is no dialog with buttons.");
+				var pair = dialog.Buttons.FirstOrDefault(b => b.Value.Key == button);
+				if (pair.Value.Key == null)
+				{
+					throw new InvalidOperationException("The dialog has no button \"" + button + "\".");
+				}
+				pair.Value.Value?.Invoke(dialog, new DialogClickEventArgs());
+				dialog.Dismiss();
+			});
 		}
 
 		public string Menu(string item)
 		{
-			Host.Drive();
-			var found = Host.OptionsMenu(TopActivity()).FindItem(Id(item));
-			if (found == null || !((MenuItemImpl)found).Visible)
+			return Command(() =>
 			{
-				throw new InvalidOperationException("The menu has no item " + item + ".");
-			}
-			TopActivity().OnMenuItemSelected(0, found);
-			return Idle();
+				var found = Host.OptionsMenu(TopActivity()).FindItem(Id(item));
+				if (found == null || !((MenuItemImpl)found).Visible)
+				{
+					throw new InvalidOperationException("The menu has no item " + item + ".");
+				}
+				TopActivity().OnMenuItemSelected(0, found);
+			});
 		}
 
 		// Back leaves another app without an answer, cancels a cancelable dialog, or goes to the activity.
 		public string Back()
 		{
-			Host.Drive();
-			var dialog = Dialogs().LastOrDefault();
-			if (Host.Pending != null)
+			return Command(() =>
 			{
-				Host.Return(Android.App.Result.Canceled, null);
-			}
-			else if (dialog != null)
-			{
-				var fragment = TopActivity().FragmentManager.Added.OfType<DialogFragment>().FirstOrDefault(f => f.Dialog == dialog);
-				if (fragment != null && fragment.Cancelable)
+				var dialog = Dialogs().LastOrDefault();
+				if (Host.Pending != null)
 				{
-					fragment.Dismiss();
+					Host.Return(Android.App.Result.Canceled, null);
 				}
-				else if (fragment == null && dialog.Cancelable)
+				else if (dialog != null)
 				{
-					dialog.Dismiss();
+					var fragment = TopActivity().FragmentManager.Added.OfType<DialogFragment>().FirstOrDefault(f => f.Dialog == dialog);
+					if (fragment != null && fragment.Cancelable)
+					{
+						fragment.Dismiss();
+					}
+					else if (fragment == null && dialog.Cancelable)
+					{
+						dialog.Dismiss();
+					}
 				}
-			}
-			else
-			{
-				TopActivity().OnKeyDown(Keycode.Back, new KeyEvent());
-			}
-			return Idle();
+				else
+				{
+					TopActivity().OnKeyDown(Keycode.Back, new KeyEvent());
+				}
+			});
 		}
 
 		// Answers the camera or gallery the app asked for with the file.
 		public string Result(string file)
 		{
-			Host.Drive();
-			Host.Answer(file);
-			return Idle();
+			return Command(() => Host.Answer(file));
 		}
 
 		public string Network(string state)
 		{
-			Host.Drive();
-			switch (state)
+			return Command(() =>
 			{
-				case "wifi":
-					Host.SetNetwork(ConnectivityType.Wifi);
-					break;
-				case "mobile":
-					Host.SetNetwork(ConnectivityType.Mobile);
-					break;
-				case "none":
-					Host.SetNetwork(null);
-					break;
-				default:
-					throw new ArgumentException("network wifi|mobile|none");
-			}
-			return Idle();
+				switch (state)
+				{
+					case "wifi":
+						Host.SetNetwork(ConnectivityType.Wifi);
+						break;
+					case "mobile":
+						Host.SetNetwork(ConnectivityType.Mobile);
+						break;
+					case "none":
+						Host.SetNetwork(null);
+						break;
+					default:
+						throw new ArgumentException("network wifi|mobile|none");
+				}
+			});
 		}
 
 		// One command line (a list without an id is named <id>/<n>: the n-th list inside the view <id>):
@@ -190,8 +185,7 @@ namespace AndroidDevice
 				case "network":
 					return Network(words[1]);
 				case "show":
-					Host.Drive();
-					return Idle();
+					return Command(() => { });
 				default:
 					throw new ArgumentException("Unknown command: " + line);
 			}
@@ -211,7 +205,6 @@ namespace AndroidDevice
 				{
 					var intent = Host.Pending.Intent;
 					bool home = intent.Categories.Contains(Intent.CategoryHome);
-					intent = intent.Action == Intent.ActionChooser ? (Intent)intent.Extras.Values[Intent.ExtraIntent] : intent;
 					screen.AppendLine(home ? "home screen (back returns to the app)" : "request: " + (intent.Action + " " + intent.Type).Trim() + " (answer: result <file>, or back)");
 				}
 				else if (activity == null)
@@ -274,9 +267,7 @@ namespace AndroidDevice
 			{
 				for (int i = 0; i < group.ChildCount; i++)
 				{
-					var row = new List<string>();
-					Rows(row, group.GetChildAt(i));
-					screen.AppendLine(indent + "  [" + i + "] " + string.Join(" | ", row));
+					screen.AppendLine(indent + "  [" + i + "] " + string.Join(" | ", Views(group.GetChildAt(i)).Select(Line).Where(l => l != null)));
 				}
 			}
 			else if (group != null)
@@ -285,24 +276,6 @@ namespace AndroidDevice
 				{
 					Views(screen, group.GetChildAt(i), indent);
 				}
-			}
-		}
-
-		private static void Rows(List<string> row, View view)
-		{
-			if (view == null || view.Visibility != ViewStates.Visible)
-			{
-				return;
-			}
-			string line = Line(view);
-			if (line != null)
-			{
-				row.Add(line);
-			}
-			var group = view as ViewGroup;
-			for (int i = 0; group != null && i < group.ChildCount; i++)
-			{
-				Rows(row, group.GetChildAt(i));
 			}
 		}
 
@@ -369,7 +342,14 @@ namespace AndroidDevice
 
 		#region Private Methods
 
-		// Runs the app until it is idle and keeps the toasts it showed.
+		// Runs the command on the app's UI thread, then the app until it is idle, and keeps the toasts it showed.
+		private string Command(Action command)
+		{
+			Host.Drive();
+			command();
+			return Idle();
+		}
+
 		private string Idle()
 		{
 			Host.WaitIdle();
@@ -425,6 +405,7 @@ namespace AndroidDevice
 			return view ?? throw new InvalidOperationException("No visible view " + name + " on the screen.");
 		}
 
+		// The visible views of the tree, the root first.
 		private static IEnumerable<View> Views(View view)
 		{
 			var group = view as ViewGroup;
@@ -447,24 +428,7 @@ namespace AndroidDevice
 
 		private static View Find(View view, int id)
 		{
-			if (view == null || view.Visibility != ViewStates.Visible)
-			{
-				return null;
-			}
-			if (view.Id == id)
-			{
-				return view;
-			}
-			var group = view as ViewGroup;
-			for (int i = 0; group != null && i < group.ChildCount; i++)
-			{
-				var found = Find(group.GetChildAt(i), id);
-				if (found != null)
-				{
-					return found;
-				}
-			}
-			return null;
+			return view == null ? null : Views(view).FirstOrDefault(v => v.Id == id);
 		}
 
 		private static View Row(string list, int row)

@@ -21,8 +21,6 @@ namespace Android.App
 
 		public string Icon { get; set; }
 
-		public string Theme { get; set; }
-
 		public ScreenOrientation ScreenOrientation { get; set; }
 
 		public SoftInput WindowSoftInputMode { get; set; }
@@ -34,16 +32,21 @@ namespace Android.App
 		Ok = -1
 	}
 
-	public class Application : ContextWrapper
+	public class Application : Context
 	{
 		public static Context Context { get; } = new Application();
 	}
 
-	public class Activity : ContextWrapper
+	public class Activity : Context
 	{
 		public Activity()
 		{
 			FragmentManager = new FragmentManager(this);
+		}
+
+		public Context BaseContext
+		{
+			get { return Application.Context; }
 		}
 
 		public Intent Intent { get; set; }
@@ -193,11 +196,8 @@ namespace Android.App
 		{
 		}
 
-		internal bool DisplayHomeAsUpEnabled { get; private set; }
-
 		public void SetDisplayHomeAsUpEnabled(bool showHomeAsUp)
 		{
-			DisplayHomeAsUpEnabled = showHomeAsUp;
 		}
 	}
 
@@ -282,10 +282,7 @@ namespace Android.App
 
 	public enum DialogFragmentStyle
 	{
-		Normal = 0,
-		NoTitle = 1,
-		NoFrame = 2,
-		NoInput = 3
+		NoFrame = 2
 	}
 
 	public class DialogFragment : Fragment
@@ -294,11 +291,8 @@ namespace Android.App
 
 		public bool Cancelable { get; set; } = true;
 
-		internal DialogFragmentStyle Style { get; private set; }
-
 		public void SetStyle(DialogFragmentStyle style, int theme)
 		{
-			Style = style;
 		}
 
 		public virtual void Dismiss()
@@ -538,24 +532,7 @@ namespace Android.App
 			return Commit();
 		}
 
-		internal class Op
-		{
-			public Op(int kind, Fragment fragment, int containerId, string tag)
-			{
-				Kind = kind;
-				Fragment = fragment;
-				ContainerId = containerId;
-				Tag = tag;
-			}
-
-			public int Kind { get; }
-
-			public Fragment Fragment { get; }
-
-			public int ContainerId { get; }
-
-			public string Tag { get; }
-		}
+		internal record Op(int Kind, Fragment Fragment, int ContainerId, string Tag);
 	}
 
 	public class Dialog : Java.Lang.Object
@@ -567,16 +544,12 @@ namespace Android.App
 
 		public Context Context { get; }
 
-		public bool IsShowing { get; private set; }
-
 		// The views of a dialog fragment's dialog.
 		internal View ContentView { get; set; }
 
 		internal string Title { get; private set; }
 
 		internal bool Cancelable { get; private set; } = true;
-
-		internal bool CanceledOnTouchOutside { get; private set; }
 
 		public void SetTitle(string title)
 		{
@@ -590,7 +563,6 @@ namespace Android.App
 
 		public void SetCanceledOnTouchOutside(bool cancel)
 		{
-			CanceledOnTouchOutside = cancel;
 		}
 
 		public void SetDismissMessage(Message msg)
@@ -600,19 +572,16 @@ namespace Android.App
 		// The host records the dialog on the screen.
 		public virtual void Show()
 		{
-			IsShowing = true;
 			Host.Show(this);
 		}
 
 		public virtual void Hide()
 		{
-			IsShowing = false;
 			Host.Hide(this);
 		}
 
 		public virtual void Dismiss()
 		{
-			IsShowing = false;
 			Host.Hide(this);
 		}
 	}

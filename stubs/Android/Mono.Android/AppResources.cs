@@ -22,7 +22,11 @@ namespace Android.Content.Res
 	{
 		private static readonly XNamespace android = "http://schemas.android.com/apk/res/android";
 		private static readonly Dictionary<string, Dictionary<string, int>> ids = new Dictionary<string, Dictionary<string, int>>();
+		private static readonly Dictionary<string, Dictionary<int, string>> names = new Dictionary<string, Dictionary<int, string>>();
 		private static readonly Dictionary<string, string> values = new Dictionary<string, string>();
+		private static readonly Dictionary<Color, string> colorNames = new Dictionary<Color, string>();
+		// The parsed layout files, read once a run.
+		private static readonly Dictionary<string, XElement> layouts = new Dictionary<string, XElement>();
 		private static Assembly app;
 		private static string folder;
 
@@ -31,12 +35,24 @@ namespace Android.Content.Res
 			app = application;
 			folder = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(app.Location), "Resources");
 			ids.Clear();
+			names.Clear();
 			values.Clear();
+			colorNames.Clear();
+			lock (layouts)
+			{
+				layouts.Clear();
+			}
 			var resource = app.GetType(app.GetCustomAttribute<ResourceDesignerAttribute>().FullName, true);
 			foreach (var kind in resource.GetNestedTypes())
 			{
 				ids[kind.Name] = kind.GetFields(BindingFlags.Public | BindingFlags.Static).Where(f => f.FieldType == typeof(int))
-					.GroupBy(f => f.Name).ToDictionary(g => g.Key, g => (int)g.First().GetValue(null));
+					.ToDictionary(f => f.Name, f => (int)f.GetValue(null));
+				// A value two names share is named by the first.
+				names[kind.Name] = new Dictionary<int, string>();
+				foreach (var pair in ids[kind.Name])
+				{
+					names[kind.Name].TryAdd(pair.Value, pair.Key);
+				}
 			}
 			foreach (var file in Directory.GetFiles(System.IO.Path.Combine(folder, "values"), "*.xml"))
 			{
@@ -45,13 +61,20 @@ namespace Android.Content.Res
 					values["@" + element.Name.LocalName + "/" + (string)element.Attribute("name")] = element.Value;
 				}
 			}
+			// A colour is named by the shortest name with its value.
+			Dictionary<string, int> colors;
+			foreach (var name in ids.TryGetValue("Color", out colors) ? colors.Keys.OrderBy(n => n.Length) : Enumerable.Empty<string>())
+			{
+				colorNames.TryAdd(GetColor(colors[name]), name);
+			}
 		}
 
 		// The name of a resource id of a kind (Id, Layout, String, ...), or null.
 		internal static string Name(string kind, int id)
 		{
-			Dictionary<string, int> names;
-			return ids.TryGetValue(kind, out names) ? names.FirstOrDefault(n => n.Value == id).Key : null;
+			Dictionary<int, string> kindNames;
+			string name;
+			return names.TryGetValue(kind, out kindNames) && kindNames.TryGetValue(id, out name) ? name : null;
 		}
 
 		internal static int Id(string kind, string name)
@@ -80,18 +103,14 @@ namespace Android.Content.Res
 				return new Color();
 			}
 			uint argb = Convert.ToUInt32(hex.Substring(1), 16);
-			if (hex.Length <= 7)
-			{
-				argb |= 0xFF000000;
-			}
-			return new Color((int)(argb >> 16) & 255, (int)(argb >> 8) & 255, (int)argb & 255, (int)(argb >> 24));
+			return new Color(hex.Length <= 7 ? argb | 0xFF000000 : argb);
 		}
 
 		// The shortest name of a colour resource with the colour's value, or null.
 		internal static string ColorName(Color color)
 		{
-			Dictionary<string, int> names;
-			return ids.TryGetValue("Color", out names) ? names.Keys.OrderBy(n => n.Length).FirstOrDefault(n => GetColor(names[n]).Equals(color)) : null;
+			string name;
+			return colorNames.TryGetValue(color, out name) ? name : null;
 		}
 
 		internal static View Inflate(Context context, int layout)
@@ -101,7 +120,16 @@ namespace Android.Content.Res
 			{
 				throw new ArgumentException("There is no layout with id " + layout + ".");
 			}
-			return Create(context, XDocument.Load(System.IO.Path.Combine(folder, "layout", name + ".axml")).Root);
+			XElement root;
+			lock (layouts)
+			{
+				if (!layouts.TryGetValue(name, out root))
+				{
+					root = XDocument.Load(System.IO.Path.Combine(folder, "layout", name + ".axml")).Root;
+					layouts[name] = root;
+				}
+			}
+			return Create(context, root);
 		}
 
 		internal static void InflateMenu(int menu, MenuBuilder builder)

@@ -82,14 +82,6 @@ namespace Android.Content
 		}
 	}
 
-	public class ContextWrapper : Context
-	{
-		public Context BaseContext
-		{
-			get { return Application.Context; }
-		}
-	}
-
 	[Flags]
 	public enum ActivityFlags
 	{
@@ -110,7 +102,6 @@ namespace Android.Content
 		public const string ActionChooser = "android.intent.action.CHOOSER";
 		public const string CategoryHome = "android.intent.category.HOME";
 		public const string ExtraIntent = "android.intent.extra.INTENT";
-		public const string ExtraTitle = "android.intent.extra.TITLE";
 
 		private Bundle extras;
 
@@ -154,7 +145,7 @@ namespace Android.Content
 
 		public static Intent CreateChooser(Intent target, string title)
 		{
-			return new Intent(ActionChooser).PutExtra(ExtraIntent, target).PutExtra(ExtraTitle, title);
+			return new Intent(ActionChooser).PutExtra(ExtraIntent, target);
 		}
 
 		public Intent SetAction(string action)
@@ -232,12 +223,6 @@ namespace Android.Content
 
 	public class DialogClickEventArgs : EventArgs
 	{
-		public DialogClickEventArgs(int which)
-		{
-			Which = which;
-		}
-
-		public int Which { get; }
 	}
 
 	public class ContentResolver : Java.Lang.Object
@@ -257,15 +242,9 @@ namespace Android.Content
 
 	public interface ISharedPreferences
 	{
-		bool Contains(string key);
-
 		string GetString(string key, string defValue);
 
 		bool GetBoolean(string key, bool defValue);
-
-		int GetInt(string key, int defValue);
-
-		long GetLong(string key, long defValue);
 
 		ISharedPreferencesEditor Edit();
 	}
@@ -276,17 +255,7 @@ namespace Android.Content
 
 		ISharedPreferencesEditor PutBoolean(string key, bool value);
 
-		ISharedPreferencesEditor PutInt(string key, int value);
-
-		ISharedPreferencesEditor PutLong(string key, long value);
-
-		ISharedPreferencesEditor Remove(string key);
-
-		ISharedPreferencesEditor Clear();
-
 		bool Commit();
-
-		void Apply();
 	}
 
 	// Preferences kept in a file in the app's data folder (shared_prefs/<name>.xml, as Android writes it), or in memory
@@ -305,14 +274,7 @@ namespace Android.Content
 			}
 			foreach (var element in XDocument.Load(file).Root.Elements())
 			{
-				string value = (string)element.Attribute("value");
-				switch (element.Name.LocalName)
-				{
-					case "string": Values[(string)element.Attribute("name")] = element.Value; break;
-					case "boolean": Values[(string)element.Attribute("name")] = bool.Parse(value); break;
-					case "int": Values[(string)element.Attribute("name")] = int.Parse(value); break;
-					case "long": Values[(string)element.Attribute("name")] = long.Parse(value); break;
-				}
+				Values[(string)element.Attribute("name")] = element.Name.LocalName == "string" ? (object)element.Value : bool.Parse((string)element.Attribute("value"));
 			}
 		}
 
@@ -326,19 +288,10 @@ namespace Android.Content
 			foreach (var pair in Values)
 			{
 				var name = new XAttribute("name", pair.Key);
-				string type = pair.Value is string ? "string" : pair.Value is bool ? "boolean" : pair.Value is int ? "int" : "long";
-				map.Add(pair.Value is string ? new XElement(type, name, pair.Value) : new XElement(type, name, new XAttribute("value", pair.Value.ToString().ToLowerInvariant())));
+				map.Add(pair.Value is string ? new XElement("string", name, pair.Value) : new XElement("boolean", name, new XAttribute("value", pair.Value.ToString().ToLowerInvariant())));
 			}
 			Directory.CreateDirectory(Path.GetDirectoryName(file));
 			map.Save(file);
-		}
-
-		public bool Contains(string key)
-		{
-			lock (Values)
-			{
-				return Values.ContainsKey(key);
-			}
 		}
 
 		public string GetString(string key, string defValue)
@@ -347,16 +300,6 @@ namespace Android.Content
 		}
 
 		public bool GetBoolean(string key, bool defValue)
-		{
-			return Get(key, defValue);
-		}
-
-		public int GetInt(string key, int defValue)
-		{
-			return Get(key, defValue);
-		}
-
-		public long GetLong(string key, long defValue)
 		{
 			return Get(key, defValue);
 		}
@@ -379,7 +322,6 @@ namespace Android.Content
 		{
 			private readonly SharedPreferences preferences;
 			private readonly Dictionary<string, object> changes = new Dictionary<string, object>();
-			private bool clear;
 
 			public Editor(SharedPreferences preferences)
 			{
@@ -398,38 +340,11 @@ namespace Android.Content
 				return this;
 			}
 
-			public ISharedPreferencesEditor PutInt(string key, int value)
-			{
-				changes[key] = value;
-				return this;
-			}
-
-			public ISharedPreferencesEditor PutLong(string key, long value)
-			{
-				changes[key] = value;
-				return this;
-			}
-
-			public ISharedPreferencesEditor Remove(string key)
-			{
-				changes[key] = null;
-				return this;
-			}
-
-			public ISharedPreferencesEditor Clear()
-			{
-				clear = true;
-				return this;
-			}
-
 			public bool Commit()
 			{
 				lock (preferences.Values)
 				{
-					if (clear)
-					{
-						preferences.Values.Clear();
-					}
+					// A null string removes the key, as Android's putString(key, null) does.
 					foreach (var change in changes)
 					{
 						if (change.Value == null)
@@ -445,11 +360,6 @@ namespace Android.Content
 				}
 				return true;
 			}
-
-			public void Apply()
-			{
-				Commit();
-			}
 		}
 	}
 }
@@ -458,7 +368,6 @@ namespace Android.Content.PM
 {
 	public enum ScreenOrientation
 	{
-		Unspecified = -1,
 		Landscape = 0,
 		Portrait = 1
 	}
@@ -504,7 +413,7 @@ namespace Android.Content.Res
 		{
 		}
 
-		public Android.Util.DisplayMetrics DisplayMetrics { get; } = new Android.Util.DisplayMetrics { WidthPixels = 720, HeightPixels = 1280 };
+		public Android.Util.DisplayMetrics DisplayMetrics { get; } = new Android.Util.DisplayMetrics { WidthPixels = 720 };
 
 		// Colours come from the app's resource files; drawables are blank placeholders.
 		public Color GetColor(int id)
@@ -569,12 +478,10 @@ namespace Android.OS
 	{
 		public const string DirectoryPictures = "Pictures";
 
-		// The device's external storage; the host places it in its data folder.
-		internal static string StorageRoot = Path.Combine(Path.GetTempPath(), "Mono.Android", "sdcard");
-
+		// The device's external storage, in the host's data folder.
 		public static Java.IO.File ExternalStorageDirectory
 		{
-			get { return new Java.IO.File(StorageRoot); }
+			get { return new Java.IO.File(Path.Combine(Host.DataFolder, "sdcard")); }
 		}
 
 		public static Java.IO.File GetExternalStoragePublicDirectory(string type)
@@ -708,8 +615,6 @@ namespace Android.Util
 	public class DisplayMetrics : Java.Lang.Object
 	{
 		public int WidthPixels { get; set; }
-
-		public int HeightPixels { get; set; }
 	}
 }
 

@@ -7,31 +7,20 @@ namespace Android.Graphics
 {
 	public struct Color
 	{
-		public static readonly Color White = new Color(255, 255, 255);
+		public static readonly Color White = new Color(0xFFFFFFFF);
 
-		public Color(int r, int g, int b, int a = 255)
+		// The colour as 0xAARRGGBB.
+		private readonly uint argb;
+
+		internal Color(uint argb)
 		{
-			R = (byte)r;
-			G = (byte)g;
-			B = (byte)b;
-			A = (byte)a;
+			this.argb = argb;
 		}
-
-		public byte R { get; }
-
-		public byte G { get; }
-
-		public byte B { get; }
-
-		public byte A { get; }
 	}
 
 	public enum TypefaceStyle
 	{
-		Normal = 0,
-		Bold = 1,
-		Italic = 2,
-		BoldItalic = 3
+		Bold = 1
 	}
 
 	public class Typeface : Java.Lang.Object
@@ -64,8 +53,7 @@ namespace Android.Graphics
 
 		public enum CompressFormat
 		{
-			Jpeg,
-			Png
+			Jpeg
 		}
 
 		public enum Config
@@ -134,17 +122,10 @@ namespace Android.Graphics
 
 	public class Rect : Java.Lang.Object
 	{
-		public int Left { get; set; }
-
-		public int Top { get; set; }
-
-		public int Right { get; set; }
-
-		public int Bottom { get; set; }
-
+		// Paint.GetTextBounds measures nothing.
 		public int Width()
 		{
-			return Right - Left;
+			return 0;
 		}
 	}
 
@@ -152,16 +133,12 @@ namespace Android.Graphics
 	{
 		public enum Style
 		{
-			Fill,
-			Stroke,
 			FillAndStroke
 		}
 
 		public enum Align
 		{
-			Left,
-			Center,
-			Right
+			Center
 		}
 
 		public float TextSize { get; set; }

@@ -77,7 +77,6 @@ namespace Android.App
 			Pending = null;
 			SetNetwork(ConnectivityType.Wifi);
 			DataFolder = dataFolder;
-			Android.OS.Environment.StorageRoot = Path.Combine(dataFolder, "sdcard");
 			AppResources.Load(app);
 
 			Drive();
@@ -265,7 +264,7 @@ namespace Android.App
 			}
 		}
 
-		internal static IAdapter AdapterOf(View view)
+		private static IAdapter AdapterOf(View view)
 		{
 			if (view is ListView)
 			{
@@ -297,7 +296,8 @@ namespace Android.App
 				}
 				else
 				{
-					Pending = new Request(activity, intent, requestCode);
+					// The other app answers a chooser's target.
+					Pending = new Request(activity, intent.Action == Intent.ActionChooser ? (Intent)intent.Extras.Values[Intent.ExtraIntent] : intent, requestCode);
 					if (Top != null)
 					{
 						MoveTo(Top, Created);
@@ -518,10 +518,6 @@ namespace Android.App
 				throw new InvalidOperationException("No app asked for a file.");
 			}
 			var intent = Pending.Intent;
-			if (intent.Action == Intent.ActionChooser)
-			{
-				intent = (Intent)intent.Extras.Values[Intent.ExtraIntent];
-			}
 			Intent data = null;
 			if (intent.Action == Android.Provider.MediaStore.ActionImageCapture)
 			{
@@ -555,21 +551,7 @@ namespace Android.App
 			});
 		}
 
-		internal class Request
-		{
-			public Request(Activity from, Intent intent, int requestCode)
-			{
-				From = from;
-				Intent = intent;
-				RequestCode = requestCode;
-			}
-
-			public Activity From { get; }
-
-			public Intent Intent { get; }
-
-			public int RequestCode { get; }
-		}
+		internal record Request(Activity From, Intent Intent, int RequestCode);
 
 		#endregion
 	}

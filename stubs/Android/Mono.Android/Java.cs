@@ -42,28 +42,9 @@ namespace Java.Lang
 		}
 	}
 
-	public class Throwable : System.Exception
+	// The app only catches it: nothing here throws Java exceptions.
+	public class Exception : System.Exception
 	{
-		public Throwable()
-		{
-		}
-
-		public Throwable(string message)
-			: base(message)
-		{
-		}
-	}
-
-	public class Exception : Throwable
-	{
-		public Exception()
-		{
-		}
-
-		public Exception(string message)
-			: base(message)
-		{
-		}
 	}
 }
 

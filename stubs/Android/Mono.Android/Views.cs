@@ -9,7 +9,6 @@ using Android.Content.Res;
 using Android.Graphics;
 using Android.Graphics.Drawables;
 using Android.OS;
-using Android.Util;
 using Android.Views.Animations;
 
 namespace Android.Views
@@ -47,12 +46,9 @@ namespace Android.Views
 	{
 		private float x;
 
-		public View(Context context, IAttributeSet attrs = null, int defStyleAttr = 0)
+		public View(Context context)
 		{
-			Context = context;
 		}
-
-		public Context Context { get; }
 
 		public int Id { get; set; } = -1;
 
@@ -66,7 +62,8 @@ namespace Android.Views
 
 		public ViewGroup.LayoutParams LayoutParameters { get; set; }
 
-		public int Width { get; internal set; }
+		// Nothing measures the views: a width is never known.
+		public int Width { get; }
 
 		public int Height { get; internal set; }
 
@@ -155,8 +152,8 @@ namespace Android.Views
 	{
 		private readonly List<View> children = new List<View>();
 
-		protected ViewGroup(Context context, IAttributeSet attrs = null, int defStyleAttr = 0)
-			: base(context, attrs, defStyleAttr)
+		protected ViewGroup(Context context)
+			: base(context)
 		{
 		}
 
@@ -209,11 +206,8 @@ namespace Android.Views
 
 			public LayoutParams(int width, int height)
 			{
-				Width = width;
 				Height = height;
 			}
-
-			public int Width { get; set; }
 
 			public int Height { get; set; }
 		}
@@ -324,15 +318,12 @@ namespace Android.Views.Animations
 
 	public class AnimationSet : Animation
 	{
-		private readonly List<Animation> animations = new List<Animation>();
-
 		public AnimationSet(bool shareInterpolator)
 		{
 		}
 
 		public void AddAnimation(Animation a)
 		{
-			animations.Add(a);
 		}
 	}
 
@@ -356,14 +347,7 @@ namespace Android.Views.InputMethods
 	[Flags]
 	public enum HideSoftInputFlags
 	{
-		None = 0,
-		ImplicitOnly = 1,
-		NotAlways = 2
-	}
-
-	public enum ImeAction
-	{
-		Done = 6
+		None = 0
 	}
 
 	public class InputMethodManager : Java.Lang.Object

@@ -1,6 +1,6 @@
 // Stand-in for Xamarin.Android's Mono.Android assembly (Android API and Support.V4): widgets, adapters and text
 // events (namespaces Android.Widget, Android.Text, Android.Text.Method). A widget keeps its text, value,
-// adapter and listeners; setting a value raises the events Android raises for it.
+// adapter and event handlers; setting a text raises the events Android raises for it.
 using System;
 using System.Collections.Generic;
 using Android.Content;
@@ -17,16 +17,11 @@ namespace Android.Widget
 	{
 		int Count { get; }
 
-		Java.Lang.Object GetItem(int position);
-
-		long GetItemId(int position);
-
 		View GetView(int position, View convertView, ViewGroup parent);
 	}
 
 	public interface IListAdapter : IAdapter
 	{
-		bool IsEnabled(int position);
 	}
 
 	public interface ISpinnerAdapter : IAdapter
@@ -84,9 +79,8 @@ namespace Android.Widget
 			}
 			set
 			{
-				int before = text.Length;
 				text = value ?? string.Empty;
-				TextChanged?.Invoke(this, new TextChangedEventArgs(text, 0, before, text.Length));
+				TextChanged?.Invoke(this, new TextChangedEventArgs(text));
 				AfterTextChanged?.Invoke(this, new AfterTextChangedEventArgs());
 			}
 		}
@@ -97,28 +91,25 @@ namespace Android.Widget
 
 		public InputTypes InputType { get; set; }
 
-		internal Color? TextColor { get; private set; }
-
-		internal Color? HintTextColor { get; private set; }
-
 		internal int[] CompoundDrawables { get; private set; }
-
-		internal TypefaceStyle TextStyle { get; private set; }
 
 		public event EventHandler<TextChangedEventArgs> TextChanged;
 
 		public event EventHandler<AfterTextChangedEventArgs> AfterTextChanged;
 
-		public event EventHandler<EditorActionEventArgs> EditorAction;
+		// The Device has no keyboard's action key: the event is never raised.
+		public event EventHandler<EditorActionEventArgs> EditorAction
+		{
+			add { }
+			remove { }
+		}
 
 		public void SetTextColor(Color color)
 		{
-			TextColor = color;
 		}
 
 		public void SetHintTextColor(Color color)
 		{
-			HintTextColor = color;
 		}
 
 		public void SetHeight(int pixels)
@@ -128,7 +119,6 @@ namespace Android.Widget
 
 		public void SetTypeface(Typeface tf, TypefaceStyle style)
 		{
-			TextStyle = style;
 		}
 
 		public void SetCompoundDrawablesWithIntrinsicBounds(int left, int top, int right, int bottom)
@@ -136,25 +126,8 @@ namespace Android.Widget
 			CompoundDrawables = new[] { left, top, right, bottom };
 		}
 
-		public virtual void OnEditorAction(ImeAction actionCode)
-		{
-			EditorAction?.Invoke(this, new EditorActionEventArgs(false, actionCode, null));
-		}
-
 		public class EditorActionEventArgs : EventArgs
 		{
-			public EditorActionEventArgs(bool handled, ImeAction actionId, KeyEvent e)
-			{
-				Handled = handled;
-				ActionId = actionId;
-				Event = e;
-			}
-
-			public bool Handled { get; set; }
-
-			public ImeAction ActionId { get; }
-
-			public KeyEvent Event { get; }
 		}
 	}
 
@@ -176,33 +149,16 @@ namespace Android.Widget
 
 	public class CompoundButton : Button
 	{
-		private bool isChecked;
-		private IOnCheckedChangeListener listener;
-
 		public CompoundButton(Context context)
 			: base(context)
 		{
 		}
 
-		public bool Checked
-		{
-			get
-			{
-				return isChecked;
-			}
-			set
-			{
-				if (isChecked != value)
-				{
-					isChecked = value;
-					listener?.OnCheckedChanged(this, value);
-				}
-			}
-		}
+		public bool Checked { get; set; }
 
+		// No class of the app implements the listener.
 		public void SetOnCheckedChangeListener(IOnCheckedChangeListener listener)
 		{
-			this.listener = listener;
 		}
 
 		// A tap toggles the button, then raises Click.
@@ -215,7 +171,6 @@ namespace Android.Widget
 
 		public interface IOnCheckedChangeListener
 		{
-			void OnCheckedChanged(CompoundButton buttonView, bool isChecked);
 		}
 	}
 
@@ -228,17 +183,14 @@ namespace Android.Widget
 
 		internal Bitmap Bitmap { get; private set; }
 
-		public Drawable Drawable { get; private set; }
-
 		public void SetImageBitmap(Bitmap bm)
 		{
 			Bitmap = bm;
-			Drawable = null;
 		}
 
+		// Drawables are blank placeholders: the view shows no picture.
 		public void SetImageDrawable(Drawable drawable)
 		{
-			Drawable = drawable;
 			Bitmap = null;
 		}
 	}
@@ -250,45 +202,25 @@ namespace Android.Widget
 		{
 		}
 
-		public virtual int Progress { get; set; }
+		public int Progress { get; set; }
 
 		public int Max { get; set; } = 100;
 	}
 
 	public class SeekBar : ProgressBar
 	{
-		private IOnSeekBarChangeListener listener;
-
 		public SeekBar(Context context)
 			: base(context)
 		{
 		}
 
-		public override int Progress
-		{
-			get
-			{
-				return base.Progress;
-			}
-			set
-			{
-				base.Progress = value;
-				listener?.OnProgressChanged(this, value, false);
-			}
-		}
-
+		// No class of the app implements the listener.
 		public void SetOnSeekBarChangeListener(IOnSeekBarChangeListener l)
 		{
-			listener = l;
 		}
 
 		public interface IOnSeekBarChangeListener
 		{
-			void OnProgressChanged(SeekBar seekBar, int progress, bool fromUser);
-
-			void OnStartTrackingTouch(SeekBar seekBar);
-
-			void OnStopTrackingTouch(SeekBar seekBar);
 		}
 	}
 
@@ -305,33 +237,20 @@ namespace Android.Widget
 
 		public event EventHandler<ItemClickEventArgs> ItemClick;
 
-		public virtual bool PerformItemClick(View view, int position, long id)
+		// The Device picks a row.
+		internal void PerformItemClick(int position)
 		{
-			if (ItemClick == null)
-			{
-				return false;
-			}
-			ItemClick(this, new ItemClickEventArgs(this, view, position, id));
-			return true;
+			ItemClick?.Invoke(this, new ItemClickEventArgs(position));
 		}
 
 		public class ItemClickEventArgs : EventArgs
 		{
-			public ItemClickEventArgs(AdapterView parent, View view, int position, long id)
+			public ItemClickEventArgs(int position)
 			{
-				Parent = parent;
-				View = view;
 				Position = position;
-				Id = id;
 			}
 
-			public AdapterView Parent { get; }
-
-			public View View { get; }
-
 			public int Position { get; }
-
-			public long Id { get; }
 		}
 	}
 
@@ -430,43 +349,28 @@ namespace Android.Widget
 	public class FrameLayout : ViewGroup
 	{
 		public FrameLayout(Context context, IAttributeSet attrs = null, int defStyleAttr = 0)
-			: base(context, attrs, defStyleAttr)
+			: base(context)
 		{
 		}
 	}
 
 	public class DatePicker : FrameLayout
 	{
-		private DateTime date = DateTime.Today;
-		private IOnDateChangedListener listener;
-
 		public DatePicker(Context context)
 			: base(context)
 		{
 		}
 
-		public DateTime DateTime
-		{
-			get
-			{
-				return date;
-			}
-			set
-			{
-				date = value.Date;
-				listener?.OnDateChanged(this, date.Year, date.Month - 1, date.Day);
-			}
-		}
+		public DateTime DateTime { get; private set; } = DateTime.Today;
 
+		// No class of the app implements the listener.
 		public void Init(int year, int monthOfYear, int dayOfMonth, IOnDateChangedListener onDateChangedListener)
 		{
-			date = new DateTime(year, monthOfYear + 1, dayOfMonth);
-			listener = onDateChangedListener;
+			DateTime = new DateTime(year, monthOfYear + 1, dayOfMonth);
 		}
 
 		public interface IOnDateChangedListener
 		{
-			void OnDateChanged(DatePicker view, int year, int monthOfYear, int dayOfMonth);
 		}
 	}
 
@@ -488,33 +392,19 @@ namespace Android.Text
 	[Flags]
 	public enum InputTypes
 	{
-		Null = 0,
 		ClassText = 1,
-		ClassNumber = 2,
-		ClassPhone = 3,
-		ClassDatetime = 4,
-		TextVariationPassword = 128,
-		NumberFlagDecimal = 8192
+		TextVariationPassword = 128
 	}
 
 	public class TextChangedEventArgs : EventArgs
 	{
-		public TextChangedEventArgs(IEnumerable<char> text, int start, int before, int after)
+		public TextChangedEventArgs(IEnumerable<char> text)
 		{
 			Text = text;
-			Start = start;
-			BeforeCount = before;
-			AfterCount = after;
 		}
 
 		// The text after the change; ToString() gives it as a string.
 		public IEnumerable<char> Text { get; }
-
-		public int Start { get; }
-
-		public int BeforeCount { get; }
-
-		public int AfterCount { get; }
 	}
 
 	public class AfterTextChangedEventArgs : EventArgs
