@@ -230,7 +230,7 @@ namespace Galritro.App.Shared.Logic
 		}
 
 		/// <summary>
-		/// Loads the registration type, activity, location and object of the registration by their ids, where it does not hold them yet.
+		/// Loads the registration type, activity, location and object of the registration by their ExternalIds, where it does not hold them yet.
 		/// </summary>
 		public void FillRegistrationDetails(Registration registration)
 		{
@@ -316,15 +316,16 @@ namespace Galritro.App.Shared.Logic
 			registration.RegistrationType = dataContext.RegistrationTypes.FirstOrDefault(t => t.ExternalId == registration.RegistrationTypeId);
 			if (registration.Activity == null)
 			{
-				registration.Activity = dataContext.Activities.FirstOrDefault(a => a.InternalId.ToString() == registration.ActivityId);
+				registration.Activity = dataContext.Activities.FirstOrDefault(a => a.ExternalId == registration.ActivityId);
 			}
 			if (registration.ActivityLocation == null)
 			{
-				registration.ActivityLocation = dataContext.ActivityLocations.FirstOrDefault(l => l.InternalId.ToString() == registration.ActivityLocationId);
+				registration.ActivityLocation = dataContext.ActivityLocations.FirstOrDefault(l => l.ExternalId == registration.ActivityLocationId);
 			}
 			if (registration.InspectionObject == null)
 			{
-				registration.InspectionObject = dataContext.GetInspectionObjectChain(registration.InspectionObjectId);
+				var inspectionObject = string.IsNullOrEmpty(registration.InspectionObjectId) ? null : dataContext.InspectionObjects.FirstOrDefault(o => o.ExternalId == registration.InspectionObjectId);
+				registration.InspectionObject = inspectionObject != null ? dataContext.GetInspectionObjectChain(inspectionObject.InternalId) : null;
 			}
 		}
 
@@ -416,7 +417,9 @@ namespace Galritro.App.Shared.Logic
 			using (var dataContext = new TimeRegistrationDataContext(Configuration))
 			{
 				registration.IsDirty = true;
-				registration.InspectionObjectId = registration.InspectionObject != null ? registration.InspectionObject.InternalId : Guid.Empty;
+				registration.InspectionObjectId = registration.InspectionObject != null ? registration.InspectionObject.ExternalId : null;
+				registration.ActivityId = registration.Activity != null ? registration.Activity.ExternalId : null;
+				registration.ActivityLocationId = registration.ActivityLocation != null ? registration.ActivityLocation.ExternalId : null;
 				dataContext.InsertOrUpdateMappedObject(registration);
 
 				// The day's registrations, with the active one as it is in memory.

@@ -35,6 +35,9 @@ namespace Galritro.App.Shared.Model
 		[Ignore]
 		public RegistrationType RegistrationType { get; set; }
 
+		/// <summary>
+		/// The ExternalIds of the activity and location: a synchronisation keeps them, not the InternalIds.
+		/// </summary>
 		public string ActivityId { get; set; }
 		public string ActivityLocationId { get; set; }
 
@@ -44,7 +47,10 @@ namespace Galritro.App.Shared.Model
 		[Ignore]
 		public ActivityLocation ActivityLocation { get; set; }
 
-		public Guid InspectionObjectId { get; set; }
+		/// <summary>
+		/// The ExternalId of the object.
+		/// </summary>
+		public string InspectionObjectId { get; set; }
 
 		[Ignore]
 		public InspectionObject InspectionObject { get; set; }
@@ -62,6 +68,20 @@ namespace Galritro.App.Shared.Model
 				int minutes;
 				return int.TryParse(this.Break, out minutes) ? TimeSpan.FromMinutes(minutes) : TimeSpan.Zero;
 			}
+		}
+
+		/// <summary>
+		/// The same registration, also when loaded again.
+		/// </summary>
+		public override bool Equals(object obj)
+		{
+			var registration = obj as Registration;
+			return registration != null && registration.Id == this.Id;
+		}
+
+		public override int GetHashCode()
+		{
+			return this.Id.GetHashCode();
 		}
 	}
 }

@@ -14,7 +14,7 @@ namespace Galritro.App.Shared.Presentation
 		protected override void Select(Registration registration, ActivityLocation activityLocation)
 		{
 			registration.ActivityLocation = activityLocation;
-			registration.ActivityLocationId = activityLocation.InternalId.ToString();
+			registration.ActivityLocationId = activityLocation.ExternalId;
 		}
 	}
 }

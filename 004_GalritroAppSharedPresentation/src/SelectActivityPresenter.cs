@@ -14,7 +14,7 @@ namespace Galritro.App.Shared.Presentation
 		protected override void Select(Registration registration, Activity activity)
 		{
 			registration.Activity = activity;
-			registration.ActivityId = activity.InternalId.ToString();
+			registration.ActivityId = activity.ExternalId;
 		}
 	}
 }

@@ -189,31 +189,47 @@ namespace Galritro.Tests.Time
 		}
 
 		[Fact]
-		public void RegisteredHoursAreStoredSentWithTheObjectAndListedInTheCalendar ()
+		public void RegisteredHoursAreStoredSentWithTheObjectAndKeepTheirLinksAcrossASynchronisation ()
 		{
-			var day = Workday ();
+			var day = WeekdayBefore (DateTime.Today);
 			OpenCalendar ();
 			PickDay (day);
+			foreach (var times in new[] { new[] { "07:30", "08:00" }, new[] { "09:45", "10:00" } }) {
+				NewRegistration (times[0], times[1]);
+				Device.Tap ("btnSelectActivityLocation");
+				Device.Pick ("SelectInspectionObject_ListView", 0);
+				Device.Type ("etBreakAdvancedRegistration", "30");
+				Assert.Contains ("dialog \"Let op\": \"Nu de dag afsluiten?\" [Ja] [Nee] [Annuleer]", Device.Menu ("Menu_Status_ButtonItem"));
+				Device.Dialog ("Nee");
+			}
 
-			Assert.Contains ("dialog \"Let op\": \"Nu de dag afsluiten?\" [Ja] [Nee] [Annuleer]", RegisterHours ("07:30", "08:00", "30"));
-			var screen = Device.Dialog ("Nee");
-
-			Assert.StartsWith ("CalendarActivity", screen);
-			Assert.Contains ("[0] tvProjectHoursOverview TextView \"Schilderwerk Lindelaan\" | tvHoursHoursOverview TextView \"08:00\" | imgHoursOverviewItem ImageView", screen);
-			var sent = Sent (Registrations ().Single ());
-			Assert.Equal (new[] { "1", "401", "2" }, new[] { sent.RegistrationTypeId, sent.ObjectId, sent.ActivityId });
+			Assert.StartsWith ("CalendarActivity", Device.Screen);
+			Assert.Contains ("[0] tvProjectHoursOverview TextView \"Schilderwerk Lindelaan\" | tvHoursHoursOverview TextView \"08:00 - 09:45\" | imgHoursOverviewItem ImageView", Device.Screen);
+			var sent = Sent (Registrations ().First ());
+			Assert.Equal (new[] { "1", "401", "2", "1" }, new[] { sent.RegistrationTypeId, sent.ObjectId, sent.ActivityId, sent.LocationId });
 			Assert.Equal (new[] { day.AddHours (7.5), day.AddHours (8) }, new[] { sent.StartTravelToWork, sent.StartWork });
 			Assert.Equal ("30", sent.Break);
 			Assert.False (sent.DayConfirmed);
 
-			// Started again, the registration is read back with its object.
+			// Started again and synchronised (objects, activities and locations get new local ids), the day's last
+			// registration opens from the announcement of the unconfirmed day with its object, activity and location, as
+			// the day's second registration; confirming the day sends both with them.
 			Start ();
+			TapMenu (0);
+			Device.Dialog ("OK");
 			TapMenu (1);
-			screen = PickDay (day);
-			Assert.Contains ("tvProjectHoursOverview TextView \"Schilderwerk Lindelaan\"", screen);
-			screen = Device.Pick ("lvOverviewHours", 0);
+			var screen = Device.Dialog ("OK");
+			Assert.StartsWith ("AdvancedTimeRegistrationActivity", screen);
+			Assert.Contains ("tvTimeLeaveSimpleRegistration TextView \"EINDTIJD VORIG PROJECT\"", screen);
 			Assert.Contains ("tvCustomerAdvancedTimeRegistration TextView \"Woonstichting De Linde\"", screen);
 			Assert.Contains ("btnSelectActivity Button \"Werkzaamheid - Glaszetten\"", screen);
+			Assert.Contains ("btnSelectActivityLocation Button \"Locatie - Binnen\"", screen);
+			Device.Menu ("Menu_Status_ButtonItem");
+			foreach (var registration in Registrations ()) {
+				sent = Sent (registration);
+				Assert.True (sent.DayConfirmed);
+				Assert.Equal (new[] { "401", "2", "1" }, new[] { sent.ObjectId, sent.ActivityId, sent.LocationId });
+			}
 		}
 
 		[Fact]
