@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Galritro.App.Shared.Model;
 using Galritro.App.Shared.DataAccess;
@@ -89,8 +90,26 @@ namespace Galritro.App.Shared.Logic
 			using (var _context = new OrderDataContext(Configuration)) {
 				item.PdfFiles = _context.GetPdfFilesByItem (item);
 			}
+			item.PdfFiles.ForEach (pdfFile => pdfFile.FileExists = File.Exists (GetPdfFilePath (pdfFile)));
 
 			return item.PdfFiles;
+		}
+
+		/// <summary>
+		/// The local file of a PDF file: one file per PdfFile in the app's data folder, named from its Url.
+		/// </summary>
+		public string GetPdfFilePath(PdfFile pdfFile)
+		{
+			return Path.Combine (Configuration.LocalDataPath, Path.GetFileName (pdfFile.Url));
+		}
+
+		/// <summary>
+		/// Downloads the PDF file from the service and stores it as its local file.
+		/// </summary>
+		public void DownloadPdfFile(PdfFile pdfFile)
+		{
+			File.WriteAllBytes (GetPdfFilePath (pdfFile), orderClient.DownloadFile (pdfFile.Url));
+			pdfFile.FileExists = true;
 		}
 
 

@@ -3,7 +3,8 @@
 // certificate it makes for "localhost" and writes as PEM to a file (the client trusts it through SSL_CERT_FILE),
 // Basic authentication against its users, and in-memory state seeded from seed.json beside it: what is posted is
 // kept and comes back in later synchronisations. Settings (command line --name value, or environment variable):
-// port (5443), certfile (galritro-localhost.pem in the temp folder), seed (seed.json beside the program).
+// port (5443), certfile (galritro-localhost.pem in the temp folder), seed (seed.json beside the program). The items'
+// PDF files are served from the pdf folder beside the program.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -83,6 +84,11 @@ namespace Galritro.Service
 			api.MapGet ("SynchronizeForTimeRegistration", () => Locked (state, () => Json (state.TimeRegistrationSynchronization ())));
 			api.MapGet ("OrderItemSynchronize", (bool justUpdate, string timestamp) => Locked (state, () => Json (state.ItemSynchronization (justUpdate, timestamp))));
 			api.MapGet ("SynchronizeForItemRegistration", (bool justUpdate, string timestamp) => Locked (state, () => Json (state.ItemSynchronization (justUpdate, timestamp))));
+			// The items' PDF files (PdfFile.Url "pdf/<name>"), from the pdf folder beside the program.
+			api.MapGet ("pdf/{name}", (string name) => {
+				var file = Path.Combine (AppContext.BaseDirectory, "pdf", name);
+				return File.Exists (file) ? Results.File (file, "application/pdf") : Results.NotFound ();
+			});
 
 			Post<CustomerRow> (api, state, "Customer", customer => {
 				if (string.IsNullOrWhiteSpace (customer.Name)) return Missing ("Name");

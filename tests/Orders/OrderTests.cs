@@ -128,7 +128,7 @@ namespace Galritro.Tests.Orders
 		}
 
 		[Fact]
-		public void ProductInformationListsThePdfFilesOfAnItemFoundByItsSurface ()
+		public void ProductInformationListsThePdfFilesOfAnItemFoundByItsSurfaceAndShowsAPickedOneOnceDownloaded ()
 		{
 			var screen = Pick ("menuButtonsGrid", "Productinformatie", "MenuButton_Button");
 			Assert.Contains ("tvHeaderItemSearch TextView \"Productinformatie\"", screen);
@@ -140,7 +140,19 @@ namespace Galritro.Tests.Orders
 
 			Assert.StartsWith ("ProductInformationActivity", screen);
 			Assert.Contains ("tvProductInformation TextView \"Rubbol BL Satura wit\"", screen);
-			Assert.Contains ("lvPdfFiles ListView 2 rows\n    [0] tvPdfFileName TextView \"Productblad Rubbol BL Satura\"\n    [1] tvPdfFileName TextView \"Veiligheidsblad Rubbol BL Satura\"", screen.Replace ("\r", ""));
+			Assert.Contains ("lvPdfFiles ListView 2 rows\n    [0] imgProductInfoCell ImageView | tvPdfFileName TextView \"Productblad Rubbol BL Satura\"\n    [1] imgProductInfoCell ImageView | tvPdfFileName TextView \"Veiligheidsblad Rubbol BL Satura\"\n", screen.Replace ("\r", ""));
+
+			// Downloaded from the service and shown; picked again without a network, the stored file is shown.
+			var served = System.IO.File.ReadAllBytes (System.IO.Path.Combine (AppContext.BaseDirectory, "pdf", "rubbol-bl-satura.pdf"));
+			var file = System.IO.Path.Combine (Device.DataFolder, "rubbol-bl-satura.pdf");
+			screen = Device.Pick ("lvPdfFiles", 0);
+			Assert.StartsWith ("PdfViewerActivity", screen);
+			Assert.Contains ("webViewer WebView url \"file://" + file + "\" " + served.Length + " bytes", screen);
+			Assert.Equal (served, System.IO.File.ReadAllBytes (file));
+			screen = Device.Tap ("btnBackToProductInfo");
+			Assert.Contains ("[0] imgProductInfoCell ImageView | tvPdfFileName TextView \"Productblad Rubbol BL Satura\" | imgProductInfoCellDownloadComplete ImageView\n", screen);
+			Device.Network ("none");
+			Assert.StartsWith ("PdfViewerActivity", Device.Pick ("lvPdfFiles", 0));
 		}
 
 		[Fact]
@@ -170,7 +182,12 @@ namespace Galritro.Tests.Orders
 				Device.Pick ("lvItemResult", 0);
 				var screen = Device.Tap ("btnTabGoToProductInformation");
 
-				Assert.Contains ("lvPdfFiles ListView 2 rows\n    [0] tvPdfFileName TextView \"Productblad Rubbol BL Satura\"\n    [1] tvPdfFileName TextView \"Veiligheidsblad Rubbol BL Satura 2025\"", screen.Replace ("\r", ""));
+				Assert.Contains ("lvPdfFiles ListView 2 rows\n    [0] imgProductInfoCell ImageView | tvPdfFileName TextView \"Productblad Rubbol BL Satura\"\n    [1] imgProductInfoCell ImageView | tvPdfFileName TextView \"Veiligheidsblad Rubbol BL Satura 2025\"\n", screen.Replace ("\r", ""));
+
+				// The service has no such file: the download fails and the row stays as it was.
+				screen = Device.Pick ("lvPdfFiles", 1);
+				Assert.Contains ("dialog \"Fout\": \"Er is een onverwachte fout opgetreden.\" [OK]", screen);
+				Assert.Contains ("[1] imgProductInfoCell ImageView | tvPdfFileName TextView \"Veiligheidsblad Rubbol BL Satura 2025\"\n", screen);
 			}
 			finally {
 				lock (Service.State) {

@@ -48,5 +48,15 @@ namespace Galritro.App.Shared.DataAccess.ServiceAccess
             else
                 throw new OrderServiceException("No response was received from the service while performing the item registration request.", order);
         }
+
+        /// <summary>
+        /// Downloads a file of the service, such as an item's PDF file, by its url relative to the service.
+        /// </summary>
+        public byte[] DownloadFile(string url)
+        {
+            ArgumentHelper.AssertMandatoryArgumentIsNotNull("url", url);
+
+            return this.ExecuteGetRestRequest(client, url).RawBytes;
+        }
     }
 }

@@ -311,6 +311,12 @@ namespace AndroidDevice
 			{
 				line.Append(" picture " + ((ImageView)view).Bitmap.Data.Length + " bytes");
 			}
+			var webView = view as Android.Webkit.WebView;
+			if (webView != null && webView.Url != null)
+			{
+				var uri = new System.Uri(webView.Url);
+				line.Append(" url \"" + webView.Url + "\"" + (uri.IsFile && File.Exists(uri.LocalPath) ? " " + new FileInfo(uri.LocalPath).Length + " bytes" : string.Empty));
+			}
 			if (view is CompoundButton)
 			{
 				line.Append(((CompoundButton)view).Checked ? " checked" : " unchecked");

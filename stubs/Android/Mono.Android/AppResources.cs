@@ -1,7 +1,7 @@
 // Stand-in for Android's resource system (aapt's compiled resources, the layout and menu inflaters): reads the app's
 // resource files from the Resources folder beside the app assembly (layout/<name>.axml, menu/<name>.xml,
 // values/*.xml), with the names and ids of the app's Resource class, named by its [assembly: ResourceDesigner].
-// Layout elements become the view types they name (Android.Widget, Android.Views, or an app class by full name)
+// Layout elements become the view types they name (Android.Widget, Android.Views, Android.Webkit, or an app class by full name)
 // with their id, text, hint, input type, visibility, enabled and checked state.
 using System;
 using System.Collections.Generic;
@@ -198,7 +198,8 @@ namespace Android.Content.Res
 			string name = element.Name.LocalName;
 			var type = name.Contains('.')
 				? app.GetTypes().FirstOrDefault(t => string.Equals(t.FullName, name, StringComparison.OrdinalIgnoreCase))
-				: typeof(View).Assembly.GetType("Android.Widget." + name) ?? typeof(View).Assembly.GetType("Android.Views." + name);
+				: typeof(View).Assembly.GetType("Android.Widget." + name) ?? typeof(View).Assembly.GetType("Android.Views." + name)
+					?? typeof(View).Assembly.GetType("Android.Webkit." + name);
 			if (type == null || type.IsAbstract)
 			{
 				type = element.HasElements ? typeof(FrameLayout) : typeof(TextView);

@@ -1,5 +1,5 @@
 // Stand-in for Xamarin.Android's Mono.Android assembly (Android API and Support.V4): widgets, adapters and text
-// events (namespaces Android.Widget, Android.Text, Android.Text.Method). A widget keeps its text, value,
+// events (namespaces Android.Widget, Android.Text, Android.Text.Method), and the web view (Android.Webkit). A widget keeps its text, value,
 // adapter and event handlers; setting a text raises the events Android raises for it.
 using System;
 using System.Collections.Generic;
@@ -414,3 +414,22 @@ namespace Android.Text
 
 // Namespace the app only imports: a namespace without a type does not reach the referencing assembly.
 namespace Android.Text.Method { internal static class Marker { } }
+
+namespace Android.Webkit
+{
+	// Keeps the url it shows; the Device shows it, and for a file the file's size.
+	public class WebView : View
+	{
+		public WebView(Context context)
+			: base(context)
+		{
+		}
+
+		public string Url { get; private set; }
+
+		public void LoadUrl(string url)
+		{
+			Url = url;
+		}
+	}
+}
