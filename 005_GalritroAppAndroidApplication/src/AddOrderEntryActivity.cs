@@ -54,6 +54,7 @@ namespace Galritro.App.AndroidApplication
 			Extensions.SetText(Resource.Id.tvVolumeAddOrderEntry, this, item.Volume);
 			Extensions.SetText(Resource.Id.etAmountAddOrderEntryDetail, this, orderEntry.ItemAmount);
 			Extensions.SetText(Resource.Id.etSpecificationAddOrderEntryDetail, this, orderEntry.Specification);
+			orderEntry.Specification = Extensions.GetText(Resource.Id.etSpecificationAddOrderEntryDetail, this);
 
 			FindViewById<EditText>(Resource.Id.etAmountAddOrderEntryDetail).TextChanged += HandleAmountChanged;
 			FindViewById<EditText>(Resource.Id.etSpecificationAddOrderEntryDetail).TextChanged += HandleSpecificationChanged;

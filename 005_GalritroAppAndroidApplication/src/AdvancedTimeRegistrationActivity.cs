@@ -5,6 +5,7 @@ using Android.Content.PM;
 using Android.OS;
 using Android.Views;
 using Android.Widget;
+using Galritro.App.Shared.Logic;
 using Galritro.App.Shared.Presentation;
 
 namespace Galritro.App.AndroidApplication
@@ -170,6 +171,7 @@ namespace Galritro.App.AndroidApplication
 		{
 			Intent intent = new Intent(this, typeof(CalendarActivity));
 			intent.SetFlags(ActivityFlags.ClearTop);
+			intent.PutExtra("date", RegistrationSession.ActiveRegistration.RegistrationDate.ToString("yyyy-MM-dd"));
 			StartActivity(intent);
 		}
 

@@ -43,6 +43,13 @@ namespace Galritro.App.AndroidApplication
 			gridview.ItemClick += HandleDayClick;
 			lvOverviewHours.ItemClick += HandleRegistrationClick;
 
+			// Back from a registration (ClearTop makes a new calendar) on the registration's day, without the questions again.
+			if (Intent.GetStringExtra("date") != null)
+			{
+				selectedDate = DateTime.ParseExact(Intent.GetStringExtra("date"), "yyyy-MM-dd", CultureInfo.InvariantCulture);
+				initialized = true;
+			}
+
 			presenter = new CalendarPresenter(this);
 			presenter.Initialize();
 
@@ -53,7 +60,7 @@ namespace Galritro.App.AndroidApplication
 		{
 			base.OnResume();
 
-			// The day is read again when the screen returns from a registration; the questions about
+			// The day is read again when the screen returns from another one; the questions about
 			// unconfirmed days and unsent items are asked once.
 			presenter.InitializeSelectedDay(selectedDate, !initialized);
 			initialized = true;

@@ -44,6 +44,7 @@ namespace Galritro.App.AndroidApplication
 			FindViewById<EditText>(Resource.Id.etVolumeNewOrderEntry).TextChanged += (sender, e) => { orderEntry.Item.Volume = e.Text.ToString(); Refresh(); };
 			FindViewById<EditText>(Resource.Id.etAmountNewOrderEntry).TextChanged += (sender, e) => { orderEntry.ItemAmount = e.Text.ToString(); Refresh(); };
 			FindViewById<EditText>(Resource.Id.etSpecificationNewOrderEntry).TextChanged += (sender, e) => { orderEntry.Specification = e.Text.ToString(); };
+			orderEntry.Specification = Extensions.GetText(Resource.Id.etSpecificationNewOrderEntry, this);
 
 			Extensions.SetClick(Resource.Id.btnUnitNewOrderEntry, this, HandleUnitClick);
 			Extensions.SetClick(Resource.Id.btnPaintNewOrderEntry, this, HandlePaintClick);

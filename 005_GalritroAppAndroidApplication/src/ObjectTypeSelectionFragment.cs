@@ -53,6 +53,7 @@ namespace Galritro.App.AndroidApplication
 				var objectType = adapter [e.Position] as InspectionObjectType;
 				addInspectionObjectActivity.InspectionObject.ObjectType = objectType;
 				addInspectionObjectActivity.InspectionObject.ObjectTypeId = objectType.InternalId;
+				addInspectionObjectActivity.InspectionObject.ObjectTypeName = objectType.Name;
 				addInspectionObjectActivity.BtnObjectTypeAddInspectionObject.Text = string.Format ("Gebouwsoort - {0}", objectType.Name);
 
 				var ft = FragmentManager.BeginTransaction ();

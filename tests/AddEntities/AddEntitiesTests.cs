@@ -55,7 +55,7 @@ namespace Galritro.Tests.AddEntities
 			Device.Type ("etZipAddInspectionObject", "3701 AB");
 			Device.Type ("etCityAddInspectionObject", "Zeist");
 			Device.Tap ("btnSaveAddInspectionObject");
-			Pick ("ListView", "Kerkstraat 3 Zeist");
+			Pick ("ListView", "Bedrijfspand Kerkstraat 3 Zeist");
 
 			Pick ("listView", "Gebouwdeel");
 			Device.Tap ("AddButton");
@@ -144,22 +144,22 @@ namespace Galritro.Tests.AddEntities
 			Pick ("listView", "Regiewerk");
 			Assert.Contains ("\"Fout\": \" \nSelecteer 1 of meerdere werkzaamheden\" [OK]", Device.Tap ("btnSaveAddProject"));
 			Device.Dialog ("OK");
-			Device.Tap ("btnBackAddProjectOfferte");
-			Pick ("ListView", "Onderhoud woning De Vries");
+			// Back from the project, object and part screens (ClearTop) the object selection starts anew, as on Android.
+			Assert.Contains ("\"Klantsoort\" | tvValueInspectionListItem TextView \"\"", Device.Tap ("btnBackAddProjectOfferte"));
+			ChooseLevels (3);
 
 			Pick ("listView", "Gebouwsoort");
 			Device.Tap ("AddButton");
 			Assert.Contains ("dialog \"Fout\": \"Kies een Gebouw Type\" [OK]", Device.Tap ("btnSaveAddInspectionObject"));
 			Device.Dialog ("OK");
 			Device.Tap ("btnBackAddInspectionObject");
-			Pick ("ListView", "Woning Dorpsstraat 5 De Bilt");
+			ChooseLevels (4);
 
 			Pick ("listView", "Gebouwdeel");
 			Device.Tap ("AddButton");
 			Assert.Contains ("dialog \"Fout\": \"Niet alle verplichte velden zijn ingevuld.\" [OK]", Device.Tap ("btnSaveAddInspectionObjectPart"));
 			Device.Dialog ("OK");
 			Device.Tap ("btnBackAddInspectionObjectPart");
-			Device.Tap ("BackButton");
 
 			Assert.DoesNotContain (Badge, Device.Tap ("btnBack"));
 		}

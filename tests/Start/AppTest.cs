@@ -92,13 +92,19 @@ namespace Galritro.Tests.Start
 			return Pick ("ListView", value);
 		}
 
+		/// <summary>In object selection: chooses the first levels of the seed's object part Dakkapel (id 505) of Fam. de Vries.</summary>
+		protected void ChooseLevels (int levels)
+		{
+			foreach (var choice in new[] { "Klantsoort", "Particulier", "Klant", "Fam. de Vries", "Project", "Onderhoud woning De Vries",
+				"Gebouwsoort", "Woning Dorpsstraat 5 De Bilt", "Gebouwdeel", "Dakkapel" }.Chunk (2).Take (levels)) {
+				Choose (choice[0], choice[1]);
+			}
+		}
+
 		/// <summary>In object selection: chooses the seed's object part Dakkapel (id 505) of Fam. de Vries and attaches it.</summary>
 		protected string ChoosePart ()
 		{
-			foreach (var choice in new[] { "Klantsoort", "Particulier", "Klant", "Fam. de Vries", "Project", "Onderhoud woning De Vries",
-				"Gebouwsoort", "Woning Dorpsstraat 5 De Bilt", "Gebouwdeel", "Dakkapel" }.Chunk (2)) {
-				Choose (choice[0], choice[1]);
-			}
+			ChooseLevels (5);
 			return Device.Tap ("btnAttach");
 		}
 

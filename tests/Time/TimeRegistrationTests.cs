@@ -166,7 +166,7 @@ namespace Galritro.Tests.Time
 			Device.Type ("etStreetAddInspectionObject", "Schoolweg");
 			Device.Type ("etStreetNumberAddInspectionObject", "8");
 			screen = Device.Tap ("btnSaveAddInspectionObject");
-			Assert.Contains ("tvLabelInspectionListItemValue TextView \"Schoolweg 8\"", screen);
+			Assert.Contains ("tvLabelInspectionListItemValue TextView \"School Schoolweg 8\"", screen);
 			Device.Pick ("ListView", 0);
 
 			screen = Device.Menu ("Menu_Status_ButtonItem");

@@ -608,9 +608,14 @@ namespace Android.App
 			SetButton(DialogButtonType.Positive, text, handler);
 		}
 
+		// As on Android, a button without a text is not shown.
 		internal void SetButton(DialogButtonType which, string text, EventHandler<DialogClickEventArgs> handler)
 		{
-			Buttons[which] = new KeyValuePair<string, EventHandler<DialogClickEventArgs>>(text, handler);
+			Buttons.Remove(which);
+			if (!string.IsNullOrEmpty(text))
+			{
+				Buttons[which] = new KeyValuePair<string, EventHandler<DialogClickEventArgs>>(text, handler);
+			}
 		}
 
 		public class Builder : Java.Lang.Object

@@ -308,17 +308,13 @@ namespace Android.App
 
 		private static void Launch(Activity from, Intent intent, int requestCode)
 		{
-			// ClearTop returns to an open instance, closing the ones above it.
+			// ClearTop (in the standard launch mode, without SingleTop) finishes an open instance and the ones above it; a new
+			// instance starts with the intent.
 			var open = (intent.Flags & ActivityFlags.ClearTop) != 0 ? Activities.FindLast(a => a.GetType() == intent.ActivityType) : null;
-			if (open != null)
+			while (open != null && Activities.Contains(open))
 			{
-				while (Top != open)
-				{
-					Top.IsFinishing = true;
-					Remove(Top, false);
-				}
-				MoveTo(open, Resumed);
-				return;
+				Top.IsFinishing = true;
+				Remove(Top, false);
 			}
 
 			var below = Top;
