@@ -38,9 +38,16 @@ namespace Galritro.App.AndroidApplication
             backButton.Click += HandleBackClick;
             newOrderButton.Click += HandleNewOrderClick;
             listView.ItemClick += HandleItemClick;
-            openOrdersPresenter.Initialize();
 
             ActionBar.SetDisplayHomeAsUpEnabled(true);
+        }
+
+        protected override void OnResume()
+        {
+            base.OnResume();
+
+            // Read again when an order screen returns here
+            openOrdersPresenter.Initialize();
         }
 
         public override bool OnOptionsItemSelected(IMenuItem item)

@@ -162,7 +162,7 @@ namespace Galritro.Tests.Items
 			Device.Menu ("Menu_Status_ButtonItem");
 			Device.Dialog ("Ja");
 			var screen = Device.Menu ("Menu_Status_ButtonItem");
-			Assert.Contains ("dialog \"Verzonden\": \"De materialen zijn geboekt en de gegevens zijn verwijderd van uw toestel.\" [OK]", screen);
+			Assert.Contains ("dialog \"Verzonden\": \"De materialen zijn geboekt en de gegevens zijn verwijderd van uw toestel.\" [OK]\n", screen);
 			screen = Device.Dialog ("OK");
 			Assert.StartsWith ("CalendarActivity", screen);
 
