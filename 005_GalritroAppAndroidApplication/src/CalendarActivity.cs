@@ -44,9 +44,10 @@ namespace Galritro.App.AndroidApplication
 			lvOverviewHours.ItemClick += HandleRegistrationClick;
 
 			// Back from a registration (ClearTop makes a new calendar) on the registration's day, without the questions again.
-			if (Intent.GetStringExtra("date") != null)
+			var date = Intent.GetStringExtra("date");
+			if (date != null)
 			{
-				selectedDate = DateTime.ParseExact(Intent.GetStringExtra("date"), "yyyy-MM-dd", CultureInfo.InvariantCulture);
+				selectedDate = DateTime.ParseExact(date, "yyyy-MM-dd", CultureInfo.InvariantCulture);
 				initialized = true;
 			}
 

@@ -1,6 +1,6 @@
 // Stand-in for Xamarin.Android's Mono.Android assembly (Android API and Support.V4): widgets, adapters and text
-// events (namespaces Android.Widget, Android.Text, Android.Text.Method), and the web view (Android.Webkit). A widget keeps its text, value,
-// adapter and event handlers; setting a text raises the events Android raises for it.
+// events (namespaces Android.Widget, Android.Text, Android.Text.Method), and the web view (Android.Webkit). A widget
+// keeps its text, value, adapter and event handlers; setting a text raises the events Android raises for it.
 using System;
 using System.Collections.Generic;
 using Android.Content;
