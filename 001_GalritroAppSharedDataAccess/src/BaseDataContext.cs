@@ -21,11 +21,16 @@ namespace Galritro.App.Shared.DataAccess
         protected SQLiteConnection Database { get; set; }
 
         /// <summary>
-        /// Disposes the database resources.
+        /// Gets or sets whether the database is shared with the data context this one was built from, which disposes it.
+        /// </summary>
+        protected bool IsDatabaseShared { get; set; }
+
+        /// <summary>
+        /// Disposes the database resources, unless they are shared with another data context.
         /// </summary>
         public void Dispose()
         {
-            if (Database != null)
+            if (Database != null && !IsDatabaseShared)
             {
                 if (Database.IsInTransaction)
                 {

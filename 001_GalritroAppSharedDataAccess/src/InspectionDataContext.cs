@@ -26,6 +26,7 @@ namespace Galritro.App.Shared.DataAccess
 		{
 			ArgumentHelper.AssertMandatoryArgumentIsNotNull("dataManager", dataManager);
 			Database = dataManager.Database;
+			IsDatabaseShared = true;
 		}
 
 		#endregion

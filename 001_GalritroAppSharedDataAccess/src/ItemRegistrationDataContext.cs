@@ -37,6 +37,7 @@ namespace Galritro.App.Shared.DataAccess
             ArgumentHelper.AssertMandatoryArgumentIsNotNull("dataManager", dataManager);
             
             this.Database = dataManager.Database;
+            this.IsDatabaseShared = true;
         }
     }
 }

@@ -31,6 +31,7 @@ namespace Galritro.App.Shared.DataAccess
             ArgumentHelper.AssertMandatoryArgumentIsNotNull("dataManager", dataManager);
 
             Database = dataManager.Database;
+            IsDatabaseShared = true;
         }
 
         public IEnumerable<BaseUnit> BaseUnits
@@ -131,15 +132,9 @@ namespace Galritro.App.Shared.DataAccess
             ArgumentHelper.AssertMandatoryStringIsNotNullOrEmpty("name", item.Name);
             ArgumentHelper.AssertMandatoryStringIsNotNullOrEmpty("baseUnitId", item.BaseUnitId);
             ArgumentHelper.AssertMandatoryStringIsNotNullOrEmpty("volume", item.Volume);
-            ArgumentHelper.AssertMandatoryStringIsNotNullOrEmpty("paint", item.Paint.ToLower());
+            ArgumentHelper.AssertMandatoryStringIsNotNullOrEmpty("paint", item.Paint?.ToLower());
 
             BaseUnit baseUnit = this.BaseUnits.FirstOrDefault(n => n.Id == item.BaseUnitId);
-
-            item.SupplierId = item.SupplierId == null ? "NULL" : item.SupplierId;
-            item.ItemId = item.ItemId == null ? "NULL" : item.ItemId;
-            item.Manufacturer = item.Manufacturer == null ? "NULL" : item.Manufacturer;
-            item.Location = item.Location == null ? "NULL" : item.Location;
-            item.ItemGroup = item.ItemGroup == null ? "NULL" : item.ItemGroup;
 
             var package = string.Format("{0} {1}", item.Volume, baseUnit.Name);
             var timestampAsString = item.Timestamp.ToString("s");
@@ -192,7 +187,7 @@ namespace Galritro.App.Shared.DataAccess
             supplier.Id = supplier.Id == null ? "NULL" : supplier.Id;
 
             string sql = "insert or replace into Supplier (Id,  Name, Timestamp, SyncTimestamp) values (?,?,?,?)";
-            object[] par = { supplier.Id, supplier.Name, supplier.Timestamp.ToString(), DateTime.Now.ToString() };
+            object[] par = { supplier.Id, supplier.Name, supplier.Timestamp.ToString("s"), DateTime.Now.ToString("s") };
             SQLiteCommand command = Database.CreateCommand(sql, par);
             int output = command.ExecuteNonQuery();
 
@@ -203,10 +198,10 @@ namespace Galritro.App.Shared.DataAccess
         {
             ArgumentHelper.AssertMandatoryStringIsNotNullOrEmpty("id", orderEntry.Id.ToString());
 
-            string orderId = orderEntry.OrderId == null ? "NULL" : string.Format("{0}", orderEntry.OrderId);
+            string orderId = orderEntry.OrderId == null ? null : string.Format("{0}", orderEntry.OrderId);
             string itemId = string.Format("{0}", orderEntry.Item.Id);
-            string itemAmount = orderEntry.ItemAmount == null ? "NULL" : string.Format("{0}", orderEntry.ItemAmount);
-            string specification = orderEntry.Specification == null ? "NULL" : string.Format("{0}", orderEntry.Specification);
+            string itemAmount = orderEntry.ItemAmount == null ? null : string.Format("{0}", orderEntry.ItemAmount);
+            string specification = orderEntry.Specification == null ? null : string.Format("{0}", orderEntry.Specification);
 
             string sql = "insert or replace into OrderEntry (Id, OrderId, ItemId, ItemAmount, Specification) values (?,?,?,?,?)";
             object[] par = { orderEntry.Id, orderId, itemId, itemAmount, specification };
@@ -268,12 +263,12 @@ namespace Galritro.App.Shared.DataAccess
 
             var itemTicks = DateTime.MinValue;
             if(item != null){
-                itemTicks = item.SyncTimestamp;
+                itemTicks = item.Timestamp;
             }
 
             DateTime itemSurfaceTypeTicks = DateTime.MinValue;
             if(itemSurfaceType != null){
-                itemSurfaceTypeTicks = itemSurfaceType.SyncTimestamp;
+                itemSurfaceTypeTicks = itemSurfaceType.Timestamp;
             }
 
             return itemTicks>itemSurfaceTypeTicks?itemTicks:itemSurfaceTypeTicks;
@@ -519,7 +514,8 @@ namespace Galritro.App.Shared.DataAccess
 
                         if ((itemProperty.ColumnName == "Location") && (itemProperty.ColumnValue.ToLower() == "binnen" || itemProperty.ColumnValue.ToLower() == "buiten"))
                         {
-                            sql += String.Format(" LOWER(Location) IN ('beide','{0}')", itemProperty.ColumnValue);
+                            sql += " LOWER(Location) IN ('beide',?)";
+                            this.queryArguments.Add(itemProperty.ColumnValue.ToLower());
                         }
                         else if(itemProperty.ColumnName == "Name"){
                             sql += String.Format(" item.{0} LIKE ?", itemProperty.ColumnName);

@@ -28,7 +28,6 @@ namespace Galritro.App.Shared.DataAccess
 
 		public ServiceException(string message, InspectionEntity inspectionEntity) : this(message)
 		{
-			Insights.Report(new Exception(message));
 			InspectionEntity = inspectionEntity;
 		}
 

@@ -20,6 +20,7 @@ namespace Galritro.App.Shared.DataAccess
 			CreateTable<Activity>();
 			CreateTable<ActivityLocation>();
 			CreateTable<Customer>();
+			CreateTable<CustomerType>();
 			CreateTable<Project>();
 			CreateTable<ProjectType>();
 			CreateTable<InspectionObject>();
@@ -65,6 +66,7 @@ namespace Galritro.App.Shared.DataAccess
 			ArgumentHelper.AssertMandatoryArgumentIsNotNull("dataManager", dataManager);
 
 			this.Database = dataManager.Database;
+			this.IsDatabaseShared = true;
 		}
 
 		#endregion

@@ -134,6 +134,21 @@ namespace Galritro.Tests.DataAccess
 		}
 
 		[Fact]
+		public void AContextBuiltFromAnotherLeavesTheDatabaseOpenWhenDisposed()
+		{
+			using (var database = new TemporaryDatabase())
+			using (var context = new InspectionDataContext(database.Path))
+			{
+				using (var copy = new InspectionDataContext(context))
+				{
+					copy.InsertMappedObject(new Cause { Name = "Vocht" });
+				}
+
+				Assert.Equal("Vocht", Assert.Single(context.Causes).Name);
+			}
+		}
+
+		[Fact]
 		public void DirtyCountsCountUnsentAndChangedRows()
 		{
 			using (var database = new TemporaryDatabase())

@@ -29,8 +29,8 @@ namespace Galritro.Tests.DataAccess
 			context.InsertOrUpdateItem(muurverf);
 			context.InsertOrUpdateItem(NewItem("Grondverf", "S2", "beide", "paint"));
 			context.InsertOrUpdateItem(NewItem("Kwast", "S1", "buiten", "non-paint"));
-			context.InsertOrUpdateItemSurfaceType(new ItemSurfaceType { ItemId = "Muurverf", SurfaceTypeId = "W", Timestamp = DateTime.Now });
-			context.InsertOrUpdateItemSurfaceType(new ItemSurfaceType { ItemId = "Grondverf", SurfaceTypeId = "H", Timestamp = DateTime.Now });
+			context.InsertOrUpdateItemSurfaceType(new ItemSurfaceType { ItemId = "Muurverf", SurfaceTypeId = "W", Timestamp = new DateTime(2015, 3, 2) });
+			context.InsertOrUpdateItemSurfaceType(new ItemSurfaceType { ItemId = "Grondverf", SurfaceTypeId = "H", Timestamp = new DateTime(2015, 3, 1) });
 			context.InsertOrUpdatePdf(new PdfFile { ItemId = muurverf.Id.ToString(), Name = "Productblad", Url = "http://localhost/muurverf.pdf" });
 			return context;
 		}
@@ -51,6 +51,7 @@ namespace Galritro.Tests.DataAccess
 		[Theory]
 		[InlineData("Location", "binnen", false, new[] { "Grondverf", "Muurverf" })]
 		[InlineData("Location", "buiten", false, new[] { "Grondverf", "Kwast" })]
+		[InlineData("Location", "Binnen", false, new[] { "Grondverf", "Muurverf" })]
 		[InlineData("Name", "verf", false, new[] { "Grondverf", "Muurverf" })]
 		[InlineData("SupplierId", "S1", false, new[] { "Kwast", "Muurverf" })]
 		[InlineData("SurfaceTypeId", "W", false, new[] { "Muurverf" })]
@@ -97,7 +98,23 @@ namespace Galritro.Tests.DataAccess
 				var lastSynchronized = context.LastSynchronizedTimestamp();
 
 				Assert.InRange(lastSynchronized, DateTime.Now.AddMinutes(-5), DateTime.Now.AddMinutes(1));
-				Assert.Equal(new DateTime(2015, 3, 1), context.GetItemById(context.Items.First().Id.ToString()).Timestamp);
+				var item = context.GetItemById(context.Items.First().Id.ToString());
+				Assert.Equal(new DateTime(2015, 3, 1), item.Timestamp);
+				Assert.Null(item.ItemGroup);
+				Assert.Equal(new DateTime(2015, 3, 2), context.LastUpdatedTimestamp());
+			}
+		}
+
+		[Fact]
+		public void SupplierSynchronizationTimestampIsComparedAsADate()
+		{
+			using (var database = new TemporaryDatabase())
+			using (var context = new OrderDataContext(database.Path))
+			{
+				context.InsertMappedObject(new Supplier { Id = "S0", Name = "Oud", SyncTimestamp = new DateTime(2015, 3, 1) });
+				context.InsertOrUpdateSupplier(new Supplier { Id = "S1", Name = "Verfgroothandel" });
+
+				Assert.InRange(context.LastSynchronizedTimestamp(), DateTime.Now.AddMinutes(-5), DateTime.Now.AddMinutes(1));
 			}
 		}
 
@@ -124,6 +141,7 @@ namespace Galritro.Tests.DataAccess
 				var loadedEntry = Assert.Single(loaded.OrderEntries);
 				Assert.Equal(entry.Id, loadedEntry.Id);
 				Assert.Equal(item.Id.ToString(), loadedEntry.ItemId);
+				Assert.Null(loadedEntry.Specification);
 
 				context.DeleteMappedObjectsByMappedParent(typeof(PdfFile), typeof(Item), item.Id);
 

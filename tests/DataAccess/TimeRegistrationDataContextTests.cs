@@ -54,6 +54,16 @@ namespace Galritro.Tests.DataAccess
 		}
 
 		[Fact]
+		public void CustomerTypesAreReadFromANewDatabase()
+		{
+			using (var database = new TemporaryDatabase())
+			using (var context = new TimeRegistrationDataContext(database.Path))
+			{
+				Assert.Empty(context.CustomersTypes);
+			}
+		}
+
+		[Fact]
 		public void InspectionObjectsAreFoundByProjectAndCustomer()
 		{
 			using (var database = new TemporaryDatabase())

@@ -34,7 +34,7 @@ namespace Galritro.App.Shared.DataAccess.ServiceAccess
 
             CreateOrderRequest request = new CreateOrderRequest();
             request.Delivery = order.DeliveryLocation + " " + order.Receiver;
-            request.Timestamp = order.TimestampLastChanged.ToString("yyyy-MM-ddTHH:mm:ss");
+            request.Timestamp = order.TimestampLastChanged.ToString("yyyy-MM-ddTHH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
             request.Note = string.Empty;
             request.LicensePlate = order.LicensePlate != null ? order.LicensePlate.Name : string.Empty;
             request.RegistrationId = order.Registration != null ? order.Registration.ExternalId : string.Empty;

@@ -27,7 +27,7 @@ namespace Galritro.App.Shared.DataAccess.ServiceAccess
 
         public OrderItemSynchronizeResponse GetSynchronizationData(bool justUpdate, DateTime updatedTimestamp)
         {
-            string timestamp = updatedTimestamp.ToString("yyyy-MM-dd HH:mm:ss");
+            string timestamp = updatedTimestamp.ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
             string resourceString = string.Format(resource + "?justUpdate={0}&timestamp={1}", justUpdate.ToString().ToLower(), timestamp);
             var response = this.ExecuteGetRestRequest(client, resourceString, HttpStatusCode.OK);
 

@@ -212,7 +212,7 @@ namespace Galritro.App.Shared.DataAccess.ServiceAccess
                 AssertStringElementHasValue(this.Id, "InspectionObject.Id");
                 AssertStringElementHasValue(this.ObjectTypeId, "InspectionObject.ObjectTypeId");
 
-                this.ObjectParts = this.ObjectParts.Where(objectPart => !string.IsNullOrWhiteSpace(objectPart.Name));
+                this.ObjectParts = this.ObjectParts?.Where(objectPart => objectPart == null || !string.IsNullOrWhiteSpace(objectPart.Name));
                 AssertResponseElementCollectionHasElements(this.ObjectParts, "InspectionObject.ObjectParts", 0);
             }
         }
