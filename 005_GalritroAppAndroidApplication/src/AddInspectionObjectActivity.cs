@@ -65,7 +65,11 @@ namespace Galritro.App.AndroidApplication
 
 		public override void OnBackPressed ()
 		{
-			HandleBackClicked (null, null);
+			if (FragmentManager.BackStackEntryCount > 0) {
+				FragmentManager.PopBackStack ();
+			} else {
+				HandleBackClicked (null, null);
+			}
 		}
 
 		private void HandleSaveClicked (object sender, EventArgs e)

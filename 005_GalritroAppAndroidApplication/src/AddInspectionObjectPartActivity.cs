@@ -54,11 +54,13 @@ namespace Galritro.App.AndroidApplication
 
 		private void HandleSaveClicked (object sender, EventArgs e)
 		{
-			var objectPart = new InspectionObjectPart ();
-			objectPart.Name = etNameAddInspectionObjectPart.Text;
-			objectPart.InternalId = System.Guid.NewGuid ();
-			objectPart.InspectionObjectId = ParentId;
-			Presenter.SaveInspectionEntity (objectPart);
+			if (ValidateForm ()) {
+				var objectPart = new InspectionObjectPart ();
+				objectPart.Name = etNameAddInspectionObjectPart.Text;
+				objectPart.InternalId = System.Guid.NewGuid ();
+				objectPart.InspectionObjectId = ParentId;
+				Presenter.SaveInspectionEntity (objectPart);
+			}
 		}
 	}
 }

@@ -121,7 +121,14 @@ namespace Galritro.App.AndroidApplication
 
         public override void OnBackPressed()
         {
-            this.HandleBackClicked(null, null);
+            if (this.FragmentManager.BackStackEntryCount > 0)
+            {
+                this.FragmentManager.PopBackStack();
+            }
+            else
+            {
+                this.HandleBackClicked(null, null);
+            }
         }
 
         private void HandleSaveClicked(object sender, EventArgs e)
@@ -232,7 +239,7 @@ namespace Galritro.App.AndroidApplication
                 this.tvGeneralAddProject.LayoutParameters = this.layoutParamsInvisible;
 
                 this.BtnCalculation.Visibility = ViewStates.Invisible;
-                this.BtnCalculation.LayoutParameters = this.layoutParamsVisible;
+                this.BtnCalculation.LayoutParameters = this.layoutParamsInvisible;
 
                 this.etOrderbedragAddProject.Visibility = ViewStates.Invisible;
                 this.etOrderbedragAddProject.LayoutParameters = this.layoutParamsInvisible;

@@ -106,7 +106,14 @@ namespace Galritro.App.AndroidApplication
 
         public override void OnBackPressed()
         {
-            this.HandleBackClicked(null, null);
+            if (this.FragmentManager.BackStackEntryCount > 0)
+            {
+                this.FragmentManager.PopBackStack();
+            }
+            else
+            {
+                this.HandleBackClicked(null, null);
+            }
         }
 
         private void HandleSaveClicked(object sender, EventArgs e)

@@ -110,7 +110,7 @@ namespace Galritro.App.AndroidApplication
 
         public void HideWaitDialog()
         {
-            progressDialog.Hide();
+            progressDialog.Dismiss();
         }
 
         public void UpdateWaitDialogText(string text)

@@ -16,7 +16,7 @@ namespace Galritro.App.AndroidApplication
             
 			if (outHeight > height || outWidth > width)
 			{
-				inSampleSize = outWidth > outHeight ? outHeight / height : outWidth / width;
+				inSampleSize = System.Math.Max(outWidth / width, outHeight / height);
 			}
             
 			options.InSampleSize = inSampleSize;
@@ -30,6 +30,9 @@ namespace Galritro.App.AndroidApplication
             switch (ex.GetAttribute(ExifInterface.TagOrientation))
             {
                 case "3":
+                    matrix.PreRotate(180);
+
+                    resizedBitmap = Bitmap.CreateBitmap(resizedBitmap, 0, 0, resizedBitmap.Width, resizedBitmap.Height, matrix, false);
                     break;
                 case "6":                        
                     matrix.PreRotate(90);
@@ -40,6 +43,9 @@ namespace Galritro.App.AndroidApplication
 					
                     break;
                 case "8":
+                    matrix.PreRotate(270);
+
+                    resizedBitmap = Bitmap.CreateBitmap(resizedBitmap, 0, 0, resizedBitmap.Width, resizedBitmap.Height, matrix, false);
                     break;
             }
 			

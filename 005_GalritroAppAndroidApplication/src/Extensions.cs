@@ -37,7 +37,7 @@ namespace Galritro.App.AndroidApplication
                 var view = GetView(resourceId, context);
                 if (view != null)
                 {
-                    var activity = context as BaseFragmentActivity;
+                    var activity = view.Context;
                     var mInputManager = (InputMethodManager)activity.GetSystemService(inputMethodService);
                     mInputManager.HideSoftInputFromWindow(view.WindowToken, 0);
                 }

@@ -70,7 +70,8 @@ namespace Galritro.App.AndroidApplication
 				if (editButton.Enabled) {
 					editButton.Visibility = ViewStates.Visible;
 				}
-				editButton.Id = position;
+				editButton.Tag = position;
+				editButton.Click -= HandleButtonClick;
 				editButton.Click += HandleButtonClick;
 			}
 			var inspectionEntityListItemValue = inspectionEntityItems [position];
@@ -88,7 +89,7 @@ namespace Galritro.App.AndroidApplication
 		private void HandleButtonClick (object sender, EventArgs e)
 		{
 			var button = sender as Button;
-			var i = button.Id;
+			var i = (int)button.Tag;
 			var inspectionEntityListItemValue = inspectionEntityItems [i];
 			var internalCauseId = inspectionEntityListItemValue.InternalId.ToString();
 			var causename = inspectionEntityListItemValue.DisplayName;

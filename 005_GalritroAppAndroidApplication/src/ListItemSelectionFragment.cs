@@ -27,6 +27,10 @@ namespace Galritro.App.AndroidApplication
         private Intent intent;
         private InspectionEntity selectedValueForEdit;
 
+        public ListItemSelectionFragment()
+        {
+        }
+
         public ListItemSelectionFragment(Type inspectionEntityType, string title, bool enableAddButton, bool enableEditButton, bool addEmptyItem, string emptyItemTitle, InspectionEntity parent)
         {
             this.inspectionEntityType = inspectionEntityType;

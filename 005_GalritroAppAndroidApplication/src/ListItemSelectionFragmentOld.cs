@@ -8,6 +8,10 @@ namespace Galritro.App.AndroidApplication
 	/// </summary>
 	public class ListItemSelectionFragmentOld : ListItemSelectionFragment
 	{
+		public ListItemSelectionFragmentOld()
+		{
+		}
+
 		public ListItemSelectionFragmentOld(Type inspectionEntityType, string title, bool enableAddButton, bool enableEditButton, bool addEmptyItem, string emptyItemTitle, InspectionEntity parent)
 			: base(inspectionEntityType, title, enableAddButton, enableEditButton, addEmptyItem, emptyItemTitle, parent)
 		{

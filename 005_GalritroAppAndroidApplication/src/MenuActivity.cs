@@ -339,7 +339,13 @@ namespace Galritro.App.AndroidApplication
                 }
                 else
                 {
-                    File = new Java.IO.File(GetRealPathFromURI(data.Data));
+                    string path = GetRealPathFromURI(data.Data);
+                    if (string.IsNullOrEmpty(path))
+                    {
+                        return;
+                    }
+
+                    File = new Java.IO.File(path);
                 }
 
 
@@ -449,7 +455,7 @@ namespace Galritro.App.AndroidApplication
                 MenuPresenter.SetActionToChoosePicture();
                 CameraUsed = false;
                 var intent = new Intent();
-                intent.SetType("image/bmp");
+                intent.SetType("image/*");
                 intent.SetAction(Intent.ActionGetContent);
                 StartActivityForResult(Intent.CreateChooser(intent, "Kies foto"), 0);
             }
@@ -664,7 +670,7 @@ namespace Galritro.App.AndroidApplication
 
                 int finalWidth = maxWidth;
                 int finalHeight = maxHeight;
-                if (ratioMax > 1.0f)
+                if (ratioMax > ratioBitmap)
                 {
                     finalWidth = (int)((float)maxHeight * ratioBitmap);
                 }
@@ -882,7 +888,7 @@ namespace Galritro.App.AndroidApplication
                 MenuPresenter.SetActionToChoosePicture();
                 CameraUsed = false;
                 var intent = new Intent();
-                intent.SetType("image/bmp");
+                intent.SetType("image/*");
                 intent.SetAction(Intent.ActionGetContent);
                 StartActivityForResult(
                     Intent.CreateChooser(intent, "Kies foto"),
@@ -930,10 +936,15 @@ namespace Galritro.App.AndroidApplication
             }
             else
             {
-                cursor.MoveToFirst();
-                int idx = cursor.GetColumnIndex("_data");
-                result = cursor.GetString(idx);
-                cursor.Close();
+                try
+                {
+                    int idx = cursor.GetColumnIndex("_data");
+                    result = cursor.MoveToFirst() && idx >= 0 ? cursor.GetString(idx) : null;
+                }
+                finally
+                {
+                    cursor.Close();
+                }
             }
             return result;
         }

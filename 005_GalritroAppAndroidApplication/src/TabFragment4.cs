@@ -57,7 +57,7 @@ namespace Galritro.App.AndroidApplication
 
 		private void SetIndicators ()
 		{
-			int numberOfIndicators = 6;
+			int numberOfIndicators = 5;
 			this.indicatorContainer.RemoveAllViews ();
 
 			for (int i = 1; i <= numberOfIndicators; i++) {

@@ -136,6 +136,10 @@ namespace Galritro.Tests.AddEntities
 			Device.Dialog ("OK");
 			Device.Tap ("btnAddOrganisationAddProject");
 			Pick ("lvOrganisationSelectionFragment", "Galritro Schilders");
+			// Back closes an open selection list and keeps what the form holds.
+			Device.Tap ("BtnProjectTypeAddProject");
+			Assert.Contains ("\"Organisatie - Galritro Schilders\"", Device.Back ());
+			Assert.DoesNotContain ("Projectsoort selecteren", Device.Screen);
 			Device.Tap ("BtnProjectTypeAddProject");
 			Pick ("listView", "Offerte");
 			Assert.Contains ("\"Fout\": \" \nKies een Offerte\" [OK]", Device.Tap ("btnSaveAddProject"));
@@ -150,6 +154,10 @@ namespace Galritro.Tests.AddEntities
 
 			Pick ("listView", "Gebouwsoort");
 			Device.Tap ("AddButton");
+			Device.Type ("etStreetAddInspectionObject", "Kerkstraat");
+			Device.Tap ("btnObjectTypeAddInspectionObject");
+			Assert.Contains ("etStreetAddInspectionObject EditText \"Kerkstraat\"", Device.Back ());
+			Assert.DoesNotContain ("lvObjectTypeSelection", Device.Screen);
 			Assert.Contains ("dialog \"Fout\": \"Kies een Gebouw Type\" [OK]", Device.Tap ("btnSaveAddInspectionObject"));
 			Device.Dialog ("OK");
 			Device.Tap ("btnBackAddInspectionObject");
@@ -157,7 +165,7 @@ namespace Galritro.Tests.AddEntities
 
 			Pick ("listView", "Gebouwdeel");
 			Device.Tap ("AddButton");
-			Assert.Contains ("dialog \"Fout\": \"Niet alle verplichte velden zijn ingevuld.\" [OK]", Device.Tap ("btnSaveAddInspectionObjectPart"));
+			Assert.Contains ("dialog \"Fout\": \"Vul een naam in\" [OK]", Device.Tap ("btnSaveAddInspectionObjectPart"));
 			Device.Dialog ("OK");
 			Device.Tap ("btnBackAddInspectionObjectPart");
 
@@ -176,7 +184,7 @@ namespace Galritro.Tests.AddEntities
 			Assert.Contains ("dialog \"Fout\": \"Vul een oorzaak in\" [OK]", Device.Tap ("btnSaveAddCause"));
 			Device.Dialog ("OK");
 			Device.Type ("etNameAddCause", "Vorst " + name);
-			Assert.Contains ("TextView \"Vorst " + name + "\" | - Button \"Wijzigen\"", Device.Tap ("btnSaveAddCause"));
+			Assert.Contains ("TextView \"Vorst " + name + "\" | btnEditInspectionListItemValue Button \"Wijzigen\"", Device.Tap ("btnSaveAddCause"));
 			Assert.Contains (Success, Synchronise ());
 			string id;
 			lock (Service.State)
@@ -187,7 +195,7 @@ namespace Galritro.Tests.AddEntities
 			// The cause as the stub sent it back: edit its name.
 			Device.Dialog ("OK");
 			OpenCauses ();
-			var screen = Pick ("lvInspectionSelection", "Vorst " + name, "Button");
+			var screen = Pick ("lvInspectionSelection", "Vorst " + name, "btnEditInspectionListItemValue");
 			Assert.Contains ("etNameAddCause EditText \"Vorst " + name + "\"", screen);
 			Device.Type ("etNameAddCause", "Nachtvorst " + name);
 			Device.Tap ("btnSaveAddCause");

@@ -30,7 +30,9 @@ namespace Galritro.Tests.SyncPhoto
 			Assert.Contains (Success, screen);
 			Assert.DoesNotContain (Badge, Device.Dialog ("OK"));
 
-			// The stub's customers are in object selection; the attached picture waits to be sent.
+			// The gallery offers pictures of any kind. The stub's customers are in object selection; the attached picture waits to be sent.
+			Assert.Contains ("GET_CONTENT image/* ", TapMenu (1));
+			Device.Back ();
 			AttachPicture (1);
 			Assert.Contains (Badge, Device.Tap ("btnVerder"));
 			Assert.Null (Received ().Value);

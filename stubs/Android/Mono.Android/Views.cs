@@ -48,7 +48,10 @@ namespace Android.Views
 
 		public View(Context context)
 		{
+			Context = context;
 		}
+
+		public Context Context { get; }
 
 		public int Id { get; set; } = -1;
 
