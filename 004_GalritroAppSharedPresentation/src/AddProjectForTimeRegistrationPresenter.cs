@@ -12,7 +12,7 @@ namespace Galritro.App.Shared.Presentation {
 		public override void SaveInspectionEntity (Project inspectionEntity)
 		{
 			var nextProjectNumber = TimeRegistrationEntityLogic.GetNextProjectNumber();
-			if (inspectionEntity.ProjectType.Name.ToLower().Equals ("regiewerk")) {
+			if (inspectionEntity.ProjectType != null && inspectionEntity.ProjectType.Name.ToLower().Equals ("regiewerk")) {
 				inspectionEntity.AllowItemRegistration = true;
 			}
 			inspectionEntity.Name = String.Format("Nieuw project {0}", nextProjectNumber);

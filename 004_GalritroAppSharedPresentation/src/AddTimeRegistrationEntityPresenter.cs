@@ -55,8 +55,8 @@ namespace Galritro.App.Shared.Presentation
 						try
 						{
 							TimeRegistrationEntityLogic.StoreInspectionEntity(inspectionEntity);
-							OnAfterNewInspectionEntityCreation(inspectionEntity);
 							entityCreated = true;
+							OnAfterNewInspectionEntityCreation(inspectionEntity);
 
 							if(inspectionEntity.GetType() == typeof(Project))
 							{

@@ -497,6 +497,7 @@ namespace Galritro.App.Shared.Presentation
 					if(sendItems && this.Presenter.GetCurrentNetworkStatus() != NetworkStatus.None)
 					{
 						waitText = this.Presenter.Configuration.GetApplicationMessage(Message.TextSendingMaterials);
+						Presenter.ExecuteOnGuiThread(delegate(object dummy) { Presenter.UpdateWaitDialogText(waitText); }, null);
 						itemRegistrationsSent = this.itemRegistrationLogic.SendConfirmedItemRegistrations ();
 					}
 
@@ -518,7 +519,9 @@ namespace Galritro.App.Shared.Presentation
 					Presenter.ExecuteOnGuiThread(delegate
 					{
 						Presenter.HideWaitDialog();
-						if(itemRegistrationsSent) {
+						if(!success) {
+							Presenter.ShowErrorDialog("Fout", errorText);
+						}else if(itemRegistrationsSent) {
 							Presenter.ShowApprovalConfirmDialog("Verzonden", "De materialen zijn geboekt en de gegevens zijn verwijderd van uw toestel.", null, "OK", GotoCalendar);
 						}else
 						{

@@ -94,7 +94,7 @@ namespace Galritro.App.Shared.Presentation
 
 			for (var i = 0; i < amountToAdd; i++)
 			{
-				var index = randomizer.Next (0, inspectionObjects.Count - 1);
+				var index = randomizer.Next (0, inspectionObjects.Count);
 				var registration = new Registration()
 				{
 					InspectionObject = inspectionObjects[index],

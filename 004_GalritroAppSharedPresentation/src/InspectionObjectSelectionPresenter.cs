@@ -33,7 +33,8 @@ namespace Galritro.App.Shared.Presentation
         public InspectionObjectSelectionPresenter(IInspectionPresenter entitySelectorPresenter) : base(entitySelectorPresenter)
         {
             inspectionEntityLogic = new InspectionEntityLogic(Presenter.Configuration);
-            inspectionEntityList = new List<InspectionEntityListItem>(baseInspectionEntityList);
+            inspectionEntityList = baseInspectionEntityList.Select(item => new InspectionEntityListItem { Label = item.Label, InspectionEntityType = item.InspectionEntityType,
+                Enabled = item.Enabled, CanCreateNewInstance = item.CanCreateNewInstance, CanEditExistingInstance = item.CanEditExistingInstance, Visible = item.Visible }).ToList();
             selectedInspection = new Inspection();
         }
 
@@ -89,6 +90,7 @@ namespace Galritro.App.Shared.Presentation
             }
             else
             {
+                this.selectedInspection = new Inspection();
                 for (int i = 0; i < inspectionEntityList.Count; i++)
                 {
                     inspectionEntityList[i].Enabled = i == 0;

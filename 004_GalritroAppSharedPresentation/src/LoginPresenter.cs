@@ -50,7 +50,8 @@ namespace Galritro.App.Shared.Presentation
             if (loginSuccessful)
             {
                 bool newUser = Presenter.Configuration.LastLoggedInDomain == null || 
-                    !Presenter.Configuration.LastLoggedInDomain.Equals(loginResult.AuthenticatedUser.Domain, StringComparison.InvariantCultureIgnoreCase);
+                    !Presenter.Configuration.LastLoggedInDomain.Equals(loginResult.AuthenticatedUser.Domain, StringComparison.InvariantCultureIgnoreCase) ||
+                    !loginResult.AuthenticatedUser.Username.Equals(Presenter.Configuration.LastLoggedInUser, StringComparison.InvariantCultureIgnoreCase);
                 // Remember the login info for later use.
                 Presenter.Configuration.LastLoggedInUser = loginResult.AuthenticatedUser.Username;
                 Presenter.Configuration.LastLoggedInDomain = loginResult.AuthenticatedUser.Domain;

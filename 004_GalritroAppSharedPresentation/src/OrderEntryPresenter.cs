@@ -109,7 +109,10 @@ namespace Galritro.App.Shared.Presentation
             }
 
             Presenter.HideWaitDialog();            
-            Presenter.NavigateToOrder();
+            if( success )
+            {
+              Presenter.NavigateToOrder();
+            }
           }, result);         
         }
       }, null);         

@@ -76,8 +76,10 @@ namespace Galritro.App.Shared.Presentation
         }
         else if (paintFilter.ColumnValue.ToLower ().Equals ("non-paint") && searchFilters.Count == 5 )
         {
-          searchFilters.RemoveRange (3, 2);
-          filters.RemoveRange (3, 2);
+          // Without product information Ondergrond is not in the list: only Binnen/Buiten is for paint alone.
+          var paintFilters = showProductInformation ? 2 : 1;
+          searchFilters.RemoveRange (5 - paintFilters, paintFilters);
+          filters.RemoveRange (5 - paintFilters, paintFilters);
         }
         else if (paintFilter.ColumnValue.ToLower ().Equals ("paint"))
         {

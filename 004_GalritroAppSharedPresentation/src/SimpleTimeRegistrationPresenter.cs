@@ -32,7 +32,7 @@ namespace Galritro.App.Shared.Presentation
 
     public List<Registration> GetCurrentRegistrations()
     {
-      return null;
+      return RegistrationSession.CurrentRegistrations;
     }
 
     public WeekSchedule GetActiveWeekSchedule()

@@ -173,6 +173,7 @@ namespace Galritro.App.Shared.Presentation
 			}else if(entityType == typeof(Customer))
 			{
 				selectedCustomer = value as Customer;
+				selectedProject = null;
 			}
 
 			var selectedValueIndex = inspectionEntityList.FindIndex(inspectionEntityListItem => inspectionEntityListItem.InspectionEntityType == entityType);

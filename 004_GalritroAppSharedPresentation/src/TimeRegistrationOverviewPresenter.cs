@@ -39,7 +39,7 @@ namespace Galritro.App.Shared.Presentation
 
 		public List<Registration> GetCurrentRegistrations()
 		{
-			return null;
+			return RegistrationSession.CurrentRegistrations;
 		}
 
 		public void ValidateHoursByContract(List<Registration> registrations, WeekSchedule weekSchedule)
@@ -80,7 +80,7 @@ namespace Galritro.App.Shared.Presentation
 			Presenter.Configuration.ExecuteOnNewThread(delegate(object state)
 				{
 					var success = false;
-					var resultMessage = Presenter.Configuration.GetApplicationMessage(Message.SaveRegistrationSuccessMessage);
+					var resultMessage = Presenter.Configuration.GetApplicationMessage(Message.GeneralError);
 					try
 					{
 						success = true;
@@ -100,8 +100,11 @@ namespace Galritro.App.Shared.Presentation
 								ShowErrorDialog(resultMessage);
 							}
 							Presenter.HideWaitDialog();
-							ResetSession();
-							Presenter.NavigateBackToCalendar();
+							if (boolState)
+							{
+								ResetSession();
+								Presenter.NavigateBackToCalendar();
+							}
 						}, success);
 					}
 				}, null);

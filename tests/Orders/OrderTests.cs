@@ -81,6 +81,16 @@ namespace Galritro.Tests.Orders
 		}
 
 		[Fact]
+		public void NonPaintTakesOnlyTheFilterForPaintFromTheSearch ()
+		{
+			Pick ("menuButtonsGrid", "Materiaal bestellen", "MenuButton_Button");
+			Device.Pick ("lvSearchFilters", 0);
+			var screen = Pick ("ListView", "Non-paint");
+			Assert.Contains ("lvSearchFilters ListView 4 rows", screen);
+			Assert.Contains ("[3] tvSearchFilterKey TextView \"Verpakking\"", screen);
+		}
+
+		[Fact]
 		public void AnOpenOrderIsListedAndOpensWithItsEntriesWhileANewOrderStartsEmpty ()
 		{
 			Pick ("menuButtonsGrid", "Materiaal bestellen", "MenuButton_Button");

@@ -74,6 +74,9 @@ namespace Galritro.Tests.Start
 			Assert.Contains ("etUsername EditText \"werkvoorbereider\"", screen);
 			Assert.Contains ("etPassword EditText \"\"", screen);
 			Assert.StartsWith ("LoginActivity", Start ());
+
+			// Another user on the same domain synchronises as a new user.
+			Assert.Contains (Success, LogIn ("monteur"));
 		}
 	}
 }

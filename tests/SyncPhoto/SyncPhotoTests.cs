@@ -109,6 +109,25 @@ namespace Galritro.Tests.SyncPhoto
 		}
 
 		[Fact]
+		public void AnInspectionLeftWithoutAttachingLeavesTheNextOneWithAllItsValues ()
+		{
+			LogIn ("inspecteur");
+			Device.Dialog ("OK");
+			AttachPicture (0);
+			Device.Tap ("btnThree");
+			foreach (var choice in new[] { "Element", "Kozijn", "Ondergrond", "Kunststof", "Gebrek", "Verkleuring" }.Chunk (2))
+			{
+				Pick ("listViewInspection", choice[0]);
+				Pick ("lvInspectionSelection", choice[1]);
+			}
+
+			// Verkleuring has no stages: Fase is hidden, but not on the next inspection.
+			Assert.DoesNotContain ("\"Fase\"", Device.Screen);
+			Device.Tap ("btnBackInspection");
+			Assert.Contains ("[6] tvLabelInspectionListItem TextView \"Fase\"", Device.Tap ("btnThree"));
+		}
+
+		[Fact]
 		public void ASynchronisationThatFailsShowsItsErrorAndClosesTheWaitDialog ()
 		{
 			LogIn ("inspecteur");

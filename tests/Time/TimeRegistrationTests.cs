@@ -100,11 +100,16 @@ namespace Galritro.Tests.Time
 			Assert.Contains ("[1] ActivityFragment_ListItem_Text TextView \"Cursus\"", screen);
 			Assert.Contains ("[2] ActivityFragment_ListItem_Text TextView \"Doktersbezoek\"", screen);
 			Device.Back ();
+			ChooseTimeObject (0, "Vries");
+			ChooseTimeObject (1, "Onderhoud");
 
+			// Another customer: without a project its own objects are listed.
 			Device.Pick ("lvTimeObjectSelection", 0);
 			screen = Device.Type ("SearchTextView", "linde");
 			Assert.Contains ("ListView ListView 1 rows", screen);
 			Device.Pick ("ListView", 0);
+			Assert.DoesNotContain ("Dorpsstraat", Device.Pick ("lvTimeObjectSelection", 2));
+			Device.Tap ("BackButton");
 			screen = Device.Pick ("lvTimeObjectSelection", 1);
 			Assert.Contains ("tvLabelInspectionListItemValue TextView \"Schilderwerk Lindelaan\"", screen);
 			Assert.DoesNotContain ("Onderhoud woning De Vries", screen);
@@ -259,6 +264,28 @@ namespace Galritro.Tests.Time
 			Assert.StartsWith ("CalendarActivity", screen);
 			Assert.Contains ("lvOverviewHours ListView 1 rows", screen);
 			Assert.Single (Registrations ());
+		}
+
+		[Fact]
+		public void ARegistrationTheServiceRefusesGivesItsErrorAndStaysOnTheScreen ()
+		{
+			OpenCalendar ();
+			PickDay (Workday ());
+			var monteur = Service.State.Users.Single (u => u.Username == "monteur");
+			try {
+				lock (Service.State) {
+					monteur.Password = "gewijzigd";
+				}
+				RegisterHours ("07:30", "08:00");
+				var screen = Device.Dialog ("Nee");
+				Assert.StartsWith ("AdvancedTimeRegistrationActivity", screen);
+				Assert.Contains ("dialog \"Fout\": \"Er is een onverwachte fout opgetreden.", screen);
+			}
+			finally {
+				lock (Service.State) {
+					monteur.Password = "geheim";
+				}
+			}
 		}
 
 		[Fact]
