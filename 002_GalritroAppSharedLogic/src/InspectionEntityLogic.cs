@@ -225,7 +225,7 @@ namespace Galritro.App.Shared.Logic
 
             // Save the image to a file
             var imagePath = Configuration.SaveInspectionImage(pictureData);
-            var transactionComplete = true;
+            var transactionComplete = false;
 
             // Create a new picture
             var picture = new Picture()
@@ -243,6 +243,8 @@ namespace Galritro.App.Shared.Logic
                 {
                     context.InsertMappedObject(picture);
                 }
+
+                transactionComplete = true;
             }
             finally
             {

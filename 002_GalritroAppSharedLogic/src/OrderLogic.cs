@@ -47,9 +47,12 @@ namespace Galritro.App.Shared.Logic
 			{
 				orderlist = _context.Orders.ToList();
 
-				for (int i = 0; i < orderlist.Count; i++) 
+				if (loadEntries)
 				{
-					orderlist [i] = LoadOrder (orderlist [i]);
+					for (int i = 0; i < orderlist.Count; i++)
+					{
+						orderlist [i] = LoadOrder (orderlist [i]);
+					}
 				}
 			}
 
@@ -202,9 +205,7 @@ namespace Galritro.App.Shared.Logic
 			bool retval = false;
 			using (var _context = GetDataContext ()) 
 			{
-				if (_context.Orders.Count(n => n.Id == ActiveOrder.Id) == 0) {
-					_context.InsertOrUpdateOrder (ActiveOrder);
-				}
+				_context.InsertOrUpdateOrder (ActiveOrder);
 				foreach (OrderEntry entry in ActiveOrder.OrderEntries) {
 					_context.InsertOrUpdateOrderEntry (entry);
 				}

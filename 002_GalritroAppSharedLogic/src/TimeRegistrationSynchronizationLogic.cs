@@ -147,12 +147,12 @@ namespace Galritro.App.Shared.Logic
                   int inspectionObjectCount = 0;
                     foreach (TimeRegistrationSynchronizeResponse.InspectionObject i in syncProject.objects)
                     {
-                      InspectionObjectType inspectionObjectType = syncDataContext.InspectionObjectTypes.First(x => x.ExternalId == i.ObjectTypeId);
+                      InspectionObjectType inspectionObjectType = syncDataContext.InspectionObjectTypes.FirstOrDefault(x => x.ExternalId == i.ObjectTypeId);
 
                       InspectionObject inspectionObject = new InspectionObject();
                       inspectionObject.InternalId = Guid.NewGuid();
                       inspectionObject.ExternalId = i.Id;
-                      inspectionObject.ObjectTypeId = inspectionObjectType.InternalId;
+                      inspectionObject.ObjectTypeId = inspectionObjectType != null ? inspectionObjectType.InternalId : Guid.Empty;
                       inspectionObject.ProjectId = project.InternalId;
                       inspectionObject.Street = i.Street;
                       inspectionObject.HouseNumber = i.HouseNumber;
@@ -163,7 +163,7 @@ namespace Galritro.App.Shared.Logic
                       // inspectionObjectType here in android. Set the 
                       // type name directly.
 
-                      inspectionObject.ObjectTypeName = inspectionObjectType.Name;
+                      inspectionObject.ObjectTypeName = inspectionObjectType != null ? inspectionObjectType.Name : null;
 
                       syncDataContext.InsertMappedObject(inspectionObject);
                       inspectionObjectCount++;

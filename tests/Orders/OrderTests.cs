@@ -111,7 +111,7 @@ namespace Galritro.Tests.Orders
 		}
 
 		[Fact]
-		public void AnOrderWithoutEntriesOrWithoutADeliveryAddressCannotBeSent ()
+		public void AnOrderWithoutEntriesOrWithoutADeliveryAddressCannotBeSentAndWithoutInternetIsStoredWithItsAddress ()
 		{
 			Pick ("menuButtonsGrid", "Materiaal bestellen", "MenuButton_Button");
 			var screen = Device.Back ();
@@ -134,6 +134,15 @@ namespace Galritro.Tests.Orders
 			Assert.Equal (" Vul adresgegevens in", refused.Message);
 			lock (Service.State) {
 				Assert.Equal (sent, Service.State.Orders.Count);
+			}
+
+			Device.Type ("etStreetOrderDelivery", "Lindelaan 12");
+			Device.Type ("etCityOrderDelivery", "Utrecht");
+			Device.Network ("none");
+			Assert.Contains ("tvHeaderOrderDelivered TextView \"Bestelling opgeslagen\"", Device.Tap ("btnFinishOrderDelivery"));
+			using (var database = new SQLiteConnection (System.IO.Path.Combine (Device.DataFolder, "GalritroOrder.s3db"))) {
+				var order = database.Table<Order> ().Single ();
+				Assert.Equal ("Lindelaan 12 Utrecht Jan de Vries", order.DeliveryLocation + " " + order.Receiver);
 			}
 		}
 

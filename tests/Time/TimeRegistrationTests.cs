@@ -194,6 +194,29 @@ namespace Galritro.Tests.Time
 		}
 
 		[Fact]
+		public void ObjectsOfNoOrAnUnknownTypeAreTakenInBySynchronisation ()
+		{
+			var untyped = new[] {
+				new Galritro.Service.ObjectRow { Id = "491", ProjectId = "301", Street = "Lindelaan", HouseNumber = "18", City = "Utrecht" },
+				new Galritro.Service.ObjectRow { Id = "492", ProjectId = "301", ObjectTypeId = "99", Street = "Lindelaan", HouseNumber = "20", City = "Utrecht" }
+			};
+			lock (Service.State) {
+				Service.State.Objects.AddRange (untyped);
+			}
+			try {
+				Assert.Contains (Success, LogIn ("monteur"));
+				using (var data = TimeRegistrationData ()) {
+					Assert.Equal (new[] { "Lindelaan 18 Utrecht", "Lindelaan 20 Utrecht" },
+						data.InspectionObjects.Where (o => o.ExternalId.StartsWith ("49")).OrderBy (o => o.ExternalId).Select (o => o.DisplayName));
+				}
+			} finally {
+				lock (Service.State) {
+					Service.State.Objects.RemoveAll (untyped.Contains);
+				}
+			}
+		}
+
+		[Fact]
 		public void RegisteredHoursAreStoredSentWithTheObjectAndKeepTheirLinksAcrossASynchronisation ()
 		{
 			var day = WeekdayBefore (DateTime.Today);
