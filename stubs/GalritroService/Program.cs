@@ -1,5 +1,5 @@
 // Stand-in for the Galritro back end: the REST API at https://{domain}/index.php/api/ that the service clients of
-// 001_GalritroAppSharedDataAccess/src/ServiceAccess call, with their contracts. HTTPS on localhost with a self-signed
+// Galritro.App.Shared.DataAccess/src/ServiceAccess call, with their contracts. HTTPS on localhost with a self-signed
 // certificate it makes for "localhost" and writes as PEM to a file (the client trusts it through SSL_CERT_FILE),
 // Basic authentication against its users, and in-memory state seeded from seed.json beside it: what is posted is
 // kept and comes back in later synchronisations. Settings (command line --name value, or environment variable):
