@@ -268,36 +268,36 @@ namespace Galritro.App.Shared.DataAccess
 
 		public InspectionObject GetInspectionObjectChain(Guid inspectionObjectInternalId)
 		{
-			InspectionObject inspectionObject = InspectionObjects.FirstOrDefault(entity => ((InspectionEntity)entity).InternalId == inspectionObjectInternalId);
+			InspectionObject inspectionObject = InspectionObjects.FirstOrDefault(entity => entity.InternalId == inspectionObjectInternalId);
 
 			if (inspectionObject == null)
 			{
 				return null;
 			}
 
-			inspectionObject.ObjectType = InspectionObjectTypes.FirstOrDefault(entity => ((InspectionEntity)entity).InternalId == inspectionObject.ObjectTypeId);
+			inspectionObject.ObjectType = InspectionObjectTypes.FirstOrDefault(entity => entity.InternalId == inspectionObject.ObjectTypeId);
 
-			Project project = Projects.FirstOrDefault(entity => ((InspectionEntity)entity).InternalId == inspectionObject.ProjectId);
+			Project project = Projects.FirstOrDefault(entity => entity.InternalId == inspectionObject.ProjectId);
 
 			if (project == null)
 			{
 				return null;
 			}
 
-			project.Calculation = Calculations.FirstOrDefault(entity => ((InspectionEntity)entity).InternalId == project.CalculationId);
-			project.Organisation = Organisations.FirstOrDefault(entity => ((InspectionEntity)entity).InternalId == project.OrganisationId);
-			project.ProjectType = ProjectTypes.FirstOrDefault(entity => ((InspectionEntity)entity).InternalId == project.ProjectTypeId);
+			project.Calculation = Calculations.FirstOrDefault(entity => entity.InternalId == project.CalculationId);
+			project.Organisation = Organisations.FirstOrDefault(entity => entity.InternalId == project.OrganisationId);
+			project.ProjectType = ProjectTypes.FirstOrDefault(entity => entity.InternalId == project.ProjectTypeId);
 
-			project.Activities = ProjectActivities.Where(projectActivity => projectActivity.ProjectId == ((InspectionEntity)project).InternalId).ToList();
+			project.Activities = ProjectActivities.Where(projectActivity => projectActivity.ProjectId == project.InternalId).ToList();
 			foreach (ProjectActivity projectActivity in project.Activities)
 			{
-				projectActivity.Activity = Activities.FirstOrDefault(activity => ((InspectionEntity)activity).InternalId == projectActivity.ActivityId);
-				projectActivity.ActivityLocation = ActivityLocations.FirstOrDefault(activityLocation => ((InspectionEntity)activityLocation).InternalId == projectActivity.ActivityLocationId);
+				projectActivity.Activity = Activities.FirstOrDefault(activity => activity.InternalId == projectActivity.ActivityId);
+				projectActivity.ActivityLocation = ActivityLocations.FirstOrDefault(activityLocation => activityLocation.InternalId == projectActivity.ActivityLocationId);
 			}
 
 			inspectionObject.Project = project;
 
-			Customer customer = Customers.FirstOrDefault(entity => ((InspectionEntity)entity).InternalId == project.CustomerId);
+			Customer customer = Customers.FirstOrDefault(entity => entity.InternalId == project.CustomerId);
 
 			if (customer == null)
 			{
@@ -306,7 +306,7 @@ namespace Galritro.App.Shared.DataAccess
 
 			inspectionObject.Project.Customer = customer;
 
-			CustomerType customerType = CustomerTypes.FirstOrDefault(entity => ((InspectionEntity)entity).InternalId == customer.CustomerTypeId);
+			CustomerType customerType = CustomerTypes.FirstOrDefault(entity => entity.InternalId == customer.CustomerTypeId);
 
 			if (customerType == null)
 			{
@@ -320,25 +320,25 @@ namespace Galritro.App.Shared.DataAccess
 
 		public Project GetProjectChain(Guid projectInternalId)
 		{
-			Project project = Projects.FirstOrDefault(entity => ((InspectionEntity)entity).InternalId == projectInternalId);
+			Project project = Projects.FirstOrDefault(entity => entity.InternalId == projectInternalId);
 
 			if (project == null)
 			{
 				return null;
 			}
 
-			project.Calculation = Calculations.FirstOrDefault(entity => ((InspectionEntity)entity).InternalId == project.CalculationId);
-			project.Organisation = Organisations.FirstOrDefault(entity => ((InspectionEntity)entity).InternalId == project.OrganisationId);
-			project.ProjectType = ProjectTypes.FirstOrDefault(entity => ((InspectionEntity)entity).InternalId == project.ProjectTypeId);
+			project.Calculation = Calculations.FirstOrDefault(entity => entity.InternalId == project.CalculationId);
+			project.Organisation = Organisations.FirstOrDefault(entity => entity.InternalId == project.OrganisationId);
+			project.ProjectType = ProjectTypes.FirstOrDefault(entity => entity.InternalId == project.ProjectTypeId);
 
-			project.Activities = ProjectActivities.Where(projectActivity => projectActivity.ProjectId == ((InspectionEntity)project).InternalId).ToList();
+			project.Activities = ProjectActivities.Where(projectActivity => projectActivity.ProjectId == project.InternalId).ToList();
 			foreach (ProjectActivity projectActivity in project.Activities)
 			{
-				projectActivity.Activity = Activities.FirstOrDefault(activity => ((InspectionEntity)activity).InternalId == projectActivity.ActivityId);
-				projectActivity.ActivityLocation = ActivityLocations.FirstOrDefault(activityLocation => ((InspectionEntity)activityLocation).InternalId == projectActivity.ActivityLocationId);
+				projectActivity.Activity = Activities.FirstOrDefault(activity => activity.InternalId == projectActivity.ActivityId);
+				projectActivity.ActivityLocation = ActivityLocations.FirstOrDefault(activityLocation => activityLocation.InternalId == projectActivity.ActivityLocationId);
 			}
 
-			Customer customer = Customers.FirstOrDefault(entity => ((InspectionEntity)entity).InternalId == project.CustomerId);
+			Customer customer = Customers.FirstOrDefault(entity => entity.InternalId == project.CustomerId);
 
 			if (customer == null)
 			{
@@ -347,7 +347,7 @@ namespace Galritro.App.Shared.DataAccess
 
 			project.Customer = customer;
 
-			CustomerType customerType = CustomerTypes.FirstOrDefault(entity => ((InspectionEntity)entity).InternalId == customer.CustomerTypeId);
+			CustomerType customerType = CustomerTypes.FirstOrDefault(entity => entity.InternalId == customer.CustomerTypeId);
 
 			if (customerType == null)
 			{
@@ -361,14 +361,14 @@ namespace Galritro.App.Shared.DataAccess
 
 		public Customer GetCustomerChain(Guid customerInternalId)
 		{
-			Customer customer = Customers.FirstOrDefault(entity => ((InspectionEntity)entity).InternalId == customerInternalId);
+			Customer customer = Customers.FirstOrDefault(entity => entity.InternalId == customerInternalId);
 
 			if (customer == null)
 			{
 				return null;
 			}
 
-			CustomerType customerType = CustomerTypes.FirstOrDefault(entity => ((InspectionEntity)entity).InternalId == customer.CustomerTypeId);
+			CustomerType customerType = CustomerTypes.FirstOrDefault(entity => entity.InternalId == customer.CustomerTypeId);
 
 			if (customerType == null)
 			{
@@ -382,44 +382,44 @@ namespace Galritro.App.Shared.DataAccess
 
 		public InspectionObjectPart GetInspectionObjectPartChain(Guid inspectionObjectPartInternalId)
 		{
-			InspectionObjectPart inspectionObjectPart = InspectionObjectParts.FirstOrDefault(entity => ((InspectionEntity)entity).InternalId == inspectionObjectPartInternalId);
+			InspectionObjectPart inspectionObjectPart = InspectionObjectParts.FirstOrDefault(entity => entity.InternalId == inspectionObjectPartInternalId);
 
 			if (inspectionObjectPart == null)
 			{
 				return null;
 			}
 
-			InspectionObject inspectionObject = InspectionObjects.FirstOrDefault(entity => ((InspectionEntity)entity).InternalId == inspectionObjectPart.InspectionObjectId);
+			InspectionObject inspectionObject = InspectionObjects.FirstOrDefault(entity => entity.InternalId == inspectionObjectPart.InspectionObjectId);
 
 			if (inspectionObject == null)
 			{
 				return null;
 			}
 
-			inspectionObject.ObjectType = InspectionObjectTypes.FirstOrDefault(entity => ((InspectionEntity)entity).InternalId == inspectionObject.ObjectTypeId);
+			inspectionObject.ObjectType = InspectionObjectTypes.FirstOrDefault(entity => entity.InternalId == inspectionObject.ObjectTypeId);
 			inspectionObjectPart.InspectionObject = inspectionObject;
 
-			Project project = Projects.FirstOrDefault(entity => ((InspectionEntity)entity).InternalId == inspectionObject.ProjectId);
+			Project project = Projects.FirstOrDefault(entity => entity.InternalId == inspectionObject.ProjectId);
 
 			if (project == null)
 			{
 				return null;
 			}
 
-			project.Calculation = Calculations.FirstOrDefault(entity => ((InspectionEntity)entity).InternalId == project.CalculationId);
-			project.Organisation = Organisations.FirstOrDefault(entity => ((InspectionEntity)entity).InternalId == project.OrganisationId);
-			project.ProjectType = ProjectTypes.FirstOrDefault(entity => ((InspectionEntity)entity).InternalId == project.ProjectTypeId);
+			project.Calculation = Calculations.FirstOrDefault(entity => entity.InternalId == project.CalculationId);
+			project.Organisation = Organisations.FirstOrDefault(entity => entity.InternalId == project.OrganisationId);
+			project.ProjectType = ProjectTypes.FirstOrDefault(entity => entity.InternalId == project.ProjectTypeId);
 
-			project.Activities = ProjectActivities.Where(projectActivity => projectActivity.ProjectId == ((InspectionEntity)project).InternalId).ToList();
+			project.Activities = ProjectActivities.Where(projectActivity => projectActivity.ProjectId == project.InternalId).ToList();
 			foreach (ProjectActivity projectActivity in project.Activities)
 			{
-				projectActivity.Activity = Activities.FirstOrDefault(activity => ((InspectionEntity)activity).InternalId == projectActivity.ActivityId);
-				projectActivity.ActivityLocation = ActivityLocations.FirstOrDefault(activityLocation => ((InspectionEntity)activityLocation).InternalId == projectActivity.ActivityLocationId);
+				projectActivity.Activity = Activities.FirstOrDefault(activity => activity.InternalId == projectActivity.ActivityId);
+				projectActivity.ActivityLocation = ActivityLocations.FirstOrDefault(activityLocation => activityLocation.InternalId == projectActivity.ActivityLocationId);
 			}
 
 			inspectionObjectPart.InspectionObject.Project = project;
 
-			Customer customer = Customers.FirstOrDefault(entity => ((InspectionEntity)entity).InternalId == project.CustomerId);
+			Customer customer = Customers.FirstOrDefault(entity => entity.InternalId == project.CustomerId);
 
 			if (customer == null)
 			{
@@ -428,7 +428,7 @@ namespace Galritro.App.Shared.DataAccess
 
 			inspectionObjectPart.InspectionObject.Project.Customer = customer;
 
-			CustomerType customerType = CustomerTypes.FirstOrDefault(entity => ((InspectionEntity)entity).InternalId == customer.CustomerTypeId);
+			CustomerType customerType = CustomerTypes.FirstOrDefault(entity => entity.InternalId == customer.CustomerTypeId);
 
 			if (customerType == null)
 			{
