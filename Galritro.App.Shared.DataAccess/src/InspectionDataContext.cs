@@ -261,7 +261,7 @@ namespace Galritro.App.Shared.DataAccess
 			}
 
 			SQLiteCommand command = Database.CreateCommand(query, arguments.ToArray());
-			var objects = (List<object>)command.ExecuteQuery(tableMapping, mappedType);
+			var objects = command.ExecuteQuery(tableMapping, mappedType);
 
 			return objects;
 		}
