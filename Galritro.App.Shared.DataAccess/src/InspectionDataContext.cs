@@ -233,16 +233,14 @@ namespace Galritro.App.Shared.DataAccess
 		{
 			string query = "select count(*) from Cause where externalid is null or isdirty = 1";
 			var command = Database.CreateCommand(query);
-			var result = command.ExecuteScalar<int>();
-			return result;
+			return command.ExecuteScalar<int>();
 		}
 
 		public int GetDirtyInspectionObjectCount(string objectName)
 		{
 			string query = string.Format("select count(*) from \"{0}\" where externalid is null or isdirty = 1", (objectName ?? string.Empty).Replace("\"", "\"\""));
 			var command = Database.CreateCommand(query);
-			var result = command.ExecuteScalar<int>();
-			return result;
+			return command.ExecuteScalar<int>();
 		}
 
 		public IEnumerable<object> GetMappedObjectsByMappedParent(Type mappedType, Type mappedParentType, object parentIdentifier)
@@ -261,9 +259,7 @@ namespace Galritro.App.Shared.DataAccess
 			}
 
 			SQLiteCommand command = Database.CreateCommand(query, arguments.ToArray());
-			var objects = command.ExecuteQuery(tableMapping, mappedType);
-
-			return objects;
+			return command.ExecuteQuery(tableMapping, mappedType);
 		}
 
 		public InspectionObject GetInspectionObjectChain(Guid inspectionObjectInternalId)

@@ -582,8 +582,7 @@ namespace Galritro.App.Shared.DataAccess
 
         private string ReplaceAllSpecialCharacters(string content)
         {
-            string result = Regex.Replace(content, @"[^0-9a-zA-Z]+", " ");
-            return result;
+            return Regex.Replace(content, @"[^0-9a-zA-Z]+", " ");
         }
     }
 }

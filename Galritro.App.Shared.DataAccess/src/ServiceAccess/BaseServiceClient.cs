@@ -122,9 +122,7 @@ namespace Galritro.App.Shared.DataAccess.ServiceAccess {
 		}
 
 		protected IRestResponse ExecuteRestRequest (RestClient client, RestRequest restRequest) {
-			var response = client.Execute (restRequest);
-
-			return response;
+			return client.Execute (restRequest);
 		}
 
 		protected void ProcessStatusCode (IRestResponse response, InspectionEntity inspectionEntity = null) {
