@@ -495,7 +495,7 @@ namespace Galritro.App.Shared.DataAccess
         private string CreateQueryFromItemProperties(List<IItemProperty> itemProperties, bool hasProductInformation)
         {
             string sql = string.Empty;
-            int queristringWhereCount = 0;
+            int queryStringWhereCount = 0;
 
             if(hasProductInformation){
                 sql+=" inner join PdfFile on PdfFile.ItemId = Item.Id";
@@ -510,7 +510,7 @@ namespace Galritro.App.Shared.DataAccess
 
                     if (!string.IsNullOrEmpty(itemProperty.ColumnName) && !string.IsNullOrEmpty(itemProperty.ColumnValue))
                     {
-                        sql += queristringWhereCount > 0 ? " and" : " where";
+                        sql += queryStringWhereCount > 0 ? " and" : " where";
 
                         if ((itemProperty.ColumnName == "Location") && (itemProperty.ColumnValue.ToLower() == "binnen" || itemProperty.ColumnValue.ToLower() == "buiten"))
                         {
@@ -525,7 +525,7 @@ namespace Galritro.App.Shared.DataAccess
                             this.queryArguments.Add(itemProperty.ColumnValue);
                         }
 
-                        queristringWhereCount++;
+                        queryStringWhereCount++;
                     }
                 }
                 
