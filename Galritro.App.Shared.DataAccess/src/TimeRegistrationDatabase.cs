@@ -289,8 +289,8 @@ namespace Galritro.App.Shared.DataAccess
 				}
 			}
 
-			SQLiteCommand countQuery = this.Database.CreateCommand(query, queryArguments.ToArray());
-			return countQuery.ExecuteQuery(mapping, mappedType);
+			SQLiteCommand queryCommand = this.Database.CreateCommand(query, queryArguments.ToArray());
+			return queryCommand.ExecuteQuery(mapping, mappedType);
 		}
 
 		public IEnumerable<InspectionObject> GetInspectionObjectsByCustomer(Customer customer)
@@ -325,8 +325,8 @@ namespace Galritro.App.Shared.DataAccess
 		public DateTime LastSynchronizedTimestamp()
 		{
 			string query = "select * FROM WeekSchedule ORDER BY SyncTimestamp DESC LIMIT 1";
-			var countQuery = Database.CreateCommand(query);
-			var weekSchedule = countQuery.ExecuteQuery<WeekSchedule>().FirstOrDefault();
+			var queryCommand = Database.CreateCommand(query);
+			var weekSchedule = queryCommand.ExecuteQuery<WeekSchedule>().FirstOrDefault();
 			DateTime lastSynchronizedTimestamp = DateTime.MinValue;
 			if (weekSchedule != null)
 			{
