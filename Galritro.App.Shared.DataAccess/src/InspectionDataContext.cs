@@ -245,7 +245,7 @@ namespace Galritro.App.Shared.DataAccess
 
 		public IEnumerable<object> GetMappedObjectsByMappedParent(Type mappedType, Type mappedParentType, object parentIdentifier)
 		{
-			TableMapping tableMapping = Database.TableMappings.FirstOrDefault(tpm => tpm.MappedType == mappedType);
+			TableMapping tableMapping = Database.TableMappings.FirstOrDefault(mapping => mapping.MappedType == mappedType);
 			string query = string.Format("select * from {0}", tableMapping.TableName);
 			var arguments = new List<object>();
 			if (mappedParentType != null && parentIdentifier != null)
