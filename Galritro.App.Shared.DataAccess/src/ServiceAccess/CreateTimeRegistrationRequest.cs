@@ -30,21 +30,21 @@ namespace Galritro.App.Shared.DataAccess.ServiceAccess {
 			ArgumentHelper.AssertMandatoryArgumentIsNotNull ("registration.RegistrationDate", registration.RegistrationDate);
 			ArgumentHelper.AssertMandatoryArgumentIsNotNull ("registration.RegistrationTypeId", registration.RegistrationTypeId);
 
-			var createInspectionRequest = new CreateTimeRegistrationRequest ();
-			createInspectionRequest.RegistrationId = registration.ExternalId;
-			createInspectionRequest.RegistrationTypeId = registration.RegistrationTypeId;
-			createInspectionRequest.ObjectId = registration.InspectionObject == null ? string.Empty : registration.InspectionObject.ExternalId;
-			createInspectionRequest.RegistrationDate = registration.RegistrationDate;
-			createInspectionRequest.StartTravelToWork = registration.StartTravelToWork;
-			createInspectionRequest.StartWork = registration.StartWork;
-			createInspectionRequest.EndWork = registration.EndWork;
-			createInspectionRequest.Break = registration.Break;
-			createInspectionRequest.Calamity = registration.Calamity;
-			createInspectionRequest.DayConfirmed = registration.IsConfirmed;
-			createInspectionRequest.ActivityId = registration.Activity != null ? registration.Activity.ExternalId : string.Empty;
-			createInspectionRequest.LocationId = registration.ActivityLocation != null ? registration.ActivityLocation.ExternalId : string.Empty;
+			var createTimeRegistrationRequest = new CreateTimeRegistrationRequest ();
+			createTimeRegistrationRequest.RegistrationId = registration.ExternalId;
+			createTimeRegistrationRequest.RegistrationTypeId = registration.RegistrationTypeId;
+			createTimeRegistrationRequest.ObjectId = registration.InspectionObject == null ? string.Empty : registration.InspectionObject.ExternalId;
+			createTimeRegistrationRequest.RegistrationDate = registration.RegistrationDate;
+			createTimeRegistrationRequest.StartTravelToWork = registration.StartTravelToWork;
+			createTimeRegistrationRequest.StartWork = registration.StartWork;
+			createTimeRegistrationRequest.EndWork = registration.EndWork;
+			createTimeRegistrationRequest.Break = registration.Break;
+			createTimeRegistrationRequest.Calamity = registration.Calamity;
+			createTimeRegistrationRequest.DayConfirmed = registration.IsConfirmed;
+			createTimeRegistrationRequest.ActivityId = registration.Activity != null ? registration.Activity.ExternalId : string.Empty;
+			createTimeRegistrationRequest.LocationId = registration.ActivityLocation != null ? registration.ActivityLocation.ExternalId : string.Empty;
 
-			return createInspectionRequest;
+			return createTimeRegistrationRequest;
 		}
 	}
 }
