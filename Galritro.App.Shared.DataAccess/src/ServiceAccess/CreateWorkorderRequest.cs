@@ -20,26 +20,26 @@ namespace Galritro.App.Shared.DataAccess.ServiceAccess {
 			ArgumentHelper.AssertMandatoryArgumentIsNotNull ("project.Customer", project.Customer);
 			ArgumentHelper.AssertMandatoryArgumentIsNotNull ("project.Organisation", project.Organisation);
 
-			var createProjectRequest = new CreateWorkorderRequest ();
-			createProjectRequest.CustomerId = project.Customer.ExternalId;
-			createProjectRequest.OrganisationId = project.Organisation.ExternalId;
-			createProjectRequest.ProjectTypeId = project.ProjectType != null ? project.ProjectType.ExternalId : string.Empty;
-			createProjectRequest.Name = project.Name;
-			createProjectRequest.PurchaseOrderNumber = project.PurchaseOrderNumber;
+			var createWorkorderRequest = new CreateWorkorderRequest ();
+			createWorkorderRequest.CustomerId = project.Customer.ExternalId;
+			createWorkorderRequest.OrganisationId = project.Organisation.ExternalId;
+			createWorkorderRequest.ProjectTypeId = project.ProjectType != null ? project.ProjectType.ExternalId : string.Empty;
+			createWorkorderRequest.Name = project.Name;
+			createWorkorderRequest.PurchaseOrderNumber = project.PurchaseOrderNumber;
 
 			if (project.Activities != null) {
-				createProjectRequest.Activities = new WorkorderActivityRequestElement[
+				createWorkorderRequest.Activities = new WorkorderActivityRequestElement[
 					project.Activities.Count ()];
 				for (var index = 0; index < project.Activities.Count (); index++) {
 					var projectActivity = project.Activities.ElementAt (index);
-					createProjectRequest.Activities [index] = new WorkorderActivityRequestElement () {
+					createWorkorderRequest.Activities [index] = new WorkorderActivityRequestElement () {
 						ActivityId = projectActivity.Activity.ExternalId,
 						LocationId = projectActivity.ActivityLocation.ExternalId
 					};
 				}
 			}
 
-			return createProjectRequest;
+			return createWorkorderRequest;
 		}
 
 		public class WorkorderActivityRequestElement {
