@@ -238,17 +238,17 @@ namespace Galritro.App.Shared.DataAccess
             Item item = commandItem.ExecuteQuery<Item>().FirstOrDefault();
             Supplier supplier = commandSupplier.ExecuteQuery<Supplier>().FirstOrDefault();
 
-            var itemTicks = DateTime.MinValue;
+            var itemTimestamp = DateTime.MinValue;
             if(item != null){
-                itemTicks = item.SyncTimestamp;
+                itemTimestamp = item.SyncTimestamp;
             }
 
-            DateTime supplierTicks = DateTime.MinValue;
+            DateTime supplierTimestamp = DateTime.MinValue;
             if(supplier != null){
-                supplierTicks = supplier.SyncTimestamp;
+                supplierTimestamp = supplier.SyncTimestamp;
             }
 
-            return itemTicks>supplierTicks?itemTicks:supplierTicks;
+            return itemTimestamp>supplierTimestamp?itemTimestamp:supplierTimestamp;
         }
 
         public DateTime LastUpdatedTimestamp()
@@ -261,17 +261,17 @@ namespace Galritro.App.Shared.DataAccess
             Item item = commandItem.ExecuteQuery<Item>().FirstOrDefault();
             ItemSurfaceType itemSurfaceType = commandItemSurfaceType.ExecuteQuery<ItemSurfaceType>().FirstOrDefault();
 
-            var itemTicks = DateTime.MinValue;
+            var itemTimestamp = DateTime.MinValue;
             if(item != null){
-                itemTicks = item.Timestamp;
+                itemTimestamp = item.Timestamp;
             }
 
-            DateTime itemSurfaceTypeTicks = DateTime.MinValue;
+            DateTime itemSurfaceTypeTimestamp = DateTime.MinValue;
             if(itemSurfaceType != null){
-                itemSurfaceTypeTicks = itemSurfaceType.Timestamp;
+                itemSurfaceTypeTimestamp = itemSurfaceType.Timestamp;
             }
 
-            return itemTicks>itemSurfaceTypeTicks?itemTicks:itemSurfaceTypeTicks;
+            return itemTimestamp>itemSurfaceTypeTimestamp?itemTimestamp:itemSurfaceTypeTimestamp;
         }
 
         public IEnumerable<Item> GetItemsByFilter(List<IItemProperty> itemProperties, bool hasProductInformation)
