@@ -363,10 +363,10 @@ namespace Galritro.App.Shared.DataAccess
 
             SQLiteCommand command = Database.CreateCommand(sql, itemId);
 
-            List<ItemSurfaceType> itemSurfaceType = new List<ItemSurfaceType>();
-            itemSurfaceType = command.ExecuteQuery<ItemSurfaceType>();
+            List<ItemSurfaceType> itemSurfaceTypes = new List<ItemSurfaceType>();
+            itemSurfaceTypes = command.ExecuteQuery<ItemSurfaceType>();
 
-            return itemSurfaceType;
+            return itemSurfaceTypes;
         }
 
         public List<PdfFile> GetPdfFilesByItem(Item item)
