@@ -587,16 +587,16 @@ namespace Galritro.App.Shared.Logic
         private void AssureInspectionsAreInSync(InspectionDataContext dataContext, Action<string> progressCallback, bool assureChildEntitiesAreInSync)
         {
             IEnumerable<Inspection> inspections = dataContext.Inspections.ToList();
-            int insectionCount = inspections.Count();
+            int inspectionCount = inspections.Count();
 
-            if (insectionCount > 0)
+            if (inspectionCount > 0)
             {
                 string updateProgressMessage = this.Configuration.GetApplicationMessage(Message.SynchronizationMessageSubmittingInspections);
                 int i = 1;
 
                 foreach (Inspection inspection in inspections)
                 {
-                    string progressMessage = string.Format(updateProgressMessage, i++, insectionCount);
+                    string progressMessage = string.Format(updateProgressMessage, i++, inspectionCount);
                     progressCallback(progressMessage);
 
                     inspection.Cause = dataContext.Causes.FirstOrDefault(cause => cause.InternalId == inspection.CauseId);

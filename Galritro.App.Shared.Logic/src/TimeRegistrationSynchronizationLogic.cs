@@ -211,8 +211,8 @@ namespace Galritro.App.Shared.Logic
           }
 
           // Overwrite local task data with newly received data
-          string timeRegistrationOdatabasePath = Path.Combine(Configuration.LocalDataPath, "GalritroTimeRegistration.s3db");
-          File.Copy(localTimeRegistrationDatabasePathTasks, timeRegistrationOdatabasePath, true);
+          string timeRegistrationDatabasePath = Path.Combine(Configuration.LocalDataPath, "GalritroTimeRegistration.s3db");
+          File.Copy(localTimeRegistrationDatabasePathTasks, timeRegistrationDatabasePath, true);
           File.Delete(localTimeRegistrationDatabasePathTasks);
         }
 
@@ -251,16 +251,16 @@ namespace Galritro.App.Shared.Logic
 
         public DateTime GetLastSyncTimestamp()
         {
-            var lastSyncronized = DateTime.MinValue;
+            var lastSynchronized = DateTime.MinValue;
             using (var timeRegistrationDataContext = new TimeRegistrationDataContext(this.Configuration))
             {
                 // You can call an invalid database!
                 if (timeRegistrationDataContext.WeekSchedules != null)
                 {
-                    lastSyncronized = timeRegistrationDataContext.LastSynchronizedTimestamp();
+                    lastSynchronized = timeRegistrationDataContext.LastSynchronizedTimestamp();
                 }
             }
-            return lastSyncronized;
+            return lastSynchronized;
         }
 
         internal void AssureWorkOrderObjectTreeIsInSync(TimeRegistrationDataContext dataContext, InspectionObject inspectionObject)
