@@ -342,8 +342,8 @@ namespace Galritro.App.Shared.Logic
             // The synchronization database is the official database
             // All useful differences with the old database have been applied to it
             // So the sync database can now be copied over to replace the old database
-            string databaseBackupFilenamePath = Path.Combine(this.Configuration.LocalDataPath, "Galritro.s3db");
-            File.Copy(synchronizationDBFilenamePath, databaseBackupFilenamePath, true);
+            string databaseFilenamePath = Path.Combine(this.Configuration.LocalDataPath, "Galritro.s3db");
+            File.Copy(synchronizationDBFilenamePath, databaseFilenamePath, true);
             File.Delete(synchronizationDBFilenamePath);
         }
 

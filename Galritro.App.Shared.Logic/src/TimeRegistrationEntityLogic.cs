@@ -325,11 +325,11 @@ namespace Galritro.App.Shared.Logic {
 		/// <param name="context">Database context to use.</param>
 		/// <param name="settingName">Name of setting.</param>
 		private string GetSettingValue(TimeRegistrationDataContext context, string settingName) {
-			var lastUsedInspectionObjectSetting = context.Settings.FirstOrDefault(setting => setting.Name == settingName);
-			if (lastUsedInspectionObjectSetting == null) {
+			var matchingSetting = context.Settings.FirstOrDefault(setting => setting.Name == settingName);
+			if (matchingSetting == null) {
 				return null;
 			}
-			return lastUsedInspectionObjectSetting.Value;
+			return matchingSetting.Value;
 		}
 
 		/// <summary>

@@ -294,17 +294,17 @@ namespace Galritro.App.Shared.Logic
             Action<string> progressCallback,
             Message progressMessageFormat) where TInspectionEntity : InspectionEntity, new()
         {
-            IEnumerable<TInspectionEntity> projectsToSynchronize = retrieveAction(dataContext);
-            if (projectsToSynchronize != null)
+            IEnumerable<TInspectionEntity> inspectionEntitiesToSynchronize = retrieveAction(dataContext);
+            if (inspectionEntitiesToSynchronize != null)
             {
                 string message = Configuration.GetApplicationMessage(progressMessageFormat);
-                var projectTotal = projectsToSynchronize.Count();
-                int projectCount = 1;
-                foreach (TInspectionEntity project in projectsToSynchronize)
+                var totalCount = inspectionEntitiesToSynchronize.Count();
+                int i = 1;
+                foreach (TInspectionEntity inspectionEntityToSynchronize in inspectionEntitiesToSynchronize)
                 {
-                    string progressMessage = string.Format(message, projectCount++, projectTotal);
+                    string progressMessage = string.Format(message, i++, totalCount);
                     progressCallback(progressMessage);
-                    AssureInspectionEntityIsInSync(dataContext, project, createAction, updateAction);
+                    AssureInspectionEntityIsInSync(dataContext, inspectionEntityToSynchronize, createAction, updateAction);
                 }
             }
         }
