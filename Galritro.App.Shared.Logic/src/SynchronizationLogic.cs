@@ -164,23 +164,20 @@ namespace Galritro.App.Shared.Logic
 
                             if (defectType == null)
                             {
-                                string errorMessage = "errorMessage";
-                                throw new SynchronizationException(errorMessage);
+                                throw new SynchronizationException("errorMessage");
                             }
 
                             Intensity intensity = storedIntensities.FirstOrDefault(storedIntensity => storedIntensity.ExternalId == syncMatrixScoreRule.IntensityId);
                             if (intensity == null)
                             {
-                                string errorMessage = "errorMessage";
-                                throw new SynchronizationException(errorMessage);
+                                throw new SynchronizationException("errorMessage");
                             }
 
 
                             Scope scope = storedScopes.FirstOrDefault(storedScope => storedScope.ExternalId == syncMatrixScoreRule.ScopeId);
                             if (scope == null)
                             {
-                                string errorMessage = "errorMessage";
-                                throw new SynchronizationException(errorMessage);
+                                throw new SynchronizationException("errorMessage");
                             }
 
                             MatrixScoreRule syncMatrixScoreRuleDO = new MatrixScoreRule();
@@ -215,8 +212,7 @@ namespace Galritro.App.Shared.Logic
 
                                     if (defectType == null)
                                     {
-                                        string errorMessage = "errorMessage";
-                                        throw new SynchronizationException(errorMessage);
+                                        throw new SynchronizationException("errorMessage");
                                     }
 
                                     Defect defectDO = new Defect();
