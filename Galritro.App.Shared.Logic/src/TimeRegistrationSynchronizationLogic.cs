@@ -145,19 +145,19 @@ namespace Galritro.App.Shared.Logic
                   projectCount++;
 
                   int inspectionObjectCount = 0;
-                    foreach (TimeRegistrationSynchronizeResponse.InspectionObject i in syncProject.objects)
+                    foreach (TimeRegistrationSynchronizeResponse.InspectionObject syncInspectionObject in syncProject.objects)
                     {
-                      InspectionObjectType inspectionObjectType = syncDataContext.InspectionObjectTypes.FirstOrDefault(x => x.ExternalId == i.ObjectTypeId);
+                      InspectionObjectType inspectionObjectType = syncDataContext.InspectionObjectTypes.FirstOrDefault(x => x.ExternalId == syncInspectionObject.ObjectTypeId);
 
                       InspectionObject inspectionObject = new InspectionObject();
                       inspectionObject.InternalId = Guid.NewGuid();
-                      inspectionObject.ExternalId = i.Id;
+                      inspectionObject.ExternalId = syncInspectionObject.Id;
                       inspectionObject.ObjectTypeId = inspectionObjectType != null ? inspectionObjectType.InternalId : Guid.Empty;
                       inspectionObject.ProjectId = project.InternalId;
-                      inspectionObject.Street = i.Street;
-                      inspectionObject.HouseNumber = i.HouseNumber;
-                      inspectionObject.Zipcode = i.Zipcode;
-                      inspectionObject.City = i.City;
+                      inspectionObject.Street = syncInspectionObject.Street;
+                      inspectionObject.HouseNumber = syncInspectionObject.HouseNumber;
+                      inspectionObject.Zipcode = syncInspectionObject.Zipcode;
+                      inspectionObject.City = syncInspectionObject.City;
                       // Object type is optional, when this is encounterd the name
                       // will not be set due to doing the lookup of the
                       // inspectionObjectType here in android. Set the 
