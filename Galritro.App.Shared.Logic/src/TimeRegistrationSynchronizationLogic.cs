@@ -191,7 +191,7 @@ namespace Galritro.App.Shared.Logic
                   {
                       DaySchedule newDaySchedule = new DaySchedule();
                       newDaySchedule.Id = Guid.NewGuid();
-                      newDaySchedule.WeekScheduleId = weekSchedule.InternalId.ToString(); ;
+                      newDaySchedule.WeekScheduleId = weekSchedule.InternalId.ToString();
                       newDaySchedule.DayOfWeek = daySchedule.DayOfWeek;
                       newDaySchedule.StartWork = Convert.ToDateTime(daySchedule.StartWork);
                       newDaySchedule.EndWork = Convert.ToDateTime(daySchedule.EndWork);
