@@ -115,7 +115,7 @@ namespace Galritro.App.Shared.Presentation
 
             Presenter.ShowWaitDialog(waitTitle, waitText);
             Presenter.ShowNetworkActivityIndicator();
-			bool succes=false;
+			bool success=false;
 			bool itemRegistrationSent = false;
             Presenter.ExecuteOnNewThread(delegate(object state)
             {
@@ -134,7 +134,7 @@ namespace Galritro.App.Shared.Presentation
 							}, null);
                     }
                     
-					succes = true;
+					success = true;
                     return;
                 }
                 catch (Exception exception)

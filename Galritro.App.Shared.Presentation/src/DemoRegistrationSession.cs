@@ -29,7 +29,7 @@ namespace Galritro.App.Shared.Presentation
 
 		public static bool AddRegistration(Registration registration)
 		{
-			var hasAddRegistation = false;
+			var registrationAdded = false;
 			if (Registrations.Exists(n => n.Id == registration.Id))
 			{
 				var registrationTemp = Registrations.Where (n => n.Id == registration.Id).ToList ().FirstOrDefault ();
@@ -39,9 +39,9 @@ namespace Galritro.App.Shared.Presentation
 			{
 				Registrations.Clear ();
 				Registrations.Add (registration);
-				hasAddRegistation = true;
+				registrationAdded = true;
 			}
-			return hasAddRegistation;
+			return registrationAdded;
 		}
 
 		public static bool Reset()

@@ -402,7 +402,7 @@ namespace Galritro.App.Shared.Presentation
 			var orders = new List<Order>();
 
 			this.Presenter.ShowNetworkActivityIndicator();
-			bool succes = false;
+			bool success = false;
 			this.Presenter.ExecuteOnNewThread<object>(
 				delegate {
 					try
@@ -426,7 +426,7 @@ namespace Galritro.App.Shared.Presentation
 						}
 
 						orders = this.orderLogic.GetOrders(false);
-						succes = true;
+						success = true;
 					}
 					catch (Exception ex)
 					{
@@ -442,7 +442,7 @@ namespace Galritro.App.Shared.Presentation
 							delegate {
 								Presenter.HideNetworkActivityIndicator();
 			                    this.Presenter.HideWaitDialog();
-								if (succes)
+								if (success)
 								{
 									if (showProductInformation)
 									{
@@ -477,7 +477,7 @@ namespace Galritro.App.Shared.Presentation
 			this.Presenter.ShowWaitDialog(progressTitle, progressMessage);
 
 			this.Presenter.ShowNetworkActivityIndicator();
-			bool succes = false;
+			bool success = false;
 			this.Presenter.ExecuteOnNewThread<object>(
 				delegate
 				{
@@ -516,7 +516,7 @@ namespace Galritro.App.Shared.Presentation
 							);
 						}
 
-						succes = true;
+						success = true;
 					}
 					catch (Exception ex)
 					{
@@ -532,7 +532,7 @@ namespace Galritro.App.Shared.Presentation
 							delegate {
 								Presenter.HideNetworkActivityIndicator();
 			                    this.Presenter.HideWaitDialog();
-								if (succes)
+								if (success)
 								{
 									Presenter.NavigateToTimeRegistration();
 								}

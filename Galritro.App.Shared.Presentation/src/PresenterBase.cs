@@ -32,9 +32,9 @@ namespace Galritro.App.Shared.Presentation
       { 
         if (exception is WebException)
         {
-          var webExecption = exception as WebException;
+          var webException = exception as WebException;
           
-          switch (webExecption.Status)
+          switch (webException.Status)
           {
             case WebExceptionStatus.NameResolutionFailure:
             case WebExceptionStatus.ConnectFailure:

@@ -50,16 +50,16 @@ namespace Galritro.App.Shared.Presentation
 			{
 			var daySchedule = timeRegistrationLogic.GetDayScheduleByDateWithDutchDayOfWeek(registrations.First().RegistrationDate, weekSchedule);
 
-			var registratedTotalWorkHours = timeRegistrationLogic.CalculateSumOfTotalWorkHours(registrations);
-			var registratedTotalBreaks = timeRegistrationLogic.CalculateSumOfTotalBreaks(registrations);
-			var registratedTotals = timeRegistrationLogic.CalculateSumOfGrandTotals(registrations);
-			var workHoursEqual = (registratedTotalWorkHours == daySchedule.TotalWorkingHours);
-			var breakEqual = (registratedTotalBreaks == daySchedule.TotalBreak);
-			var totalEqual = (registratedTotals == daySchedule.GrandTotal);
+			var registeredTotalWorkHours = timeRegistrationLogic.CalculateSumOfTotalWorkHours(registrations);
+			var registeredTotalBreaks = timeRegistrationLogic.CalculateSumOfTotalBreaks(registrations);
+			var registeredTotals = timeRegistrationLogic.CalculateSumOfGrandTotals(registrations);
+			var workHoursEqual = (registeredTotalWorkHours == daySchedule.TotalWorkingHours);
+			var breakEqual = (registeredTotalBreaks == daySchedule.TotalBreak);
+			var totalEqual = (registeredTotals == daySchedule.GrandTotal);
 
-				Presenter.ShowRegistrationDetailsWithColors(registratedTotalWorkHours.ToString(@"h\:mm"),
-					registratedTotalBreaks.ToString(@"h\:mm"),
-					registratedTotals.ToString(@"h\:mm"),
+				Presenter.ShowRegistrationDetailsWithColors(registeredTotalWorkHours.ToString(@"h\:mm"),
+					registeredTotalBreaks.ToString(@"h\:mm"),
+					registeredTotals.ToString(@"h\:mm"),
 					workHoursEqual,
 					breakEqual,
 					totalEqual);
