@@ -264,9 +264,9 @@ namespace Galritro.App.Shared.Presentation
 
 			//show a calculated endwork time that could be changed
 			timeRegistrationLogic.CalculateEndWorkByContract(registration);
-			var endWork = (registration.RegistrationTypeId.Equals("1") ? "EINDE WERK" : "EINDE");
+			var endWorkTitle = (registration.RegistrationTypeId.Equals("1") ? "EINDE WERK" : "EINDE");
 
-			Presenter.UpdateEndWork(true, true, endWork, registration.EndWork, true);
+			Presenter.UpdateEndWork(true, true, endWorkTitle, registration.EndWork, true);
 			if (registration.Calamity) 
 			{
 				Presenter.UpdateTimePicker (registration.StartWork.AddMinutes(5));

@@ -696,10 +696,10 @@ namespace Galritro.App.Shared.Presentation
 				{
 					Xamarin.Insights.Report(sex);
 					success = false;
-					var resultMessage2 = this.Presenter.Configuration.GetApplicationMessage(Message.UnableToStoreImageUploadFailed);
+					var uploadFailedFormat = this.Presenter.Configuration.GetApplicationMessage(Message.UnableToStoreImageUploadFailed);
 					if (sex.InspectionEntity != null)
 					{
-						resultMessage += string.Format(resultMessage2, sex.InspectionEntity.DisplayName);
+						resultMessage += string.Format(uploadFailedFormat, sex.InspectionEntity.DisplayName);
 					}
 					if (sex.InnerException != null)
 					{
@@ -769,10 +769,10 @@ namespace Galritro.App.Shared.Presentation
 				{
 					Xamarin.Insights.Report(sex);
 					success = false;
-					var resultMessage2 = this.Presenter.Configuration.GetApplicationMessage(Message.UnableToStoreImageUploadFailed);
+					var uploadFailedFormat = this.Presenter.Configuration.GetApplicationMessage(Message.UnableToStoreImageUploadFailed);
 					if (sex.InspectionEntity != null)
 					{
-						resultMessage += string.Format(resultMessage2, sex.InspectionEntity.DisplayName);
+						resultMessage += string.Format(uploadFailedFormat, sex.InspectionEntity.DisplayName);
 					}
 					if (sex.InnerException != null)
 					{
@@ -838,10 +838,10 @@ namespace Galritro.App.Shared.Presentation
 				{
 					Xamarin.Insights.Report(sex);
 					success = false;
-					var resultMessage2 = this.Presenter.Configuration.GetApplicationMessage(Message.UnableToStoreImageUploadFailed);
+					var uploadFailedFormat = this.Presenter.Configuration.GetApplicationMessage(Message.UnableToStoreImageUploadFailed);
 					if (sex.InspectionEntity != null)
 					{
-						resultMessage += string.Format(resultMessage2, sex.InspectionEntity.DisplayName);
+						resultMessage += string.Format(uploadFailedFormat, sex.InspectionEntity.DisplayName);
 					}
 					if (sex.InnerException != null)
 					{

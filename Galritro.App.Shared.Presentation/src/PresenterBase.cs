@@ -92,15 +92,15 @@ namespace Galritro.App.Shared.Presentation
 
     protected void ShowErrorDialog( string messageText )
     {
-      var errorMessage = Presenter.Configuration.GetApplicationMessage( Message.ApplicationFriendlyError );
-      Presenter.ShowErrorDialog (errorMessage, messageText);
+      var errorTitle = Presenter.Configuration.GetApplicationMessage( Message.ApplicationFriendlyError );
+      Presenter.ShowErrorDialog (errorTitle, messageText);
     }
 
     protected void ShowErrorDialog( Message message )
     {
-      var errorMessage = Presenter.Configuration.GetApplicationMessage( Message.ApplicationFriendlyError );
+      var errorTitle = Presenter.Configuration.GetApplicationMessage( Message.ApplicationFriendlyError );
       var messageText = Presenter.Configuration.GetApplicationMessage( message );
-      Presenter.ShowErrorDialog (errorMessage, messageText);
+      Presenter.ShowErrorDialog (errorTitle, messageText);
     }
 
     #endregion
