@@ -145,12 +145,12 @@ namespace Galritro.App.Shared.Presentation
                         {
                             Insights.Report(ex);
                             loginResult.Success = false;
-                            loginResult.ErrorMessage = ExceptionHelper.GetFriendlyErrorMessage(ex);;
+                            loginResult.ErrorMessage = ExceptionHelper.GetFriendlyErrorMessage(ex);
                         }
                         finally
                         {
                             // Always execute the callback on the GUI thread.
-                            ((IPresenter)Presenter).ExecuteOnGuiThread<LoginResult>(LoginCallback, loginResult);
+                            Presenter.ExecuteOnGuiThread<LoginResult>(LoginCallback, loginResult);
                         }
                     }, null);
                 }
