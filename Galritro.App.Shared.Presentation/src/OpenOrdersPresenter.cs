@@ -9,9 +9,9 @@ namespace Galritro.App.Shared.Presentation
   {
     private OrderLogic orderLogic;
 
-    public OpenOrdersPresenter (IOpenOrdersPresenter orderPresenter) : base(orderPresenter)
+    public OpenOrdersPresenter (IOpenOrdersPresenter openOrdersPresenter) : base(openOrdersPresenter)
     {
-      orderLogic = new OrderLogic (orderPresenter.Configuration);
+      orderLogic = new OrderLogic (openOrdersPresenter.Configuration);
     }
 
     public void Initialize ()

@@ -9,9 +9,9 @@ namespace Galritro.App.Shared.Presentation
   {
     private OrderLogic orderLogic;
 
-    public OrderDeliveryPresenter (IOrderDeliveryPresenter orderPresenter) : base(orderPresenter)
+    public OrderDeliveryPresenter (IOrderDeliveryPresenter orderDeliveryPresenter) : base(orderDeliveryPresenter)
     {
-      orderLogic = new OrderLogic (orderPresenter.Configuration);
+      orderLogic = new OrderLogic (orderDeliveryPresenter.Configuration);
     }
 
     public void Initialize ()
