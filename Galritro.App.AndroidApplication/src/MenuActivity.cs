@@ -384,7 +384,7 @@ namespace Galritro.App.AndroidApplication
 
                         //Remove current fragment and navigate to the last fragment
                         global::Android.App.FragmentTransaction ft = FragmentManager.BeginTransaction();
-                        ft.Remove((global::Android.App.Fragment)frag);
+                        ft.Remove(frag);
                         FragmentManager.PopBackStack(null, global::Android.App.PopBackStackFlags.Inclusive);
                         ft.Commit();
 
@@ -810,7 +810,7 @@ namespace Galritro.App.AndroidApplication
         {
             // Remove current fragment and navigate to the last fragment
             global::Android.App.FragmentTransaction ft = FragmentManager.BeginTransaction();
-            ft.Remove((global::Android.App.Fragment)TabFragment4);
+            ft.Remove(TabFragment4);
             FragmentManager.PopBackStack(null, global::Android.App.PopBackStackFlags.Inclusive);
             ft.Commit();
 
