@@ -167,9 +167,7 @@ namespace Galritro.App.AndroidApplication
 
         public override bool OnMenuItemSelected(int featureId, IMenuItem item)
         {
-            var menuItemId = item.ItemId;
-
-            switch (menuItemId)
+            switch (item.ItemId)
             {
                 case Resource.Id.menuItemLogout:
                     SecurityFacade.Logout(Configuration);

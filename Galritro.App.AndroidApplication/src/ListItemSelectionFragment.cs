@@ -177,8 +177,7 @@ namespace Galritro.App.AndroidApplication
 
                 if (parent != null)
                 {
-                    string parentId = parent.InternalId.ToString();
-                    intent.PutExtra("guid", parentId);
+                    intent.PutExtra("guid", parent.InternalId.ToString());
                 }
 
                 StartActivity(intent);

@@ -911,8 +911,7 @@ namespace Galritro.App.AndroidApplication
         {
             var intent = new Intent(global::Android.Provider.MediaStore.ActionImageCapture);
             IList<ResolveInfo> availableActivities = PackageManager.QueryIntentActivities(intent, PackageInfoFlags.MatchDefaultOnly);
-            bool isAvailable = availableActivities != null && availableActivities.Count > 0;
-            return isAvailable;
+            return availableActivities != null && availableActivities.Count > 0;
         }
 
         private void CreateDirectoryForPictures()

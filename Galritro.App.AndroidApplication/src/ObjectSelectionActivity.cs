@@ -99,8 +99,7 @@ public class ObjectSelectionActivity
     {   
         if (e.Position >= 0 && e.Position < Adapter.Count)
         {
-            var selectedItem = Adapter[e.Position];
-            ObjectSelectionPresenter.OnInspectionEntityListItemSelected(selectedItem);
+            ObjectSelectionPresenter.OnInspectionEntityListItemSelected(Adapter[e.Position]);
         }
     }
 
