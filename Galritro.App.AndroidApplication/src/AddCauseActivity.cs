@@ -88,17 +88,17 @@ namespace Galritro.App.AndroidApplication
         {
             bool valid = true;
 
-            string stringBuilder = string.Empty;
+            string errorMessage = string.Empty;
 
             if (string.IsNullOrEmpty(this.etNameAddCause.Text))
             {
                 valid = false;
-                stringBuilder = string.Format("Vul een oorzaak in", stringBuilder);
+                errorMessage = string.Format("Vul een oorzaak in", errorMessage);
             }
 
             if (!valid)
             {
-                this.ShowErrorDialog("Fout", stringBuilder);
+                this.ShowErrorDialog("Fout", errorMessage);
             }
 
             return valid;

@@ -348,9 +348,9 @@ namespace Galritro.App.AndroidApplication
 
                 ListView lv = new ListView(this);
                 this.adapter = new ActivityAtLocationAdapter(this, this.Activities);
-                var paramsTimeChanges = new ViewGroup.LayoutParams(LinearLayout.LayoutParams.MatchParent, LinearLayout.LayoutParams.WrapContent);
-                paramsTimeChanges.Height = (this.Activities.Count - 1) * 70;
-                lv.LayoutParameters = paramsTimeChanges;
+                var listViewLayoutParams = new ViewGroup.LayoutParams(LinearLayout.LayoutParams.MatchParent, LinearLayout.LayoutParams.WrapContent);
+                listViewLayoutParams.Height = (this.Activities.Count - 1) * 70;
+                lv.LayoutParameters = listViewLayoutParams;
                 lv.Adapter = this.adapter;
                 this.layout.AddView(lv);
                 this.LvList.Add(lv);
@@ -398,7 +398,7 @@ namespace Galritro.App.AndroidApplication
 
                 if (this.activeViewNumber == 2 || this.activeViewNumber == 3 || this.activeViewNumber == 4)
                 {
-                    int linearLayoutEntries = 0;
+                    int selectedActivityCount = 0;
 
                     for (int l = 0; l < this.Locations.Count; l++)
                     {
@@ -410,12 +410,12 @@ namespace Galritro.App.AndroidApplication
                         {
                             if (lvAdapter != null && lvAdapter.Active(a))
                             {
-                                linearLayoutEntries++;
+                                selectedActivityCount++;
                             }
                         }
                     }
 
-                    if (linearLayoutEntries == 0)
+                    if (selectedActivityCount == 0)
                     {
                         Valid = false;
                         Error = string.Format("{0} \nSelecteer 1 of meerdere werkzaamheden", Error);

@@ -749,16 +749,16 @@ namespace Galritro.App.AndroidApplication
 		
         static View GetView(int resourceId, object context)
 		{
-			var activity = context as View;
-			if (activity != null)
+			var view = context as View;
+			if (view != null)
 			{
-                return activity.FindViewById(resourceId);			
+                return view.FindViewById(resourceId);			
             }
 			
-			var activity2 = context as BaseFragmentActivity;
-			if (activity2 != null)
+			var activity = context as BaseFragmentActivity;
+			if (activity != null)
 			{
-				return activity2.FindViewById(resourceId);
+				return activity.FindViewById(resourceId);
 			}
 			
 			var fragment = context as global::Android.Support.V4.App.Fragment;
