@@ -173,7 +173,7 @@ namespace Galritro.App.AndroidApplication
         {
             if (ValidateAddInspectionEntity())
             {
-                StartIntentSelectedInspectionEntityActivity();
+                CreateAddInspectionEntityIntent();
 
                 if (parent != null)
                 {
@@ -241,7 +241,7 @@ namespace Galritro.App.AndroidApplication
             return validated;
         }
 
-        private void StartIntentSelectedInspectionEntityActivity()
+        private void CreateAddInspectionEntityIntent()
         {
             if (objectSelectionActivity != null)
             {
