@@ -54,17 +54,17 @@ namespace Galritro.App.AndroidApplication
 			this.indicatorContainer = view.FindViewById<LinearLayout> (Resource.Id.indicator);
 			this.SetIndicators ();
 
-			Button threeButton = view.FindViewById<Button> (Resource.Id.btnThree);
-			threeButton.Click += HandleStartInspectionClicked;
+			Button startInspectionButton = view.FindViewById<Button> (Resource.Id.btnThree);
+			startInspectionButton.Click += HandleStartInspectionClicked;
 
 			TextView tvNotSubmittedText = view.FindViewById<TextView> (Resource.Id.tvNotSubmitted);
 
 			if (this.HasInspectionRights) {
-				threeButton.Visibility = ViewStates.Visible;
+				startInspectionButton.Visibility = ViewStates.Visible;
 				tvNotSubmittedText.Visibility = ViewStates.Visible;
 
 			} else {
-				threeButton.Visibility = ViewStates.Gone;
+				startInspectionButton.Visibility = ViewStates.Gone;
 				tvNotSubmittedText.Visibility = ViewStates.Gone;
 			}
 

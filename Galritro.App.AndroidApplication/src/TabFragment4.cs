@@ -43,14 +43,14 @@ namespace Galritro.App.AndroidApplication
 		{
 			View view = inflater.Inflate (Resource.Layout.TabFragment4, container, false);
 
-			Button button3 = view.FindViewById<Button> (Resource.Id.btnThree);
-			Button button5 = view.FindViewById<Button> (Resource.Id.btnFive);
+			Button startInspectionButton = view.FindViewById<Button> (Resource.Id.btnThree);
+			Button klaarButton = view.FindViewById<Button> (Resource.Id.btnFive);
 
 			this.indicatorContainer = view.FindViewById<LinearLayout> (Resource.Id.indicator);
 			this.SetIndicators ();
 
-			button3.Click += HandleStartInspectionClicked;
-			button5.Click += HandleKlaarClicked;
+			startInspectionButton.Click += HandleStartInspectionClicked;
+			klaarButton.Click += HandleKlaarClicked;
 
 			return view;
 		}

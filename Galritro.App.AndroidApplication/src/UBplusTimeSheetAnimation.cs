@@ -5,7 +5,7 @@ namespace Galritro.App.AndroidApplication
 {
     public class UBplusTimeSheetAnimation
     {
-        public UBplusTimeSheetAnimation(AnimationDirection direction, int duration, int length, View context, bool fix)
+        public UBplusTimeSheetAnimation(AnimationDirection direction, int duration, int length, View view, bool fix)
         {
             AnimationSet animSet = new AnimationSet(true);
             Animation animation;
@@ -37,7 +37,7 @@ namespace Galritro.App.AndroidApplication
                 animation.FillAfter = true;
             }
             animSet.AddAnimation(animation);
-            context.Animation = animation;
+            view.Animation = animation;
         }
     }
 }
