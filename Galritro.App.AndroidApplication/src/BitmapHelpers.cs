@@ -25,9 +25,9 @@ namespace Galritro.App.AndroidApplication
 			Bitmap resizedBitmap = BitmapFactory.DecodeFile(fileName, options);
 			
             Matrix matrix = new Matrix();	
-            ExifInterface ex = new ExifInterface(fileName);
+            ExifInterface exif = new ExifInterface(fileName);
 
-            switch (ex.GetAttribute(ExifInterface.TagOrientation))
+            switch (exif.GetAttribute(ExifInterface.TagOrientation))
             {
                 case "3":
                     matrix.PreRotate(180);

@@ -37,9 +37,9 @@ namespace Galritro.App.AndroidApplication
                 var view = GetView(resourceId, context);
                 if (view != null)
                 {
-                    var activity = view.Context;
-                    var mInputManager = (InputMethodManager)activity.GetSystemService(inputMethodService);
-                    mInputManager.HideSoftInputFromWindow(view.WindowToken, 0);
+                    var viewContext = view.Context;
+                    var inputManager = (InputMethodManager)viewContext.GetSystemService(inputMethodService);
+                    inputManager.HideSoftInputFromWindow(view.WindowToken, 0);
                 }
             }
             catch (Exception ex)
